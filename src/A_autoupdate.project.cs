@@ -1,0 +1,121 @@
+using System.Windows.Forms;
+
+namespace MSGDuplicatesRemover
+{
+	public partial class MainWindow : Form
+	{
+		private void ApplyState(int state)
+		{
+			try
+			{
+				if (!mainTabs.InvokeRequired)
+				{
+					bool newCondition = state == 1;
+					if (!newCondition)
+					{
+						newCondition = state == 2;
+						if (!newCondition)
+						{
+							newCondition = state == 3;
+							if (!newCondition)
+							{
+								newCondition = state == 4;
+								if (!newCondition)
+								{
+
+								}
+								else
+								{
+									mainTabs.TabPages[0].Text = Resources.ResourceStrings.GetString(2777);
+
+									mainPanel.Visible = true;
+									resultTree.Visible = false;
+
+
+									actionButton.Text = Resources.ResourceStrings.GetString(2806);
+
+									newCondition = operationMode != 30 && operationMode != 31 && operationMode != 32;
+									if (((!newCondition)) && (SkipFolderCreationCheckBox.Checked))
+									{
+										actionButton.Text = Resources.ResourceStrings.GetString(2823);
+									}
+
+									bool dummy12out = InitializeDefaults();
+								}
+							}
+							else
+							{
+								mainTabs.TabPages[0].Text = Resources.ResourceStrings.GetString(2733);
+								mainTabs.TabPages.Remove(ResultsTabPage);
+
+								resultTree.Visible = true;
+								browseButton3.Visible = true;
+								folderPanel.Visible = true;
+
+								pathBox.Visible = false;
+								browseButton2.Visible = false;
+								closeButton.Visible = false;
+								countLabel.Visible = false;
+								descriptionBox.Visible = false;
+
+								statusLabel.Visible = false;
+								mainPanel.Visible = false;
+
+								actionButton.Text = Resources.ResourceStrings.GetString(2762);
+							}
+						}
+						else
+						{
+							mainTabs.TabPages[0].Text = Resources.ResourceStrings.GetString(2704);
+							mainTabs.TabPages.Remove(ResultsTabPage);
+
+							browseButton3.Visible = true;
+							folderPanel.Visible = true;
+							pathBox.Visible = true;
+							browseButton2.Visible = true;
+							closeButton.Visible = true;
+							countLabel.Visible = true;
+							statusLabel.Visible = true;
+
+							descriptionBox.Visible = false;
+							resultTree.Visible = false;
+							mainPanel.Visible = false;
+
+							filesGroup.Visible = false;
+							cancelButton.Visible = false;
+						}
+					}
+					else
+					{
+						mainTabs.TabPages[0].Text = Resources.ResourceStrings.GetString(2689);
+						mainTabs.TabPages.Remove(ResultsTabPage);
+
+						descriptionBox.Visible = true;
+						browseButton3.Visible = false;
+						statusLabel.Visible = false;
+						pathBox.Visible = false;
+						browseButton2.Visible = false;
+						closeButton.Visible = false;
+						countLabel.Visible = false;
+						folderPanel.Visible = false;
+						resultTree.Visible = false;
+
+						filesGroup.Visible = false;
+						mainPanel.Visible = false;
+						cancelButton.Visible = false;
+					}
+				}
+				else
+				{
+					ApplyStateDelegate invoker = new ApplyStateDelegate(ApplyState);
+					object[] args = {
+										 state };
+					this.Invoke(invoker, args);
+				}
+			}
+			catch
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,510 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Mapi;
+
+using MailBee.Mime;
+
+namespace MSGDuplicatesRemover
+{
+    public partial class MainWindow : Form
+    {
+        private void ImportMboxFiles()
+        {
+            try
+            {
+                string strDestinationPath=this.destinationTextBox.Text.ToString();
+                string srcRootName=string.Empty;
+                int lastIndex=strSourceDirectory.ToString().LastIndexOf('\\');
+                if(lastIndex!=-1)
+                {
+                    srcRootName=strSourceDirectory.ToString().Substring(lastIndex+1);
+                }
+                strDestinationPath=strDestinationPath+@"\\"+srcRootName;
+
+                rootFolderName=strDestinationPath;
+                if(!SkipFolderCreationCheckBox.Checked)
+                {
+                    exchangeFolder = Client.CreateFolder(mailboxInfo.RootUri, strDestinationPath);
+                }
+                string strPreviousMailbox=string.Empty;
+                string strPreviousFolderExportPath=string.Empty;
+                bool evaluateRootFolder=true;
+                int snippetStart=strSourceDirectory.Length;
+                string strPrevSubFolderName=string.Empty;
+                int FolderLevel=0;
+                for (int i=0;i<srcMboxFiles.Count;i++)
+                {
+                    if(SkipFolderCreationCheckBox.Checked)
+                    {
+                        try
+                        {
+                            string importMailbox=string.Empty;
+                            string folderName=srcMboxFiles[i].ToString();
+
+                            folderName=folderName.Substring(strSourceDirectory.Length+1);
+
+                            int index3=folderName.IndexOf('\\');
+                            if(index3!=-1)
+                            {
+                                folderName=folderName.Substring(0,index3);
+                            }
+                            if(folderName=="")
+                                continue;
+                            for(int k=0;k<AccountNames.Count;k++)
+                            {
+                                try
+                                {
+                                    if (folderName.IndexOf(AccountNames[k],0,folderName.Length,StringComparison.OrdinalIgnoreCase)==0)
+                                    {
+                                        importMailbox=KeywordMailboxes[k];
+                                        break;
+                                    }
+                                }
+                                catch
+                                {
+                                    continue;
+                                }
+                            }
+                            if(importMailbox!="")
+                            {
+                                try
+                                {
+                                    try
+                                    {
+                                        Client.ImpersonateUser(ItemChoice.SmtpAddress, importMailbox);
+                                    }
+                                    catch(Exception ex)
+                                    {
+                                        string msg=ex.Message;
+                                    }
+                                    mailboxInfo =Client.GetMailboxInfo(importMailbox);
+                                    string mailbox=importMailbox;
+                                    if(mailbox!=strPreviousMailbox)
+                                    {
+                                        if(mailbox.Length>0)
+                                        {
+                                            try
+                                            {
+                                                string logmsgfile=string.Empty;
+                                                logmsgfile="Folder Information : "+folderName;
+                                                AppendLogLine(logmsgfile);
+                                                logmsgfile="Folder Information : "+mailbox;
+                                                AppendLogLine(logmsgfile);
+                                            }
+                                            catch
+                                            {
+                                            }
+                                        }
+                                        strPreviousFolderExportPath=folderName;
+                                        strPreviousMailbox=mailbox;
+                                    }
+                                }
+                                catch
+                                {
+                                    continue;
+                                }
+                            }
+
+                            else
+                            {
+                                continue;
+                            }
+                            IEWSClient ws=Client;
+                            string strbaseFolderName=mailboxInfo.RootUri;
+
+                            if(SingleFolderCheckBox.Checked)
+                            {
+                                try
+                                {
+                                    int indx3=-1;
+                                    int indx5=-1;
+                                    string rootpath=string.Empty;
+                                    string trial=string.Empty;
+                                    for(int j2=0;j2<srcMboxFiles.Count;j2++)
+                                    {
+                                        indx3=srcMboxFiles[j2].ToString().IndexOf('\\',snippetStart);
+                                        if(indx3!=-1)
+                                        {
+                                            rootpath=srcMboxFiles[j2].ToString().Substring(indx3+1);
+                                            if(j2>0)
+                                            {
+                                                if(rootpath.IndexOf(trial,0)!=0)
+                                                {
+                                                    evaluateRootFolder=false;
+                                                    break;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                trial=rootpath;
+                                                indx5=trial.IndexOf(@"\",0);
+                                                if(indx5!=-1)
+                                                {
+                                                    trial=trial.Substring(0,indx5);
+                                                }
+                                            }
+
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                                exchangeFolder = ws.GetFolderInfo(strbaseFolderName);
+                            }
+                            else
+                            {
+                                ws.FolderExists(strbaseFolderName,strDestinationPath,out exchangeFolder);
+                                if(exchangeFolder==null)
+                                    exchangeFolder = ws.CreateFolder(strbaseFolderName,strDestinationPath);
+
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    try
+                    {
+                        if(IsCombinedOutput)
+                            break;
+                        try
+                        {
+
+                            if(ExtensionFilter.Length==0)
+                            {
+                                int indx3=this.srcMboxFiles[i].ToString().IndexOf(@"\",3);
+                                if(indx3!=-1)
+                                {
+                                    string rootpath=this.srcMboxFiles[i].ToString().Substring(0,indx3);
+                                    strSourceDirectory=rootpath;
+                                    snippetStart=strSourceDirectory.Length;
+
+                                }
+                                else
+                                {
+                                    strSourceDirectory=this.srcMboxFiles[i].ToString().Substring(0,3);
+                                    snippetStart=strSourceDirectory.Length;
+                                }
+                            }
+
+                        }
+                        catch
+                        {
+                        }
+                        string srcfoldName=string.Empty;
+                        int indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
+                        if(indx4!=-1)
+                        {
+                            srcfoldName=strSourceDirectory.ToString().Substring(indx4+1);
+                        }
+                        currentSubfolder=string.Empty;
+                        if((snippetStart+1) <this.srcMboxFiles[i].ToString().Length)
+                        {
+                            string trial=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
+
+                            int x23=trial.LastIndexOf(@"\");
+                            if(x23!=-1)
+                            {
+                                trial=trial.Substring(0,x23);
+                                currentSubfolder=trial;
+                                int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                                ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                                string foldnamec1=ShortFolderPath;
+
+                                if(foldnamec1.Length>40)
+                                {
+                                    foldnamec1=foldnamec1.Remove(0,foldnamec1.Length-40);
+                                    foldnamec1="\\"+foldnamec1;
+                                }
+                                ShortFolderPath=foldnamec1;
+                            }
+                        }
+                        else
+                        {
+                            int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                            string foldnamec1=ShortFolderPath;
+                            if(foldnamec1.Length>40)
+                            {
+                                foldnamec1=foldnamec1.Remove(0,foldnamec1.Length-40);
+                                foldnamec1="\\"+foldnamec1;
+                            }
+                            ShortFolderPath=foldnamec1;
+                        }
+                        string folderpattern=string.Empty;
+                        int indx2=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if(indx2!=-1)
+                        {
+                            folderpattern=this.srcMboxFiles[i].ToString().Substring(0,indx2);
+                            if(folderpattern==strPrevSubFolderName||strPrevSubFolderName.Length==0)
+                                FolderLevel=FolderLevel+1;
+                            else
+                                FolderLevel=1;
+                            strPrevSubFolderName=folderpattern;
+                        }
+                        else
+                            FolderLevel=i;
+                        string strFoldForPath=string.Empty;
+                        try
+                        {
+                            string tempstr1=string.Empty;
+                            tempstr1=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
+                            indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
+                            if(indx4!=-1)
+                            {
+                                string parfold=string.Empty;
+                                while(true)
+                                {
+                                    indx4=tempstr1.IndexOf(@"\");
+                                    if(indx4!=-1)
+                                    {
+
+                                        parfold=tempstr1.Substring(0,indx4);
+                                        if(strFoldForPath.Length==0)
+                                        {
+                                            strFoldForPath=strFoldForPath+parfold;
+                                        }
+                                        else
+                                            strFoldForPath=strFoldForPath+@"\"+parfold;
+                                        tempstr1=tempstr1.Remove(0,indx4+1);
+                                    }
+                                    else
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
+
+                        }
+                        catch
+                        {
+                        }
+                        currentSubfolder=strFoldForPath;
+                        ExchangeFolderInfo ob1=new ExchangeFolderInfo();
+
+                        try
+                        {
+                            string destinationFolderC1=strFoldForPath;
+                            if(SingleFolderCheckBox.Checked)
+                            {
+                                string frchild=@"\Calendar";
+                                string schild=@"\Contacts";
+                                string tchild=@"\Conversation History";
+                                string fchild=@"\Deleted Items";
+                                string sichild=@"\Drafts";
+                                string eichild=@"\Inbox";
+                                string nichild=@"\Journal";
+                                if(LocalizedFolderNamesCheckBox.Checked)
+                                {
+                                    LoadCaptions(ref frchild,ref schild,ref tchild,ref fchild,ref sichild,ref eichild,ref nichild);
+
+                                }
+                                try
+                                {
+                                    string tmpstr=destinationFolderC1;
+                                    if(tmpstr.ToLower().EndsWith(@"\notes"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.NotesUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\tasks"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.TasksUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\contacts"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\deleted items"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.DeletedItemsUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\drafts"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.DraftsUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\inbox")||tmpstr.ToLower().EndsWith(@"\calendar"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.SentItemsUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\outbox"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.OutboxUri);
+                                    else if(tmpstr.ToLower().EndsWith(@"\journal"))
+                                        ob1=Client.GetFolderInfo(mailboxInfo.JournalUri);
+                                    else if(destinationFolderC1.IndexOf(@"\notes",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\notes","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.NotesUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.NotesUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\tasks",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\tasks","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.TasksUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.TasksUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\inbox",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        if(destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        {
+                                            destinationFolderC1=destinationFolderC1.Replace(schild+@"\","");
+                                        }
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\inbox","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.InboxUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.InboxUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\deleted items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        if(destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        {
+                                            destinationFolderC1=destinationFolderC1.Replace(frchild+@"\","");
+                                        }
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\deleted items","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.DeletedItemsUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\drafts",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        if(destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        {
+                                            destinationFolderC1=destinationFolderC1.Replace(fchild+@"\","");
+                                        }
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\drafts","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.DraftsUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.DraftsUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\sent items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(@"\sent",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        if(destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        {
+                                            destinationFolderC1=destinationFolderC1.Replace(sichild+@"\","");
+                                        }
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\sent items","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.SentItemsUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.SentItemsUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\outbox",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\outbox","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.OutboxUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.OutboxUri,path2);
+                                    }
+                                    else if(destinationFolderC1.IndexOf(@"\journal",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    {
+                                        destinationFolderC1=destinationFolderC1.Replace(@"\journal","");
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+
+                                        Client.FolderExists(mailboxInfo.JournalUri,path2,out ob1);
+                                        if(ob1==null)
+                                            ob1=Client.CreateFolder(mailboxInfo.JournalUri,path2);
+                                    }
+                                    else
+                                    {
+
+                                        string path2=destinationFolderC1.Replace(@"\",@"\\");
+                                        try
+                                        {
+                                            Client.FolderExists(mailboxInfo.RootUri,path2,out ob1);
+                                            if(ob1==null)
+                                                ob1=Client.CreateFolder(mailboxInfo.RootUri,path2);
+                                        }
+                                        catch
+                                        {
+                                        }
+
+
+                                    }
+                                }
+                                catch
+                                {
+                                }
+                            }
+                            else
+                            {
+                                string path2=destinationFolderC1.Replace(@"\",@"\\");
+                                destinationFolderC1=rootFolderName+@"\\"+path2;
+                                ob1=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
+                            }
+
+                        }
+                        catch
+                        {
+                        }
+
+                        ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",ob1,null,null);
+
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                string strMessage=string.Empty;
+
+                if(IsCombinedOutput)
+                    strMessage=@"Duplicate emails have been removed from the PST.";
+                else
+                    strMessage=@"Duplicate emails have been removed from the PST and saved/imported under destination folder.";
+
+                string strLogfolderName=this.destinationTextBox.Text.Trim();
+                if(SingleFolderCheckBox.Checked)
+                    strLogfolderName=string.Empty;
+
+
+                strMessage+=@" . For more details on the process check log file located in Log_Files folder at "+ @strLogfolderName;
+                try
+                {
+                    string logmsg=@" . For more details on the process check log file located in Log_Files folder at "+ strLogfolderName;
+                    AppendLogLine(logmsg);
+
+                    if(IsCombinedOutput)
+                    {
+                        AppendLogLine(@"Duplicate emails have been removed from the PST.");
+                    }
+                    else
+                        AppendLogLine(@"Duplicate emails have been removed from the PST and saved/imported under destination folder.");
+
+                }
+                catch
+                {
+                }
+                ResetControls();
+                DialogResult result = TopMostMessageBox.Show(strMessage,messageCaption);
+                if(ShowFinalDialog)
+                {
+                    strMessage=@"Attachments has been dropped off from the messages.";
+                    TopMostMessageBox.Show(strMessage,messageCaption);
+                }
+                string FileName=outputFolder+@"\Log_File.txt";
+                if(File.Exists(FileName))
+                {
+                    Process oProcess = Process.Start("Notepad.exe",FileName);
+                }
+
+            }
+
+            catch(Exception ex)
+            {
+                DialogResult result = MessageBox.Show(ex.Message);
+                ResetControls();
+            }
+
+        }
+    }
+}

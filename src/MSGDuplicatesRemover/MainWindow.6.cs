@@ -1,0 +1,712 @@
+namespace MSGDuplicatesRemover
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.IO;
+    using System.Text;
+    using System.Windows.Forms;
+
+    public partial class MainWindow : Form
+    {
+        private void RemoveDuplicates()
+        {
+            try
+            {
+                int length = this.strSourceDirectory.Length;
+                string str = string.Empty;
+                int num2 = 0;
+                for (int i = 0; i < this.srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        if (this.IsCombinedOutput)
+                        {
+                            break;
+                        }
+                        try
+                        {
+                            if (this.ExtensionFilter.Length == 0)
+                            {
+                                int index = this.srcMboxFiles[i].ToString().IndexOf(Resources.ResourceStrings.GetString(5627), 3);
+                                if (index != -1)
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, index);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, 3);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            string shortFolderPath = this.ShortFolderPath;
+                            if (shortFolderPath.Length > 40)
+                            {
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = Resources.ResourceStrings.GetString(6165) + shortFolderPath;
+                            }
+                            this.ShortFolderPath = shortFolderPath;
+                        }
+                        string text = string.Empty;
+                        string str4 = string.Empty;
+                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            text = str4;
+                            try
+                            {
+                                text = this.destinationTextBox.Text + @"\" + text;
+                                if (!Directory.Exists(text))
+                                {
+                                    DirectoryInfo info2 = Directory.CreateDirectory(text);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            text = this.destinationTextBox.Text;
+                        }
+                        if (length == 3)
+                        {
+                            length = 2;
+                        }
+                        if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
+                        {
+                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (num4 != -1)
+                            {
+                                num4 = str5.IndexOf('\\');
+                                while (num4 != -1)
+                                {
+                                    string str6 = str5.Substring(0, num4);
+                                    if (!Directory.Exists(text + @"\" + str6))
+                                    {
+                                        text = text + @"\" + str6;
+                                        DirectoryInfo info3 = Directory.CreateDirectory(text);
+                                    }
+                                    else
+                                    {
+                                        text = text + @"\" + str6;
+                                    }
+                                    str5 = str5.Remove(0, num4 + 1);
+                                    num4 = str5.IndexOf('\\');
+                                }
+                            }
+                        }
+                        string str7 = string.Empty;
+                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num5 != -1)
+                        {
+                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
+                            if ((str7 == str) || (str.Length == 0))
+                            {
+                                num2++;
+                            }
+                            else
+                            {
+                                num2 = 1;
+                            }
+                            str = str7;
+                        }
+                        else
+                        {
+                            num2 = i;
+                        }
+                        this.ReadFolderStructure(num2, 1, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
+                    }
+                    catch
+                    {
+                    }
+                }
+                string str8;
+                if (this.IsCombinedOutput)
+                {
+                    str8 = Resources.ResourceStrings.GetString(25059);
+                }
+                else
+                {
+                    str8 = Resources.ResourceStrings.GetString(25098);
+                }
+                str8 = str8 + Resources.ResourceStrings.GetString(25167) + this.destinationTextBox.Text.Trim();
+                try
+                {
+                    string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
+                    this.AppendLogLine(strLogCaptureFileName);
+                    if (this.IsCombinedOutput)
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
+                    }
+                    else
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25328));
+                    }
+                }
+                catch
+                {
+                }
+                string str9 = this.destinationTextBox.Text;
+                this.ResetControls();
+                TopMostMessageBox.Show(str8, this.messageCaption);
+                if (this.ShowFinalDialog)
+                {
+                    str8 = Resources.ResourceStrings.GetString(26544);
+                    TopMostMessageBox.Show(str8, this.messageCaption);
+                }
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
+                if (File.Exists(path))
+                {
+                    Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
+                }
+                if (Directory.Exists(str9))
+                {
+                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+        }
+
+        private void RemoveDuplicatesKeepingList()
+        {
+            try
+            {
+                this.collectedPaths.Clear();
+                int length = this.strSourceDirectory.Length;
+                string str = string.Empty;
+                int num2 = 0;
+                for (int i = 0; i < this.srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        if (this.IsCombinedOutput)
+                        {
+                            break;
+                        }
+                        if (!this.filesSelected)
+                        {
+                            if (this.radioAll.Checked)
+                            {
+                                this.collectedPaths.Clear();
+                            }
+                        }
+                        try
+                        {
+                            if (this.ExtensionFilter.Length == 0)
+                            {
+                                int index = this.srcMboxFiles[i].ToString().IndexOf(Resources.ResourceStrings.GetString(5627), 3);
+                                if (index != -1)
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, index);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, 3);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            string shortFolderPath = this.ShortFolderPath;
+                            if (shortFolderPath.Length > 40)
+                            {
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = Resources.ResourceStrings.GetString(6165) + shortFolderPath;
+                            }
+                            this.ShortFolderPath = shortFolderPath;
+                        }
+                        string text = string.Empty;
+                        string str4 = string.Empty;
+                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            text = str4;
+                            try
+                            {
+                                text = this.destinationTextBox.Text + @"\" + text;
+                                if (!Directory.Exists(text))
+                                {
+                                    DirectoryInfo info2 = Directory.CreateDirectory(text);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            text = this.destinationTextBox.Text;
+                        }
+                        if (length == 3)
+                        {
+                            length = 2;
+                        }
+                        if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
+                        {
+                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (num4 != -1)
+                            {
+                                num4 = str5.IndexOf('\\');
+                                while (num4 != -1)
+                                {
+                                    string str6 = str5.Substring(0, num4);
+                                    if (!Directory.Exists(text + @"\" + str6))
+                                    {
+                                        text = text + @"\" + str6;
+                                        DirectoryInfo info3 = Directory.CreateDirectory(text);
+                                    }
+                                    else
+                                    {
+                                        text = text + @"\" + str6;
+                                    }
+                                    str5 = str5.Remove(0, num4 + 1);
+                                    num4 = str5.IndexOf('\\');
+                                }
+                            }
+                        }
+                        string str7 = string.Empty;
+                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num5 != -1)
+                        {
+                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
+                            if ((str7 == str) || (str.Length == 0))
+                            {
+                                num2++;
+                            }
+                            else
+                            {
+                                num2 = 1;
+                            }
+                            str = str7;
+                        }
+                        else
+                        {
+                            num2 = i;
+                        }
+                        this.ReadFolderStructure(num2, 27, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+                string str8;
+                if (this.IsCombinedOutput)
+                {
+                    str8 = Resources.ResourceStrings.GetString(32862);
+                }
+                else
+                {
+                    str8 = Resources.ResourceStrings.GetString(32947);
+                }
+                str8 = str8 + Resources.ResourceStrings.GetString(25167) + this.destinationTextBox.Text.Trim();
+                try
+                {
+                    string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
+                    this.AppendLogLine(strLogCaptureFileName);
+                    if (this.IsCombinedOutput)
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(33062));
+                    }
+                    else
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(33163));
+                    }
+                }
+                catch
+                {
+                }
+                string str9 = this.destinationTextBox.Text;
+                this.ResetControls();
+                TopMostMessageBox.Show(str8, this.messageCaption);
+                if (this.ShowFinalDialog)
+                {
+                    str8 = Resources.ResourceStrings.GetString(33295);
+                    TopMostMessageBox.Show(str8, this.messageCaption);
+                }
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
+                if (File.Exists(path))
+                {
+                    Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
+                }
+                if (Directory.Exists(str9))
+                {
+                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+        }
+
+        private void RemoveDuplicatesOpenFolder()
+        {
+            try
+            {
+                int length = this.strSourceDirectory.Length;
+                string str = string.Empty;
+                int num2 = 0;
+                for (int i = 0; i < this.srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        if (this.IsCombinedOutput)
+                        {
+                            break;
+                        }
+                        try
+                        {
+                            if (this.ExtensionFilter.Length == 0)
+                            {
+                                int index = this.srcMboxFiles[i].ToString().IndexOf(Resources.ResourceStrings.GetString(5627), 3);
+                                if (index != -1)
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, index);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, 3);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            string shortFolderPath = this.ShortFolderPath;
+                            if (shortFolderPath.Length > 40)
+                            {
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = Resources.ResourceStrings.GetString(6165) + shortFolderPath;
+                            }
+                            this.ShortFolderPath = shortFolderPath;
+                        }
+                        string text = string.Empty;
+                        string str4 = string.Empty;
+                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            text = str4;
+                            try
+                            {
+                                text = this.destinationTextBox.Text + @"\" + text;
+                                if (!Directory.Exists(text))
+                                {
+                                    DirectoryInfo info2 = Directory.CreateDirectory(text);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            text = this.destinationTextBox.Text;
+                        }
+                        if (length == 3)
+                        {
+                            length = 2;
+                        }
+                        if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
+                        {
+                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (num4 != -1)
+                            {
+                                num4 = str5.IndexOf('\\');
+                                while (num4 != -1)
+                                {
+                                    string str6 = str5.Substring(0, num4);
+                                    if (!Directory.Exists(text + @"\" + str6))
+                                    {
+                                        text = text + @"\" + str6;
+                                        DirectoryInfo info3 = Directory.CreateDirectory(text);
+                                    }
+                                    else
+                                    {
+                                        text = text + @"\" + str6;
+                                    }
+                                    str5 = str5.Remove(0, num4 + 1);
+                                    num4 = str5.IndexOf('\\');
+                                }
+                            }
+                        }
+                        string str7 = string.Empty;
+                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num5 != -1)
+                        {
+                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
+                            if ((str7 == str) || (str.Length == 0))
+                            {
+                                num2++;
+                            }
+                            else
+                            {
+                                num2 = 1;
+                            }
+                            str = str7;
+                        }
+                        else
+                        {
+                            num2 = i;
+                        }
+                        this.ReadFolderStructure(num2, 26, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
+                    }
+                    catch
+                    {
+                    }
+                }
+                string str8;
+                if (this.IsCombinedOutput)
+                {
+                    str8 = Resources.ResourceStrings.GetString(25059);
+                }
+                else
+                {
+                    str8 = Resources.ResourceStrings.GetString(25098);
+                }
+                str8 = str8 + Resources.ResourceStrings.GetString(25167) + this.destinationTextBox.Text.Trim();
+                try
+                {
+                    string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
+                    this.AppendLogLine(strLogCaptureFileName);
+                    if (this.IsCombinedOutput)
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
+                    }
+                    else
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25328));
+                    }
+                }
+                catch
+                {
+                }
+                string strSpecifiedEMLEmailFiles = this.destinationTextBox.Text;
+                this.ResetControls();
+                TopMostMessageBox.Show(str8, this.messageCaption);
+                if (this.ShowFinalDialog)
+                {
+                    str8 = Resources.ResourceStrings.GetString(25413);
+                    TopMostMessageBox.Show(str8, this.messageCaption);
+                }
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
+                if (File.Exists(path))
+                {
+                    Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
+                }
+                if (Directory.Exists(strSpecifiedEMLEmailFiles))
+                {
+                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), strSpecifiedEMLEmailFiles);
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+        }
+
+        private void RemoveDuplicatesWithReport()
+        {
+            try
+            {
+                int length = this.strSourceDirectory.Length;
+                string str = string.Empty;
+                int num2 = 0;
+                for (int i = 0; i < this.srcMboxFiles.Count; i++)
+                {
+                    try
+                    {
+                        if (this.IsCombinedOutput)
+                        {
+                            break;
+                        }
+                        try
+                        {
+                            if (this.ExtensionFilter.Length == 0)
+                            {
+                                int index = this.srcMboxFiles[i].ToString().IndexOf(Resources.ResourceStrings.GetString(5627), 3);
+                                if (index != -1)
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, index);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[i].ToString().Substring(0, 3);
+                                    length = this.strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            string shortFolderPath = this.ShortFolderPath;
+                            if (shortFolderPath.Length > 40)
+                            {
+                                shortFolderPath = shortFolderPath.Remove(0, shortFolderPath.Length - 40);
+                                shortFolderPath = Resources.ResourceStrings.GetString(6165) + shortFolderPath;
+                            }
+                            this.ShortFolderPath = shortFolderPath;
+                        }
+                        string text = string.Empty;
+                        string str4 = string.Empty;
+                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (num4 != -1)
+                        {
+                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            text = str4;
+                            try
+                            {
+                                text = this.destinationTextBox.Text + @"\" + text;
+                                if (!Directory.Exists(text))
+                                {
+                                    DirectoryInfo info2 = Directory.CreateDirectory(text);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            text = this.destinationTextBox.Text;
+                        }
+                        if (length == 3)
+                        {
+                            length = 2;
+                        }
+                        if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
+                        {
+                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (num4 != -1)
+                            {
+                                num4 = str5.IndexOf('\\');
+                                while (num4 != -1)
+                                {
+                                    string str6 = str5.Substring(0, num4);
+                                    if (!Directory.Exists(text + @"\" + str6))
+                                    {
+                                        text = text + @"\" + str6;
+                                        DirectoryInfo info3 = Directory.CreateDirectory(text);
+                                    }
+                                    else
+                                    {
+                                        text = text + @"\" + str6;
+                                    }
+                                    str5 = str5.Remove(0, num4 + 1);
+                                    num4 = str5.IndexOf('\\');
+                                }
+                            }
+                        }
+                        string str7 = string.Empty;
+                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (num5 != -1)
+                        {
+                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
+                            if ((str7 == str) || (str.Length == 0))
+                            {
+                                num2++;
+                            }
+                            else
+                            {
+                                num2 = 1;
+                            }
+                            str = str7;
+                        }
+                        else
+                        {
+                            num2 = i;
+                        }
+                        this.ReadFolderStructure(num2, 6, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
+                    }
+                    catch
+                    {
+                    }
+                }
+                string mstrOpenDestinationDirectory;
+                if (this.IsCombinedOutput)
+                {
+                    mstrOpenDestinationDirectory = Resources.ResourceStrings.GetString(25059);
+                }
+                else
+                {
+                    mstrOpenDestinationDirectory = Resources.ResourceStrings.GetString(25098);
+                }
+                mstrOpenDestinationDirectory = mstrOpenDestinationDirectory + Resources.ResourceStrings.GetString(25167) + this.destinationTextBox.Text.Trim();
+                try
+                {
+                    string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
+                    this.AppendLogLine(strLogCaptureFileName);
+                    if (this.IsCombinedOutput)
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
+                    }
+                    else
+                    {
+                        this.AppendLogLine(Resources.ResourceStrings.GetString(25328));
+                    }
+                }
+                catch
+                {
+                }
+                string strSpecifiedEMLEmailFiles = this.destinationTextBox.Text;
+                this.ResetControls();
+                TopMostMessageBox.Show(mstrOpenDestinationDirectory, this.messageCaption);
+                if (this.ShowFinalDialog)
+                {
+                    mstrOpenDestinationDirectory = Resources.ResourceStrings.GetString(26544);
+                    TopMostMessageBox.Show(mstrOpenDestinationDirectory, this.messageCaption);
+                }
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
+                if (File.Exists(path))
+                {
+                    Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
+                }
+                if (Directory.Exists(strSpecifiedEMLEmailFiles))
+                {
+                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), strSpecifiedEMLEmailFiles);
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+        }
+    }
+}

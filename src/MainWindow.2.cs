@@ -1,0 +1,639 @@
+using System;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Clients.Imap;
+using Aspose.Email.PersonalInfo;
+using MailBee.ImapMail;
+using Microsoft.Identity.Client;
+using Microsoft.Win32;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace MSGDuplicatesRemover
+{
+    public partial class MainWindow : Form
+    {
+        private void ResetControls()
+        {
+            try
+            {
+                bool flag = mainPanel.InvokeRequired;
+                if (!flag)
+                {
+                    workerThread = null;
+                    actionButton.Enabled = true;
+                    progressBar.Visible = false;
+                    MessageLabel.Visible = false;
+                    actionButton.Text = Resources.ResourceStrings.GetString(2806);
+                    IsCombinedOutput = false;
+                    dateCombo.Enabled = true;
+                    flag = operationMode == 30 || operationMode == 31 || operationMode == 32;
+                    if (flag)
+                    {
+                        flag = SkipFolderCreationCheckBox.Checked;
+                        if (flag)
+                        {
+                            actionButton.Text = Resources.ResourceStrings.GetString(2823);
+                        }
+                    }
+                    flag = operationMode == 0 || operationMode == 5 || operationMode == 12 || operationMode == 20 || operationMode == 22 || operationMode == 23 || operationMode == 25 || operationMode == 26 || operationMode == 27 || operationMode == 28;
+                    if (flag)
+                    {
+                        SourceComboBox.Enabled = false;
+                        SourceComboBox.Visible = false;
+                        filterLabel2.Visible = false;
+                    }
+                    else
+                    {
+                        SourceComboBox.Visible = true;
+                        filterLabel2.Visible = true;
+                        SourceComboBox.Enabled = true;
+                    }
+                    flag = operationMode == 13 || operationMode == 14 || operationMode == 29 || operationMode == 30 || operationMode == 31 || operationMode == 32 || operationMode == 33 || operationMode == 34 || operationMode == 35 || operationMode == 36;
+                    if (flag)
+                    {
+                        try
+                        {
+                            Client.Dispose();
+                        }
+                        catch
+                        {
+                        }
+                        Client = null;
+                        statusText2 = Resources.ResourceStrings.GetString(5633);
+                        SourceComboBox.Enabled = false;
+                        SourceComboBox.Visible = false;
+                        filterLabel2.Visible = false;
+                        filterLabel.Visible = false;
+                        destinationTextBox.Visible = false;
+                        browseButton.Visible = false;
+                        dateFilterLabel.Visible = true;
+                        userNameTextBox.Visible = true;
+                        flag = operationMode == 30;
+                        if (flag)
+                        {
+                            passwordLabel.Visible = false;
+                            passwordTextBox.Visible = false;
+                        }
+                        else
+                        {
+                            passwordLabel.Visible = true;
+                            passwordTextBox.Visible = true;
+                        }
+                        userNameTextBox.Enabled = true;
+                        passwordTextBox.Enabled = true;
+                        extraTextBox.Enabled = true;
+                        portTextBox.Enabled = true;
+                    }
+                    destinationTextBox.Enabled = true;
+                    browseButton.Enabled = true;
+                    destinationTextBox.Text = "";
+                    folderCreated = false;
+                }
+                else
+                {
+                    MainWindow.CompleteHandler method = new MainWindow.CompleteHandler(ResetControls);
+                    object obj = base.Invoke(method);
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private void OnContextMenuItemClick(object sender, EventArgs e)
+        {
+            bool flag = !(sender is ToolStripItem);
+            if (!flag)
+            {
+                ToolStripItem item = (ToolStripItem)sender;
+                flag = item.Text == Resources.ResourceStrings.GetString(21866);
+                if (flag)
+                {
+                    ResultsGrid.Rows[(int)gridContextMenu.Tag].Cells[1].Value = "";
+                }
+                else ResultsGrid.Rows[(int)gridContextMenu.Tag].Cells[1].Value = item.Text;
+            }
+        }
+
+        private void StartMailboxScan()
+        {
+            try
+            {
+                bool flag = mainPanel.InvokeRequired;
+                if (!flag)
+                {
+                    actionButton.Enabled = true;
+                    workerThread = new Thread(ImportMboxFiles2);
+                    flag = workerThread != null;
+                    if (flag)
+                    {
+                        actionButton.Text = Resources.ResourceStrings.GetString(3083);
+                        browseButton.Enabled = false;
+                        userNameTextBox.Enabled = false;
+                        passwordTextBox.Enabled = false;
+                    }
+                    workerThread.Start();
+                }
+                else
+                {
+                    MainWindow.StartMailboxScanCallback method = new MainWindow.StartMailboxScanCallback(StartMailboxScan);
+                    object obj = base.Invoke(method);
+                }
+            }
+            catch
+            {
+                ResetControls();
+            }
+        }
+
+        public void ExchangeServerOption()
+        {
+            string text;
+            MessageBoxButtons messageBoxButtons;
+            try
+            {
+                bool flag = userNameTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty || extraTextBox.Text.Trim() == string.Empty;
+                if (flag)
+                {
+                    text = Resources.ResourceStrings.GetString(21881);
+                    messageBoxButtons = MessageBoxButtons.OK;
+                    MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                }
+                else
+                {
+                    try
+                    {
+                        flag = SkipFolderCreationCheckBox.Checked;
+                        if (flag)
+                        {
+                            RunDuplicateScan(0);
+                        }
+                        else UpdateProgress(-1);
+                        int num = (int)ServicePointManager.SecurityProtocol;
+                        try
+                        {
+                            flag = num != 0;
+                            if (flag)
+                            {
+                                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        string text2 = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
+                        int num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
+                        flag = num2 == -1;
+                        if (flag)
+                        {
+                            num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(22073));
+                        }
+                        string text3 = string.Empty;
+                        string text4 = string.Empty;
+                        flag = num2 != -1;
+                        if (flag)
+                        {
+                            text4 = userNameTextBox.Text.Substring(0, num2);
+                            text3 = userNameTextBox.Text.Substring(num2 + 1);
+                        }
+                        else
+                        {
+                            text3 = userNameTextBox.Text;
+                        }
+                        try
+                        {
+                            text4 = text4.Trim();
+                            text3 = text3.Trim();
+                        }
+                        catch
+                        {
+                        }
+                        Client = EWSClient.GetEWSClient(text2, text3, passwordTextBox.Text, text4);
+                        Client.UseSlashAsFolderSeparator = true;
+                        mailboxInfo = Client.GetMailboxInfo();
+                        flag = Client == null;
+                        if (flag)
+                        {
+                            text = Resources.ResourceStrings.GetString(22076);
+                            messageBoxButtons = MessageBoxButtons.OK;
+                            MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                            ResetControls();
+                            return;
+                        }
+                        connectedMailboxInfo = mailboxInfo;
+                        flag = SkipFolderCreationCheckBox.Checked;
+                        if (flag)
+                        {
+                            try
+                            {
+                                Contacts = Client.GetMailboxes();
+                                isLoggedIn = true;
+                                RunDuplicateScan(1);
+                                return;
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else isLoggedIn = false;
+                    }
+                    catch (Exception)
+                    {
+                        flag = Client == null;
+                        if (flag)
+                        {
+                            text = Resources.ResourceStrings.GetString(22076);
+                            messageBoxButtons = MessageBoxButtons.OK;
+                            DialogResult dialogResult = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                            ResetControls();
+                            return;
+                        }
+                    }
+                    StartImapScan();
+                }
+            }
+            catch (Exception)
+            {
+                text = Resources.ResourceStrings.GetString(22193);
+                messageBoxButtons = MessageBoxButtons.OK;
+                DialogResult dialogResult2 = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                ResetControls();
+            }
+        }
+
+        private void StartImapScan()
+        {
+            try
+            {
+                bool flag = mainPanel.InvokeRequired;
+                if (!flag)
+                {
+                    actionButton.Enabled = true;
+                    workerThread = new Thread(ImportMboxFiles);
+                    flag = workerThread != null;
+                    if (flag)
+                    {
+                        actionButton.Text = Resources.ResourceStrings.GetString(3083);
+                        browseButton.Enabled = false;
+                        userNameTextBox.Enabled = false;
+                        passwordTextBox.Enabled = false;
+                        extraTextBox.Enabled = false;
+                    }
+                    workerThread.Start();
+                }
+                else
+                {
+                    MainWindow.StartHandler method = new MainWindow.StartHandler(StartImapScan);
+                    object obj = base.Invoke(method);
+                }
+            }
+            catch
+            {
+                ResetControls();
+            }
+        }
+
+        public void IMAPOption()
+        {
+        }
+
+        private bool ValidateImapConnection()
+        {
+            MailBee.ImapMail.Imap imap = null;
+            bool result = false;
+            bool flag = userNameTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty;
+            bool result2;
+            if (flag)
+            {
+                string text2 = string.Empty;
+                flag = operationMode == 13;
+                if (flag)
+                {
+                    text2 = Resources.ResourceStrings.GetString(22266);
+                }
+                else
+                {
+                    flag = operationMode == 14;
+                    if (flag)
+                    {
+                        text2 = Resources.ResourceStrings.GetString(22361);
+                    }
+                    else
+                    {
+                        flag = operationMode == 33;
+                        if (flag)
+                        {
+                            text2 = Resources.ResourceStrings.GetString(22456);
+                        }
+                        else
+                        {
+                            flag = operationMode == 34;
+                            if (flag)
+                            {
+                                text2 = Resources.ResourceStrings.GetString(22555);
+                            }
+                            else
+                            {
+                                flag = operationMode == 35;
+                                if (flag)
+                                {
+                                    text2 = Resources.ResourceStrings.GetString(22658);
+                                }
+                                else
+                                {
+                                    flag = operationMode == 36;
+                                    if (flag)
+                                    {
+                                        text2 = Resources.ResourceStrings.GetString(22773);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                DialogResult dialogResult = MessageBox.Show(text2, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                ResetControls();
+                result2 = false;
+            }
+            else
+            {
+                string originalFolderName = destinationTextBox.Text;
+                try
+                {
+                    UpdateProgress(-1);
+                    string value = string.Empty;
+                    flag = (operationMode == 13 || operationMode == 33);
+                    if (flag)
+                    {
+                        value = Resources.ResourceStrings.GetString(22868);
+                        host = Resources.ResourceStrings.GetString(22889);
+                        port = 993;
+                    }
+                    else
+                    {
+                        flag = (operationMode == 14);
+                        if (flag)
+                        {
+                            value = Resources.ResourceStrings.GetString(22918);
+                            host = Resources.ResourceStrings.GetString(22939);
+                            port = 993;
+                        }
+                        else
+                        {
+                            flag = (operationMode == 34);
+                            if (flag)
+                            {
+                                value = Resources.ResourceStrings.GetString(3025);
+                                host = Resources.ResourceStrings.GetString(22978);
+                                port = 993;
+                            }
+                            else
+                            {
+                                flag = (operationMode == 35);
+                                if (flag)
+                                {
+                                    value = userNameTextBox.Text.Trim();
+                                    host = Resources.ResourceStrings.GetString(23035);
+                                    port = 993;
+                                }
+                                else
+                                {
+                                    flag = (operationMode == 36);
+                                    if (flag)
+                                    {
+                                        flag = (extraTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty);
+                                        if (flag)
+                                        {
+                                            string text2 = string.Empty;
+                                            flag = (extraTextBox.Text.Trim() == string.Empty);
+                                            if (flag)
+                                            {
+                                                text2 = Resources.ResourceStrings.GetString(23098);
+                                            }
+                                            else
+                                            {
+                                                text2 = Resources.ResourceStrings.GetString(23155);
+                                            }
+                                            MessageBoxButtons buttons2 = MessageBoxButtons.OK;
+                                            DialogResult dialogResult2 = MessageBox.Show(text2, messageCaption, buttons2, MessageBoxIcon.Exclamation);
+                                            ResetControls();
+                                            return false;
+                                        }
+                                        value = string.Empty;
+                                        host = extraTextBox.Text;
+                                        bool flag2 = int.TryParse(portTextBox.Text, out port);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    userName = userNameTextBox.Text;
+                    password = passwordTextBox.Text;
+                    string text3 = userName;
+                    imap = new MailBee.ImapMail.Imap();
+                    flag = imap.Connect(host, port);
+                    if (flag)
+                    {
+                        bool flag3 = false;
+                        flag = userName.ToLower().Trim().Contains(value);
+                        if (flag)
+                        {
+                            flag3 = imap.Login(text3, password);
+                        }
+                        else
+                        {
+                            flag3 = imap.Login(text3 + value, password);
+                            text3 += value;
+                        }
+                        flag = flag3;
+                        if (flag)
+                        {
+                            bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                            FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
+                            flag = (folderCollection.Count == 0);
+                            if (flag)
+                            {
+                                flag = imap.CreateFolder(originalFolderName);
+                                if (!flag)
+                                {
+                                    result = true;
+                                }
+                                flag = result;
+                                if (flag)
+                                {
+                                    originalFolderName = Resources.ResourceStrings.GetString(23231) + originalFolderName;
+                                    flag = imap.CreateFolder(originalFolderName);
+                                    if (flag)
+                                    {
+                                        result = false;
+                                        SetLogText(originalFolderName);
+                                        folderCreated = true;
+                                    }
+                                }
+                            }
+                            flag = !result;
+                            if (flag)
+                            {
+                                userName = text3;
+                            }
+                        }
+                        else
+                        {
+                            result = true;
+                        }
+                        imap.Disconnect();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    result = true;
+                    flag = ex.Message.IndexOf(Resources.ResourceStrings.GetString(23244), 0) != -1;
+                    if (flag)
+                    {
+                        originalFolderName = Resources.ResourceStrings.GetString(23231) + originalFolderName;
+                        flag = imap.CreateFolder(originalFolderName);
+                        if (flag)
+                        {
+                            result = false;
+                            SetLogText(originalFolderName);
+                            folderCreated = true;
+                        }
+                    }
+                }
+                flag = result;
+                if (flag)
+                {
+                    flag = (operationMode == 34);
+                    if (flag)
+                    {
+                        host = Resources.ResourceStrings.GetString(23351);
+                        port = 993;
+                    }
+                    else
+                    {
+                        flag = (operationMode == 35);
+                        if (flag)
+                        {
+                            host = Resources.ResourceStrings.GetString(23408);
+                            port = 993;
+                        }
+                    }
+                    result = false;
+                    try
+                    {
+                        originalFolderName = destinationTextBox.Text;
+                        imap = new MailBee.ImapMail.Imap();
+                        flag = imap.Connect(host, port);
+                        if (flag)
+                        {
+                            bool flag3 = imap.Login(userName, password);
+                            flag = flag3;
+                            if (flag)
+                            {
+                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
+                                flag = (folderCollection.Count == 0);
+                                if (flag)
+                                {
+                                    flag = imap.CreateFolder(originalFolderName);
+                                    if (!flag)
+                                    {
+                                        result = true;
+                                    }
+                                    flag = result;
+                                    if (flag)
+                                    {
+                                        originalFolderName = Resources.ResourceStrings.GetString(23231) + originalFolderName;
+                                        flag = imap.CreateFolder(originalFolderName);
+                                        if (flag)
+                                        {
+                                            result = false;
+                                            SetLogText(originalFolderName);
+                                            folderCreated = true;
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                result = true;
+                            }
+                            bool flag2 = imap.Disconnect();
+                        }
+                    }
+                    catch
+                    {
+                        result = true;
+                    }
+                }
+                flag = (result && operationMode == 35);
+                if (flag)
+                {
+                    flag = (operationMode == 35);
+                    if (flag)
+                    {
+                        host = Resources.ResourceStrings.GetString(23471);
+                        port = 993;
+                    }
+                    result = false;
+                    try
+                    {
+                        originalFolderName = destinationTextBox.Text;
+                        imap = new MailBee.ImapMail.Imap();
+                        flag = imap.Connect(host, port);
+                        if (flag)
+                        {
+                            bool flag3 = imap.Login(userName, password);
+                            flag = flag3;
+                            if (flag)
+                            {
+                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
+                                flag = (folderCollection.Count == 0);
+                                if (flag)
+                                {
+                                    flag = imap.CreateFolder(originalFolderName);
+                                    if (!flag)
+                                    {
+                                        result = true;
+                                    }
+                                    flag = result;
+                                    if (flag)
+                                    {
+                                        originalFolderName = Resources.ResourceStrings.GetString(23231) + originalFolderName;
+                                        flag = imap.CreateFolder(originalFolderName);
+                                        if (flag)
+                                        {
+                                            result = false;
+                                            SetLogText(originalFolderName);
+                                            folderCreated = true;
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                result = true;
+                            }
+                            bool flag2 = imap.Disconnect();
+                        }
+                    }
+                    catch
+                    {
+                        result = true;
+                    }
+                }
+                flag = result;
+                result2 = !flag;
+            }
+            return result2;
+        }
+    }
+}

@@ -1,0 +1,193 @@
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange.WebService;
+using Microsoft.Identity.Client;
+using Resources;
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Windows.Forms;
+
+namespace MSGDuplicatesRemover
+{
+    public partial class MainWindow : Form
+    {
+        public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+
+        public delegate void _FillTree();
+
+        private delegate void ProgressValueCallback(int Total);
+
+        private delegate void ApplyStateDelegate(int iScreenNo);
+
+        private delegate void LogTextCallback(string strPath);
+
+        private delegate void StatusMessageCallback(int Total);
+
+        private delegate void RefreshTreeViewDelegate();
+
+        private delegate void ScanProgressCallback(int Total);
+
+        private delegate void StartMailboxScanCallback();
+
+        private delegate void CancelHandler();
+
+        private delegate void StartHandler();
+
+        private delegate void BeginProcessingDelegate();
+
+        private delegate void CompleteHandler();
+
+        private delegate void DisplayDataHandler(string strData, bool blHide);
+
+        private async void ConnectOffice365Mailbox()
+        {
+            try
+            {
+                bool isInputValid = operationMode != 30 || userNameTextBox.Text.Trim() != string.Empty;
+                if (!isInputValid)
+                {
+                    string resource = ResourceStrings.GetString(39714);
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                }
+                else
+                {
+                    isInputValid = operationMode == 30 || (userNameTextBox.Text.Trim() != string.Empty && passwordTextBox.Text.Trim() != string.Empty);
+                    if (!isInputValid)
+                    {
+                        string resource = ResourceStrings.GetString(39767);
+                        MessageBoxButtons buttons = MessageBoxButtons.OK;
+                        MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                        ResetControls();
+                    }
+                    else
+                    {
+                        try
+                        {
+                            bool flag = SkipFolderCreationCheckBox.Checked;
+                            if (flag)
+                            {
+                                RunDuplicateScan(0);
+                            }
+                            else
+                            {
+                                UpdateProgress(-1);
+                            }
+
+                            NetworkCredential networkCredential = null;
+                            SecurityProtocolType securityProtocol2 = ServicePointManager.SecurityProtocol;
+                            int num2 = (int)securityProtocol2;
+                            if (num2 != 0)
+                            {
+                                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+                            }
+
+                            if (operationMode == 30)
+                            {
+                                IPublicClientApplication publicClientApplication = PublicClientApplicationBuilder.Create(LicenseState).WithRedirectUri(ResourceStrings.GetString(39842)).WithAuthority(AzureCloudInstance.AzurePublic, ResourceStrings.GetString(39881), true).Build();
+                                IPublicClientApplication clientApplication = publicClientApplication;
+                                string[] array = new string[1];
+                                array[0] = ResourceStrings.GetString(30994);
+                                string[] scopes = array;
+                                AuthenticationResult authResult = await clientApplication.AcquireTokenInteractive(scopes).ExecuteAsync();
+                                string accessToken = authResult.AccessToken;
+                                oauthCredential = new OAuthNetworkCredential(accessToken);
+                                authClient = clientApplication;
+                            }
+                            else
+                            {
+                                string userName = userNameTextBox.Text;
+                                string password = passwordTextBox.Text;
+                                networkCredential = new NetworkCredential(userName, password, "");
+                            }
+
+                            List<string> list = new List<string>();
+                            list.Add(ResourceStrings.GetString(34845));
+                            list.Add(ResourceStrings.GetString(39894));
+                            list.Add(ResourceStrings.GetString(39981));
+                            list.Add(ResourceStrings.GetString(40070));
+                            list.Add(ResourceStrings.GetString(40171));
+                            list.Add(ResourceStrings.GetString(40264));
+                            for (int j = 0; j < list.Count; j++)
+                            {
+                                try
+                                {
+                                    if (operationMode == 30)
+                                    {
+                                        Client = EWSClient.GetEWSClient(list[j], oauthCredential);
+                                    }
+                                    else
+                                    {
+                                        Client = EWSClient.GetEWSClient(list[j], networkCredential);
+                                    }
+
+                                    exchangeServiceUrl = list[j];
+                                    break;
+                                }
+                                catch
+                                {
+                                }
+                            }
+
+                            Client.UseSlashAsFolderSeparator = true;
+                            mailboxInfo = Client.GetMailboxInfo(userNameTextBox.Text);
+                            bool flag2 = Client != null;
+                            if (!flag2)
+                            {
+                                string resource = ResourceStrings.GetString(40349);
+                                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                                MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                                ResetControls();
+                                return;
+                            }
+                            else
+                            {
+                                connectedMailboxInfo = mailboxInfo;
+                                flag = SkipFolderCreationCheckBox.Checked;
+                                if (flag)
+                                {
+                                    try
+                                    {
+                                        Contacts = Client.GetMailboxes();
+                                        isLoggedIn = true;
+                                        RunDuplicateScan(1);
+                                        return;
+                                    }
+                                    catch
+                                    {
+                                    }
+                                }
+                                else
+                                {
+                                    isLoggedIn = false;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                            bool flag2 = Client != null;
+                            if (!flag2)
+                            {
+                                string resource = ResourceStrings.GetString(40349);
+                                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                                DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                                ResetControls();
+                                return;
+                            }
+                        }
+
+                        StartMailboxScan();
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                string resource2 = ResourceStrings.GetString(22193);
+                MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
+                DialogResult dialogResult2 = MessageBox.Show(resource2, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                ResetControls();
+            }
+        }
+    }
+}

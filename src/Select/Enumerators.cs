@@ -1,0 +1,12 @@
+namespace MSGDuplicatesRemover
+{
+    public enum OPIMType
+    {
+        MBox,
+        VCard,
+        Text,
+        Directory,
+        Info,
+        PkgInfo
+    }
+}

@@ -1,0 +1,2111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+
+using Aspose.Email;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Imap;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Storage.Pst;
+using Aspose.Email.Storage.Mbox;
+using Aspose.Email.Mapi;
+using Aspose.Email.Printing;
+
+using MailBee.ImapMail;
+
+using Thread = System.Threading.Thread;
+
+namespace MSGDuplicatesRemover
+{
+    public partial class MainWindow : Form
+    {
+        public void ReadFolderStructure(int num, int iSavingType, FolderInfo folderInfo_Write, string folderPath, string strTreePath, string strCurrentFolder,
+        ExchangeFolderInfo parentOffice365Folder, ImapClient clientImapTarget, Imap clientImapTargetX)
+        {
+            try
+            {
+                int iNumberDuplicatesFound = 0;
+
+                ExchangeFolderInfo destFolderObject = parentOffice365Folder;
+
+                if (iSavingType == 22 || iSavingType == 4)
+                {
+                    string strPstFolder = string.Empty;
+                    int iSep2 = folderPath.LastIndexOf('\\');
+                    if (iSep2 != -1)
+                    {
+                        strPstFolder = folderPath.Substring(iSep2 + 1);
+                    }
+
+                    if (iSavingType == 22)
+                    {
+                        OpimLogger.WriteOPIM(folderPath + @"\" + strPstFolder + ".txt", OPIMType.MBox);
+                    }
+                    else
+                    {
+                        string strOut = folderPath + @"\" + strPstFolder + ".txt";
+                        if(File.Exists(strOut)==false)
+                        {
+                            if(mboxWriter!=null)
+                            {
+                                mboxWriter.Dispose();
+                                mboxWriter = null;
+                            }
+                            mboxWriter = new MboxrdStorageWriter(strOut, false);
+                        }
+                    }
+                }
+                else
+                {
+                    if (iSavingType == 12) // Mbox
+                    {
+                        string strPstFolder = string.Empty;
+                        int iSep2 = folderPath.LastIndexOf('\\');
+                        if (iSep2 != -1)
+                        {
+                            strPstFolder = folderPath.Substring(iSep2 + 1);
+                            strPstFolder = strPstFolder.Replace(@":", @"");
+                        }
+
+                        int iSep1 = folderPath.ToString().LastIndexOf('\\');
+
+                        string tempParentFolderPath = folderPath.Substring(0, iSep1);
+
+                        tempParentFolderPath = tempParentFolderPath + @"\" + strPstFolder;
+                    }
+                }
+
+                try
+                {
+                    seenAddresses.Clear();
+
+                    int iNumberFilesProcessed = 0;
+                    int iTotNum = 0;
+                    string strFilePath = strTreePath.ToString();
+
+                    FileAttributes fileAttributes;
+
+                    fileAttributes = File.GetAttributes(strFilePath);
+
+                    bool bFolder = false;
+
+                    string[] arrFilePaths;
+
+                    if (fileAttributes.ToString().IndexOf("Directory") != -1 || fileAttributes == FileAttributes.Directory)
+                    {
+                        arrFilePaths = Directory.GetFiles(strFilePath, "*.eml", SearchOption.TopDirectoryOnly);
+
+                        num = 0;
+                        bFolder = true;
+
+                        for (int jt = 0; jt < arrFilePaths.Length; jt++)
+                        {
+                            if (cancelRequested) break;
+
+                            string strTest = arrFilePaths[jt];
+                            if (strTest.ToLower().EndsWith(".msg") == true)
+                            {
+                                iTotNum++;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        arrFilePaths = new string[1];
+                        arrFilePaths[0] = strTreePath;
+                        iTotNum++;
+                    }
+
+                    bool bProgress = false;
+                    int iFoundDuplicate = -1;
+                    List<int> duplicateNumbers = new List<int>();
+
+                    for (int t = 0; t < 7; )
+                    {
+                        string eStr = @"Attempt: " + t.ToString() + @" Processed so far:";
+
+                        if (t > 0) SetPathStatus(eStr, false);
+
+                        t++;
+
+                        for (int w = 0; w < arrFilePaths.Length; w++)
+                        {
+                            try
+                            {
+                                // Check duplicates also if needed
+                                if (t > 1)
+                                {
+                                    if (duplicateNumbers.Count == 0) break;
+
+                                    bool bSholdBreak = false;
+                                    for (int pr = 0; pr < duplicateNumbers.Count; pr++)
+                                    {
+                                        if (w == duplicateNumbers[pr])
+                                        {
+                                            iFoundDuplicate = pr;
+                                            bSholdBreak = true;
+                                            break;
+                                        }
+                                    }
+                                    if (bSholdBreak == false) continue;
+                                }
+
+                                strTreePath = arrFilePaths[w];
+
+                                if (strTreePath.ToLower().EndsWith(".eml") == true)
+                                {
+                                    if (ShowFinalDialog == true)
+                                    {
+                                        if (num >= 25) break;
+                                    }
+
+                                    if (IsCombinedOutput == true) break;
+
+                                    UpdateProgress(num); num++;
+
+                                    MailMessage eml = MailMessage.Load(strTreePath);
+
+                                    MapiMessage mapiMsg_Copy_Compare = MapiMessage.FromMailMessage(eml, MapiConversionOptions.UnicodeFormat);
+
+                                    try
+                                    {
+                                        mapiMsg_Copy_Compare.DeliveryTime = mapiMsg_Copy_Compare.ClientSubmitTime;
+                                    }
+                                    catch { }
+
+                                    MailMessage mailMsg_Copy = eml;
+
+                                    bool bSaveItem = true;
+
+                                    if (advancedCheck.Checked == true)
+                                    {
+                                        try
+                                        {
+                                            bSaveItem = MatchesFilters(mapiMsg_Copy_Compare, mailMsg_Copy.From.ToString(), mailMsg_Copy.Date);
+                                        }
+                                        catch
+                                        {
+                                            bSaveItem = true;
+                                        }
+                                    }
+
+                                    if (bSaveItem == true)
+                                    {
+                                        #region Save as PST
+                                        if (iSavingType == 0)
+                                        {
+                                            folderInfo_Write.AddMessage(mapiMsg_Copy_Compare);
+
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        #region Save in MSG file
+                                        else if (iSavingType == 1)
+                                        {
+                                            string strFileName = string.Empty;
+                                            string strMSGFileName = string.Empty;
+
+                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                            strMSGFileName = folderPath + @"\" + strFileName + ".msg";
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                strMSGFileName = string.Empty;
+                                                strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".msg";
+                                            }
+
+                                            // Check if path length is more than 260, then truncate down
+                                            try
+                                            {
+                                                using (FileStream fsw = File.Create(strMSGFileName))
+                                                {
+                                                    File.Create(strMSGFileName).Close();
+                                                }
+                                            }
+                                            catch { }
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                File.Delete(strMSGFileName);
+                                            }
+                                            else
+                                            {
+                                                strMSGFileName = folderPath + @"\" + num.ToString() + ".msg";
+                                            }
+
+                                            MsgSaveOptions saveOp = new MsgSaveOptions(MailMessageSaveType.OutlookMessageFormatUnicode);
+                                            saveOp.PreserveOriginalDates = true;
+
+                                            mailMsg_Copy.Save(strMSGFileName, saveOp);
+
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        #region Save as MHTML
+                                        else if (iSavingType == 3)
+                                        {
+                                            if (operationMode == 7)
+                                            {
+                                                string strFileName = string.Empty;
+                                                string strMSGFileName = string.Empty;
+
+                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                strMSGFileName = folderPath + @"\" + strFileName + ".mhtml";
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    strMSGFileName = string.Empty;
+                                                    strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".mhtml";
+                                                }
+
+                                                // Check if path length is more than 260, then truncate down
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strMSGFileName))
+                                                    {
+                                                        File.Create(strMSGFileName).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    File.Delete(strMSGFileName);
+                                                }
+                                                else
+                                                {
+                                                    strMSGFileName = folderPath + @"\" + num.ToString() + ".mhtml";
+                                                }
+
+                                                mailMsg_Copy.Save(strMSGFileName, SaveOptions.DefaultMhtml);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            else
+                                            {
+                                                string strResultPath = folderPath + @"\html_" + num.ToString() + ".msg";
+
+                                                try
+                                                {
+                                                    mailMsg_Copy.BodyEncoding = System.Text.Encoding.UTF8;
+                                                }
+                                                catch { }
+
+                                                try
+                                                {
+                                                    string strFileName = string.Empty;
+                                                    string strBelmetixFileName = string.Empty;
+
+                                                    strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                    strBelmetixFileName = folderPath + @"\" + strFileName + ".html";
+
+                                                    if (File.Exists(strBelmetixFileName) == true)
+                                                    {
+                                                        strBelmetixFileName = string.Empty;
+                                                        strBelmetixFileName = folderPath + @"\" + strFileName + "_" + num + ".html";
+                                                    }
+
+                                                    // Check if path length is more than 260, then truncate down
+                                                    try
+                                                    {
+                                                        using (FileStream fsw = File.Create(strBelmetixFileName))
+                                                        {
+                                                            File.Create(strBelmetixFileName).Close();
+                                                        }
+                                                    }
+                                                    catch { }
+
+                                                    if (File.Exists(strBelmetixFileName) == true)
+                                                    {
+                                                        File.Delete(strBelmetixFileName);
+                                                    }
+                                                    else
+                                                    {
+                                                        strBelmetixFileName = folderPath + @"\" + num.ToString() + ".html";
+                                                    }
+
+                                                    mailMsg_Copy.Save(strBelmetixFileName, SaveOptions.DefaultHtml);
+
+                                                    if (File.Exists(strResultPath) == true)
+                                                        File.Delete(strResultPath);
+
+                                                    byte[] arrData = File.ReadAllBytes(strBelmetixFileName);
+
+                                                    MapiMessage mae = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+
+                                                    string strAttachment = string.Empty;
+
+                                                    foreach (MapiAttachment attachment in mae.Attachments)
+                                                    {
+                                                        try
+                                                        {
+                                                            string strItemName = string.Empty;
+
+                                                            if (attachment.LongFileName != null)
+                                                                strItemName = attachment.LongFileName;
+                                                            else if (attachment.DisplayName != null)
+                                                                strItemName = attachment.DisplayName;
+                                                            else if (attachment.FileName != null)
+                                                                strItemName = attachment.FileName;
+
+                                                            if (strItemName.Length > 0)
+                                                            {
+                                                                strAttachment = strAttachment + strItemName;
+                                                                strAttachment = strAttachment + ", ";
+                                                            }
+                                                        }
+                                                        catch { }
+                                                    }
+
+                                                    string copyText = string.Empty;
+                                                    string from = string.Empty;
+
+                                                    try
+                                                    {
+                                                        copyText = Resources.ResourceStrings.GetString(31391);
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    from = "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif;' lang='EN-US'>"
+                                                        + copyText + "</span><b>&nbsp;Date:-&nbsp;</b><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>";
+
+                                                    try
+                                                    {
+                                                        if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
+                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                        else if (mailMsg_Copy.Date.ToString().Length > 0)
+                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    try
+                                                    {
+                                                        if (mailMsg_Copy.From.ToString().Length > 0)
+                                                        {
+                                                            string temp = mailMsg_Copy.From.ToString();
+                                                            temp = temp.Replace("\r", "");
+                                                            temp = temp.Replace("\n", "");
+
+                                                            from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>From:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    try
+                                                    {
+                                                        if (mailMsg_Copy.To.ToString().Length > 0)
+                                                        {
+                                                            string temp = mailMsg_Copy.To.ToString();
+                                                            temp = temp.Replace("\r", "");
+                                                            temp = temp.Replace("\n", "");
+
+                                                            from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>To:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    try
+                                                    {
+                                                        if (mailMsg_Copy.CC.Count > 0)
+                                                        {
+                                                            string temp = mailMsg_Copy.CC.ToString();
+                                                            temp = temp.Replace("\r", "");
+                                                            temp = temp.Replace("\n", "");
+
+                                                            from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>CC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    try
+                                                    {
+                                                        if (mailMsg_Copy.Bcc.Count > 0)
+                                                        {
+                                                            string temp = mailMsg_Copy.Bcc.ToString();
+                                                            temp = temp.Replace("\r", "");
+                                                            temp = temp.Replace("\n", "");
+
+                                                            from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>BCC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    try
+                                                    {
+                                                        if (mailMsg_Copy.Subject.ToString().Length > 0)
+                                                        {
+                                                            from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Subject:</b> &lt;&lt;" + mailMsg_Copy.Subject.ToString() + "&gt;&gt;</span></p>";
+                                                        }
+                                                    }
+                                                    catch
+                                                    {
+
+                                                    }
+
+                                                    if (strAttachment.Length > 0)
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Attachment:</b> &lt;&lt;" + strAttachment.ToString() + "&gt;&gt;</span></p>";
+
+                                                    from += Resources.ResourceStrings.GetString(31166);
+                                                    from += System.Text.Encoding.UTF8.GetString(arrData);
+                                                    from += "<br/>";
+
+                                                    File.WriteAllBytes(strBelmetixFileName, System.Text.Encoding.UTF8.GetBytes(from));
+
+                                                    iNumberFilesProcessed++;
+                                                }
+                                                catch { }
+                                            }
+                                        }
+                                        #endregion
+
+                                        #region Save as EML file
+                                        else if (iSavingType == 2)
+                                        {
+                                            string strFileName = string.Empty;
+                                            string strMSGFileName = string.Empty;
+
+                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                            strMSGFileName = folderPath + @"\" + strFileName + ".eml";
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                strMSGFileName = string.Empty;
+                                                strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
+                                            }
+
+                                            // Check if path length is more than 260, then truncate down
+                                            try
+                                            {
+                                                using (FileStream fsw = File.Create(strMSGFileName))
+                                                {
+                                                    File.Create(strMSGFileName).Close();
+                                                }
+                                            }
+                                            catch { }
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                File.Delete(strMSGFileName);
+                                            }
+                                            else
+                                            {
+                                                strMSGFileName = folderPath + @"\" + num.ToString() + ".eml";
+                                            }
+
+                                            if (operationMode == 3)
+                                            {
+                                                strMSGFileName = strMSGFileName + Resources.ResourceStrings.GetString(31793);
+                                            }
+
+                                            mailMsg_Copy.Save(strMSGFileName, SaveOptions.DefaultEml);
+
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        #region Mbox
+                                        else if (iSavingType == 4)
+                                        {
+                                            mboxWriter.WriteMessage(mailMsg_Copy);
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        else if (iSavingType == 6)
+                                        {
+                                            string strBelmetixFileName = folderPath + @"\html_" + num.ToString() + ".msg";
+
+                                            try
+                                            {
+                                                mailMsg_Copy.BodyEncoding = System.Text.Encoding.UTF8;
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                string strResultPath = folderPath + @"\html_" + num.ToString() + ".html";
+
+                                                mailMsg_Copy.Save(strResultPath, SaveOptions.DefaultHtml);
+
+                                                if (File.Exists(strBelmetixFileName) == true) File.Delete(strBelmetixFileName);
+
+                                                byte[] arrData = File.ReadAllBytes(strResultPath);
+
+                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+
+                                                string strAttachment = string.Empty;
+
+                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                {
+                                                    try
+                                                    {
+                                                        string strItemName = string.Empty;
+
+                                                        if (attachment.LongFileName != null)
+                                                            strItemName = attachment.LongFileName;
+                                                        else if (attachment.DisplayName != null)
+                                                            strItemName = attachment.DisplayName;
+                                                        else if (attachment.FileName != null)
+                                                            strItemName = attachment.FileName;
+
+                                                        if (strItemName.Length > 0)
+                                                        {
+                                                            strAttachment = strAttachment + strItemName;
+                                                            strAttachment = strAttachment + ", ";
+                                                        }
+                                                    }
+                                                    catch { }
+                                                }
+
+                                                string copyText = string.Empty;
+                                                string from = string.Empty;
+
+                                                try
+                                                {
+                                                    copyText = Resources.ResourceStrings.GetString(31391);
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                from = "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif;' lang='EN-US'>"
+                                                    + copyText + "</span><b>&nbsp;Date:-&nbsp;</b><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>";
+
+                                                try
+                                                {
+                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    else if (mailMsg_Copy.Date.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.From.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.From.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>From:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.To.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.To.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>To:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.CC.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.CC.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>CC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Bcc.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.Bcc.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>BCC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Subject.ToString().Length > 0)
+                                                    {
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Subject:</b> &lt;&lt;" + mailMsg_Copy.Subject.ToString() + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                if (strAttachment.Length > 0)
+                                                    from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Attachment:</b> &lt;&lt;" + strAttachment.ToString() + "&gt;&gt;</span></p>";
+
+                                                from += Resources.ResourceStrings.GetString(31166);
+                                                from += System.Text.Encoding.UTF8.GetString(arrData);
+                                                from += "<br/>";
+
+                                                File.WriteAllBytes(strResultPath, System.Text.Encoding.UTF8.GetBytes(from));
+
+                                                string strFileName = string.Empty;
+                                                string strMSGFileName = string.Empty;
+
+                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31796);
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    strMSGFileName = string.Empty;
+                                                    strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31796);
+                                                }
+
+                                                // Check if path length is more than 260, then truncate down
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strMSGFileName))
+                                                    {
+                                                        File.Create(strMSGFileName).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    File.Delete(strMSGFileName);
+                                                }
+                                                else
+                                                {
+                                                    strMSGFileName = folderPath + @"\" + num.ToString() + Resources.ResourceStrings.GetString(31805);
+                                                }
+
+                                                MailPrinter printer = new MailPrinter();
+                                                printer.FormattingFlags = MessageFormattingFlags.None;
+                                                printer.Print(mailMsg_Copy, strMSGFileName, PrintFormat.Tiff);
+
+                                                if (File.Exists(strResultPath) == true) File.Delete(strResultPath);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 7)
+                                        {
+                                            string strBelmetixFileName = folderPath + @"\html_" + num.ToString() + ".msg";
+
+                                            try
+                                            {
+                                                mailMsg_Copy.BodyEncoding = System.Text.Encoding.UTF8;
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                string strResultPath = folderPath + @"\html_" + num.ToString() + ".html";
+
+                                                mailMsg_Copy.Save(strResultPath, SaveOptions.DefaultHtml);
+
+                                                if (File.Exists(strBelmetixFileName) == true) File.Delete(strBelmetixFileName);
+
+                                                byte[] arrData = File.ReadAllBytes(strResultPath);
+
+                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+
+                                                string strAttachment = string.Empty;
+
+                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                {
+                                                    try
+                                                    {
+                                                        string strItemName = string.Empty;
+
+                                                        if (attachment.LongFileName != null)
+                                                            strItemName = attachment.LongFileName;
+                                                        else if (attachment.DisplayName != null)
+                                                            strItemName = attachment.DisplayName;
+                                                        else if (attachment.FileName != null)
+                                                            strItemName = attachment.FileName;
+
+                                                        if (strItemName.Length > 0)
+                                                        {
+                                                            strAttachment = strAttachment + strItemName;
+                                                            strAttachment = strAttachment + ", ";
+                                                        }
+                                                    }
+                                                    catch { }
+                                                }
+
+                                                string copyText = string.Empty;
+                                                string from = string.Empty;
+
+                                                try
+                                                {
+                                                    copyText = Resources.ResourceStrings.GetString(31391);
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                from = "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif;' lang='EN-US'>"
+                                                    + copyText + "</span><b>&nbsp;Date:-&nbsp;</b><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>";
+
+                                                try
+                                                {
+                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    else if (mailMsg_Copy.Date.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.From.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.From.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>From:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.To.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.To.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>To:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.CC.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.CC.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>CC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Bcc.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.Bcc.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>BCC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Subject.ToString().Length > 0)
+                                                    {
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Subject:</b> &lt;&lt;" + mailMsg_Copy.Subject.ToString() + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                if (strAttachment.Length > 0)
+                                                    from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Attachment:</b> &lt;&lt;" + strAttachment.ToString() + "&gt;&gt;</span></p>";
+
+                                                from += Resources.ResourceStrings.GetString(31166);
+                                                from += System.Text.Encoding.UTF8.GetString(arrData);
+                                                from += "<br/>";
+
+                                                File.WriteAllBytes(strResultPath, System.Text.Encoding.UTF8.GetBytes(from));
+
+                                                string strFileName = string.Empty;
+                                                string strMSGFileName = string.Empty;
+
+                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31814);
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    strMSGFileName = string.Empty;
+                                                    strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31814);
+                                                }
+
+                                                // Check if path length is more than 260, then truncate down
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strMSGFileName))
+                                                    {
+                                                        File.Create(strMSGFileName).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    File.Delete(strMSGFileName);
+                                                }
+                                                else
+                                                {
+                                                    strMSGFileName = folderPath + @"\" + num.ToString() + Resources.ResourceStrings.GetString(31814);
+                                                }
+
+                                                if (File.Exists(strResultPath) == true) File.Delete(strResultPath);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 8)
+                                        {
+                                            string strBelmetixFileName = folderPath + @"\html_" + num.ToString() + ".msg";
+
+                                            try
+                                            {
+                                                mailMsg_Copy.BodyEncoding = System.Text.Encoding.UTF8;
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                string strResultPath = folderPath + @"\html_" + num.ToString() + ".html";
+
+                                                mailMsg_Copy.Save(strResultPath, SaveOptions.DefaultHtml);
+
+                                                if (File.Exists(strBelmetixFileName) == true) File.Delete(strBelmetixFileName);
+
+                                                byte[] arrData = File.ReadAllBytes(strResultPath);
+
+                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+
+                                                string strAttachment = string.Empty;
+
+                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                {
+                                                    try
+                                                    {
+                                                        string strItemName = string.Empty;
+
+                                                        if (attachment.LongFileName != null)
+                                                            strItemName = attachment.LongFileName;
+                                                        else if (attachment.DisplayName != null)
+                                                            strItemName = attachment.DisplayName;
+                                                        else if (attachment.FileName != null)
+                                                            strItemName = attachment.FileName;
+
+                                                        // Check if directory exists... if not, create..
+                                                        string folderPathAtt = folderPath + @"\Attachments";
+                                                        if (Directory.Exists(folderPathAtt) == false)
+                                                        {
+                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                        }
+
+                                                        string fileNameWithPath = folderPathAtt + @"\" + strItemName;
+
+                                                        if (File.Exists(fileNameWithPath) == true)
+                                                        {
+                                                            string strChangedName = num + "_" + strItemName;
+                                                            strItemName = strChangedName;
+                                                            fileNameWithPath = folderPathAtt + @"\" + strItemName;
+                                                        }
+
+                                                        attachment.Save(fileNameWithPath);
+
+                                                        if (strItemName.Length > 0)
+                                                        {
+                                                            strAttachment = strAttachment + strItemName;
+                                                            strAttachment = strAttachment + ", ";
+                                                        }
+                                                    }
+                                                    catch { }
+                                                }
+
+                                                string copyText = string.Empty;
+                                                string from = string.Empty;
+
+                                                try
+                                                {
+                                                    copyText = Resources.ResourceStrings.GetString(31391);
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                from = "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>"
+                                                    + copyText + "</span><b>&nbsp;Date:-&nbsp;</b><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>";
+
+                                                try
+                                                {
+                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    else if (mailMsg_Copy.Date.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.From.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.From.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>From:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.To.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.To.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>To:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.CC.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.CC.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>CC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Bcc.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.Bcc.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>BCC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Subject.ToString().Length > 0)
+                                                    {
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Subject:</b> &lt;&lt;" + mailMsg_Copy.Subject.ToString() + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                if (strAttachment.Length > 0)
+                                                    from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Attachment:</b> &lt;&lt;" + strAttachment.ToString() + "&gt;&gt;</span></p>";
+
+                                                from += Resources.ResourceStrings.GetString(31166);
+                                                from += System.Text.Encoding.UTF8.GetString(arrData);
+                                                from += "<br/>";
+
+                                                File.WriteAllBytes(strResultPath, System.Text.Encoding.UTF8.GetBytes(from));
+
+                                                string strFileName = string.Empty;
+                                                string strMSGFileName = string.Empty;
+
+                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31990);
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    strMSGFileName = string.Empty;
+                                                    strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31990);
+                                                }
+
+                                                // Check if path length is more than 260, then truncate down
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strMSGFileName))
+                                                    {
+                                                        File.Create(strMSGFileName).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    File.Delete(strMSGFileName);
+                                                }
+                                                else
+                                                {
+                                                    strMSGFileName = folderPath + @"\" + num.ToString() + Resources.ResourceStrings.GetString(31814);
+                                                }
+
+                                                if (File.Exists(strResultPath) == true) File.Delete(strResultPath);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 9)
+                                        {
+                                            string strFileName = string.Empty;
+                                            string strMSGFileName = string.Empty;
+
+                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                            strMSGFileName = folderPath + @"\" + strFileName + ".eml";
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                strMSGFileName = string.Empty;
+                                                strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
+                                            }
+
+                                            // Check if path length is more than 260, then truncate down
+                                            try
+                                            {
+                                                using (FileStream fsw = File.Create(strMSGFileName))
+                                                {
+                                                    File.Create(strMSGFileName).Close();
+                                                }
+                                            }
+                                            catch { }
+
+                                            if (File.Exists(strMSGFileName) == true)
+                                            {
+                                                File.Delete(strMSGFileName);
+                                            }
+                                            else
+                                            {
+                                                strMSGFileName = folderPath + @"\" + num.ToString() + ".eml";
+                                            }
+
+                                            mailMsg_Copy.Save(strMSGFileName, SaveOptions.DefaultEml);
+
+                                            // Need to set the date
+                                            DateTime dateTime = mailMsg_Copy.Date;
+                                            File.SetLastWriteTime(strMSGFileName, dateTime);
+
+                                            iNumberFilesProcessed++;
+                                        }
+
+                                        else if (iSavingType == 11)
+                                        {
+                                            try
+                                            {
+                                                FileInfo fi = new FileInfo(strTreePath);
+
+                                                long size = fi.Length;
+
+                                                if (size >= 31457280)
+                                                {
+                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+
+                                                    mailMsg_Copy.Attachments.Clear();
+                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                }
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 || mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                {
+                                                    MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                    try
+                                                    {
+                                                        postedNote.BodyEncoding = System.Text.Encoding.UTF8;
+                                                        postedNote.SubjectEncoding = System.Text.Encoding.UTF8;
+                                                    }
+                                                    catch { }
+
+                                                    string strUID = Client.AppendMessage(destFolderObject.Uri, postedNote);
+
+                                                    try
+                                                    {
+                                                        Client.SetReadFlag(strUID, true);
+                                                    }
+                                                    catch { }
+
+                                                    iNumberFilesProcessed++;
+
+                                                    if (bProgress == true)
+                                                    {
+                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    string strUID = Client.AppendMessage(destFolderObject.Uri, mailMsg_Copy);
+
+                                                    try
+                                                    {
+                                                        Client.SetReadFlag(strUID, true);
+                                                    }
+                                                    catch { }
+
+                                                    iNumberFilesProcessed++;
+
+                                                    if (bProgress == true)
+                                                    {
+                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                    }
+                                                }
+                                            }
+                                            catch (Exception ex)
+                                            {
+                                                bool bRetry = false;
+
+                                                if (ex.Message.IndexOf("status code: 413", 0) != -1 || ex.Message.IndexOf("HttpRequestValidationException", 0) != -1 && operationMode == 30)
+                                                {
+                                                    bRetry = true;
+
+                                                    ConnectAndCreateFolders(iSavingType, impersonatedUser, ref destFolderObject, currentFolderPath, previousMailbox,
+                                                             isLoaded, isBusy, isProcessing, isDirty, hasErrors, isFilterEnabled);
+                                                }
+                                                else
+                                                {
+                                                    bRetry = true;
+
+                                                    Thread.Sleep(5000);
+                                                }
+
+                                                if (bRetry == true)
+                                                {
+                                                    try
+                                                    {
+                                                        if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 ||
+                                                            mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                        {
+                                                            MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                            try
+                                                            {
+                                                                postedNote.BodyEncoding = System.Text.Encoding.UTF8;
+                                                                postedNote.SubjectEncoding = System.Text.Encoding.UTF8;
+                                                            }
+                                                            catch { }
+
+                                                            string strUID = Client.AppendMessage(destFolderObject.Uri, postedNote);
+                                                            bRetry = false;
+
+                                                            try
+                                                            {
+                                                                Client.SetReadFlag(strUID, true);
+                                                            }
+                                                            catch { }
+
+                                                            iNumberFilesProcessed++;
+                                                        }
+                                                        else
+                                                        {
+                                                            string strUID = Client.AppendMessage(destFolderObject.Uri, mailMsg_Copy);
+                                                            bRetry = false;
+
+                                                            try
+                                                            {
+                                                                Client.SetReadFlag(strUID, true);
+                                                            }
+                                                            catch { }
+
+                                                            iNumberFilesProcessed++;
+                                                        }
+                                                    }
+                                                    catch { }
+
+                                                    if (bRetry == true)
+                                                    {
+                                                        if (bProgress == false)
+                                                        {
+                                                            duplicateNumbers.Add(w);
+                                                            bRetry = false;
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+
+                                        #region Mbox
+                                        else if (iSavingType == 12)
+                                        {
+                                            string strSubj = mailMsg_Copy.Body;
+
+                                            if (strSubj.IndexOf("From:", 0) != -1)
+                                            {
+                                                strSubj = strSubj.Replace("From:", "From :");
+                                                mailMsg_Copy.Body = strSubj;
+                                            }
+
+                                            mboxWriter.WriteMessage(mailMsg_Copy);
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        #region PDF files
+                                        else if (iSavingType == 13)
+                                        {
+                                            string strPdfPath = folderPath + @"\" + "Item-" + num + ".pdf";
+
+                                            ExportMessageWithAttachments(eml, mapiMsg_Copy_Compare, strPdfPath, folderPath);
+
+                                            iNumberFilesProcessed++;
+                                        }
+                                        #endregion
+
+                                        else if (iSavingType == 16)
+                                        {
+                                            string strTempPath = lastError;
+
+                                            strTempPath = strTempPath + num + @"_" + "image_exported.eml";
+
+                                            if (File.Exists(strTempPath) == true) File.Delete(strTempPath);
+
+                                            mailMsg_Copy.Save(strTempPath, SaveOptions.DefaultEml);
+
+                                            if (File.Exists(strTempPath) == true)
+                                            {
+                                                long length = new System.IO.FileInfo(strTempPath).Length;
+
+                                                string _strEmailAsTiff = string.Empty;
+
+                                                // Find just name of source file
+                                                int index = strTreePath.LastIndexOf('\\');
+                                                if (index != -1)
+                                                {
+                                                    _strEmailAsTiff = strTreePath.Substring(index + 1);
+                                                    index = _strEmailAsTiff.ToString().LastIndexOf('.');
+                                                    if(index != -1)
+                                                        _strEmailAsTiff = _strEmailAsTiff.ToString().Substring(0, index);
+                                                }
+
+                                                string strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                string strFile = folderPath + @"\" + num + @".";
+                                                strFile += strFileName + ".";
+                                                strFile += _strEmailAsTiff;
+                                                strFile += Resources.ResourceStrings.GetString(32124);
+                                                strFile += length.ToString();
+                                                strFile += Resources.ResourceStrings.GetString(32131);
+
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strFile))
+                                                    {
+                                                        File.Create(strFile).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strFile) == true)
+                                                {
+                                                    File.Delete(strFile);
+                                                }
+                                                else
+                                                {
+                                                    strFile = folderPath + @"\" + num + Resources.ResourceStrings.GetString(32124) + length.ToString() + Resources.ResourceStrings.GetString(32131);
+                                                }
+
+                                                System.IO.File.Copy(strTempPath, strFile, true);
+
+                                                File.Delete(strTempPath);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                        }
+
+                                        #region txt
+                                        else if (iSavingType == 19)
+                                        {
+                                            try
+                                            {
+                                                string strTxtPath = string.Empty;
+
+                                                strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+
+                                                if (File.Exists(strTxtPath) == false)
+                                                {
+                                                    string strToSave = Resources.ResourceStrings.GetString(32166);
+                                                    File.WriteAllText(strTxtPath, strToSave, Encoding.UTF8);
+                                                }
+
+                                                string strInfo = string.Empty;
+
+                                                strInfo = BuildMessageRow(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+
+                                                File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
+                                                File.AppendAllText(strTxtPath, strInfo);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+                                        #endregion
+
+                                        else if (iSavingType == 20)
+                                        {
+                                            string strBelmetixFileName = string.Empty;
+
+                                            strBelmetixFileName = folderPath + @"\html_" + num + ".eml";
+
+                                            try
+                                            {
+                                                mailMsg_Copy.BodyEncoding = System.Text.Encoding.UTF8;
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                string strResultPath = folderPath + @"\html_" + num + ".html";
+
+                                                mailMsg_Copy.Save(strResultPath, SaveOptions.DefaultHtml);
+
+                                                if (File.Exists(strBelmetixFileName) == true) File.Delete(strBelmetixFileName);
+
+                                                byte[] arrData = File.ReadAllBytes(strResultPath);
+
+                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+
+                                                string strAttachment = string.Empty;
+
+                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                {
+                                                    try
+                                                    {
+                                                        string strItemName = string.Empty;
+
+                                                        if (attachment.LongFileName != null)
+                                                            strItemName = attachment.LongFileName;
+                                                        else if (attachment.DisplayName != null)
+                                                            strItemName = attachment.DisplayName;
+                                                        else if (attachment.FileName != null)
+                                                            strItemName = attachment.FileName;
+
+                                                        // Check if directory exists... if not, create..
+                                                        string folderPathAtt = folderPath + @"\Attachments";
+                                                        if (Directory.Exists(folderPathAtt) == false)
+                                                        {
+                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                        }
+
+                                                        string fileNameWithPath = folderPathAtt + @"\" + strItemName;
+
+                                                        if (File.Exists(fileNameWithPath) == true)
+                                                        {
+                                                            string strChangedName = num + "_" + strItemName;
+                                                            strItemName = strChangedName;
+                                                            fileNameWithPath = folderPathAtt + @"\" + strItemName;
+                                                        }
+
+                                                        attachment.Save(fileNameWithPath);
+
+                                                        if (strItemName.Length > 0)
+                                                        {
+                                                            strAttachment = strAttachment + strItemName;
+                                                            strAttachment = strAttachment + ", ";
+                                                        }
+                                                    }
+                                                    catch { }
+                                                }
+
+                                                string copyText = string.Empty;
+                                                string from = string.Empty;
+
+                                                try
+                                                {
+                                                    copyText = Resources.ResourceStrings.GetString(31391);
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                from = "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>"
+                                                        + copyText + "</span><b>&nbsp;Date:-&nbsp;</b><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'>";
+
+                                                try
+                                                {
+                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    else if (mailMsg_Copy.Date.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.From.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.From.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from += "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>From:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.To.ToString().Length > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.To.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>To:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.CC.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.CC.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>CC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Bcc.Count > 0)
+                                                    {
+                                                        string temp = mailMsg_Copy.Bcc.ToString();
+                                                        temp = temp.Replace("\r", "");
+                                                        temp = temp.Replace("\n", "");
+
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>BCC:</b> &lt;&lt;" + temp + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                try
+                                                {
+                                                    if (mailMsg_Copy.Subject.ToString().Length > 0)
+                                                    {
+                                                        from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Subject:</b> &lt;&lt;" + mailMsg_Copy.Subject.ToString() + "&gt;&gt;</span></p>";
+                                                    }
+                                                }
+                                                catch
+                                                {
+
+                                                }
+
+                                                if (strAttachment.Length > 0)
+                                                    from = from + "<p><span style='font-size:10.0pt;font-family:\"Calibri\",sans-serif' lang='EN-US'><b>Attachment:</b> &lt;&lt;" + strAttachment.ToString() + "&gt;&gt;</span></p>";
+
+                                                from += Resources.ResourceStrings.GetString(31166);
+                                                from += System.Text.Encoding.UTF8.GetString(arrData);
+                                                from += "<br/>";
+
+                                                File.WriteAllBytes(strResultPath, System.Text.Encoding.UTF8.GetBytes(from));
+
+                                                string strFileName = string.Empty;
+                                                string strMSGFileName = string.Empty;
+
+                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+
+                                                strMSGFileName = folderPath + @"\" + strFileName + ".png";
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    strMSGFileName = string.Empty;
+                                                    strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".png";
+                                                }
+
+                                                // Check if path length is more than 260, then truncate down
+                                                try
+                                                {
+                                                    using (FileStream fsw = File.Create(strMSGFileName))
+                                                    {
+                                                        File.Create(strMSGFileName).Close();
+                                                    }
+                                                }
+                                                catch { }
+
+                                                if (File.Exists(strMSGFileName) == true)
+                                                {
+                                                    File.Delete(strMSGFileName);
+                                                }
+                                                else
+                                                {
+                                                    strMSGFileName = folderPath + @"\" + num.ToString() + Resources.ResourceStrings.GetString(31814);
+                                                }
+
+                                                if (File.Exists(strResultPath) == true) File.Delete(strResultPath);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 21)
+                                        {
+                                            if (retryCount == 0)
+                                            {
+                                                bool bFoundSmall = false;
+                                                try
+                                                {
+                                                    string strResultPath = lastError + @"\mmmmm_newTest_" + num.ToString() + ".msg";
+                                                    eml.Save(strResultPath, SaveOptions.DefaultMsgUnicode);
+
+                                                    FileInfo info = new FileInfo(strResultPath);
+                                                    if (info.Length < 25 * 1024 * 1024)
+                                                    {
+                                                        bFoundSmall = true;
+                                                    }
+
+                                                    File.Delete(strResultPath);
+                                                }
+                                                catch { }
+
+                                                while (true)
+                                                {
+                                                    try
+                                                    {
+                                                        if (bFoundSmall == true)
+                                                        {
+                                                            clientImapTarget.AppendMessage(folderPath, eml);
+
+                                                            iNumberFilesProcessed++;
+                                                        }
+
+                                                        break;
+                                                    }
+                                                    catch
+                                                    {
+                                                        string strMsg = "Error: Cannot save message. Abort / Retry / Ignore";
+                                                        DialogResult res = TopMostMessageBox.Show(strMsg, messageCaption, MessageBoxButtons.AbortRetryIgnore);
+
+                                                        if (res == DialogResult.Abort)
+                                                        {
+                                                            IsCombinedOutput = true;
+
+                                                            break;
+                                                        }
+                                                        else if (res == DialogResult.Retry)
+                                                        {
+                                                            try
+                                                            {
+                                                                clientImapTarget.Dispose();
+                                                            }
+                                                            catch { }
+
+                                                            try
+                                                            {
+                                                                clientImapTarget = new ImapClient(host, port, userName, password);
+                                                                clientImapTarget.SecurityOptions = SecurityOptions.Auto;
+                                                                clientImapTarget.Timeout = 400000;
+                                                            }
+                                                            catch { }
+
+                                                            try
+                                                            {
+                                                                clientImapTarget.SelectFolder(folderPath);
+                                                            }
+                                                            catch { }
+                                                        }
+                                                        else break;
+                                                    }
+                                                }
+                                            }
+                                            else
+                                            {
+                                                bool bFoundSmall = false;
+                                                string strResultPath = lastError;
+                                                try
+                                                {
+                                                    strResultPath = strResultPath + @"\mmmmm_newTest_" + num.ToString() + ".eml";
+                                                    eml.Save(strResultPath, SaveOptions.DefaultEml);
+
+                                                    FileInfo info = new FileInfo(strResultPath);
+                                                    if (info.Length < 25 * 1024 * 1024)
+                                                    {
+                                                        bFoundSmall = true;
+                                                    }
+                                                }
+                                                catch { }
+
+                                                while (true)
+                                                {
+                                                    bool bSuccess = true;
+                                                    try
+                                                    {
+                                                        if (bFoundSmall == true)
+                                                        {
+                                                            MailBee.Mime.MailMessage _message = new MailBee.Mime.MailMessage();
+
+                                                            if (_message.LoadMessage(strResultPath))
+                                                            {
+                                                                bSuccess = clientImapTargetX.UploadMessage(_message, folderPath, MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen), _message.Date);
+                                                            }
+                                                        }
+
+                                                        if (bSuccess == true)
+                                                        {
+                                                            iNumberFilesProcessed++;
+
+                                                            break;
+                                                        }
+                                                    }
+                                                    catch (Exception ex)
+                                                    {
+                                                        bSuccess = false;
+
+                                                        if (ex.Message.IndexOf("connection was closed", 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                        {
+                                                            // Get new connection
+                                                            try
+                                                            {
+                                                                if (!clientImapTargetX.IsConnected)
+                                                                {
+                                                                    clientImapTargetX = new Imap();
+
+                                                                    if (clientImapTargetX.Connect(host, port))
+                                                                    {
+                                                                        if (clientImapTargetX.Login(userName, password))
+                                                                        {
+                                                                            clientImapTargetX.SelectFolder(folderPath);
+
+                                                                            try
+                                                                            {
+                                                                                if (showWarnings == true)
+                                                                                {
+                                                                                    clientImapTargetX.Log.Enabled = true;
+                                                                                    clientImapTargetX.Log.Filename = outputFolder + @"\MailEl_ImapClient_log.xml";
+                                                                                    clientImapTargetX.Log.MaxSize = 5242880;
+                                                                                }
+                                                                            }
+                                                                            catch { }
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch { }
+
+                                                            break;
+                                                        }
+                                                    }
+
+                                                    if (bSuccess == false)
+                                                    {
+                                                        string strMsg = "Error: Cannot save message. Abort / Retry / Ignore";
+                                                        DialogResult res = TopMostMessageBox.Show(strMsg, messageCaption, MessageBoxButtons.AbortRetryIgnore);
+
+                                                        if (res == DialogResult.Abort)
+                                                        {
+                                                            IsCombinedOutput = true;
+
+                                                            break;
+                                                        }
+                                                        else if (res == DialogResult.Retry)
+                                                        {
+                                                            try
+                                                            {
+                                                                bool bDisconnected = clientImapTargetX.Disconnect();
+                                                            }
+                                                            catch { }
+
+                                                            try
+                                                            {
+                                                                clientImapTargetX = new Imap();
+
+                                                                if (clientImapTargetX.Connect(host, port))
+                                                                {
+                                                                    if (clientImapTargetX.Login(userName, password))
+                                                                    {
+                                                                        bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+
+                                                                        try
+                                                                        {
+                                                                            if (showWarnings == true)
+                                                                            {
+                                                                                clientImapTargetX.Log.Enabled = true;
+                                                                                clientImapTargetX.Log.Filename = outputFolder + @"\MailEl_ImapClient_log.xml";
+                                                                                clientImapTargetX.Log.MaxSize = 5242880;
+                                                                            }
+                                                                        }
+                                                                        catch { }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch { }
+                                                        }
+                                                        else
+                                                        {
+                                                            try
+                                                            {
+                                                                if (!clientImapTargetX.IsConnected)
+                                                                {
+                                                                    clientImapTargetX = new Imap();
+
+                                                                    if (clientImapTargetX.Connect(host, port))
+                                                                    {
+                                                                        if (clientImapTargetX.Login(userName, password))
+                                                                        {
+                                                                            bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+
+                                                                            try
+                                                                            {
+                                                                                if (showWarnings == true)
+                                                                                {
+                                                                                    clientImapTargetX.Log.Enabled = true;
+                                                                                    clientImapTargetX.Log.Filename = outputFolder + @"\MailEl_ImapClient_log.xml";
+                                                                                    clientImapTargetX.Log.MaxSize = 5242880;
+                                                                                }
+                                                                            }
+                                                                            catch { }
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                            catch { }
+
+                                                            break;
+                                                        }
+                                                    }
+                                                }
+
+                                                try
+                                                {
+                                                    File.Delete(strResultPath);
+                                                }
+                                                catch { }
+                                            }
+                                        }
+
+                                        else if (iSavingType == 22)
+                                        {
+                                            try
+                                            {
+                                                string strFileName = string.Empty;
+                                                int index = folderPath.LastIndexOf('\\');
+                                                if (index != -1)
+                                                {
+                                                    strFileName = folderPath.Substring(index + 1);
+                                                }
+
+                                                string strSource = lastError;
+                                                strSource = strSource + Resources.ResourceStrings.GetString(32531) + num + ".txt";
+
+                                                mboxWriter = new MboxrdStorageWriter(strSource, false);
+                                                mboxWriter.WriteMessage(mailMsg_Copy);
+                                                mboxWriter.Dispose();
+                                                mboxWriter = null;
+
+                                                string strTarget = folderPath + @"\" + strFileName + ".txt";
+
+                                                FileStream fsTarget = null;
+                                                StreamWriter writer = null;
+
+                                                if (File.Exists(strTarget) == false)
+                                                {
+                                                    fsTarget = new FileStream(strTarget, FileMode.Create);
+                                                    writer = new StreamWriter(fsTarget);
+                                                }
+                                                else
+                                                {
+                                                    fsTarget = new FileStream(strTarget, FileMode.Append);
+                                                    fsTarget.Seek(0, SeekOrigin.End);
+                                                    writer = new StreamWriter(fsTarget);
+                                                }
+
+                                                StreamReader reader = new StreamReader(strSource);
+                                                string strLine = string.Empty;
+
+                                                while ((strLine = reader.ReadLine()) != null)
+                                                {
+                                                    writer.Write(strLine);
+                                                    writer.Write('\n');
+                                                }
+
+                                                reader.Close();
+                                                writer.Close();
+
+                                                File.Delete(strSource);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 24)
+                                        {
+                                            try
+                                            {
+                                                FileInfo fi = new FileInfo(strTreePath);
+
+                                                long size = fi.Length;
+
+                                                if (size >= 31457280)
+                                                {
+                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+
+                                                    mailMsg_Copy.Attachments.Clear();
+                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                }
+                                            }
+                                            catch { }
+
+                                            try
+                                            {
+                                                string strUID = Client.AppendMessage(destFolderObject.Uri, mailMsg_Copy);
+
+                                                try
+                                                {
+                                                    Client.SetReadFlag(strUID, true);
+                                                }
+                                                catch { }
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            catch { }
+                                        }
+
+                                        else if (iSavingType == 26)
+                                        {
+                                            string strTxtPath = string.Empty;
+
+                                            strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+
+                                            if (File.Exists(strTxtPath) == false)
+                                            {
+                                                string strToSave = Resources.ResourceStrings.GetString(32540);
+                                                File.WriteAllText(strTxtPath, strToSave, Encoding.UTF8);
+                                                File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
+                                            }
+
+                                            string strInfo = string.Empty;
+
+                                            strInfo = ExtractAddresses(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+
+                                            File.AppendAllText(strTxtPath, strInfo);
+                                            iNumberFilesProcessed++;
+                                        }
+
+                                        #region file-system / Save in source folders
+                                        else if (iSavingType == 27)
+                                        {
+                                            string strUnique = BuildMessageKey(mapiMsg_Copy_Compare);
+
+                                            if (collectedPaths.Contains(strUnique) == false)
+                                            {
+                                                collectedPaths.Add(strUnique);
+
+                                                string strFileName = string.Empty;
+
+                                                int index = strTreePath.LastIndexOf('\\');
+                                                if (index != -1)
+                                                {
+                                                    strFileName = strTreePath.Substring(index + 1);
+                                                }
+
+                                                string strFilePathName = string.Empty;
+
+                                                strFilePathName = folderPath + @"\" + strFileName;
+
+                                                System.IO.File.Copy(strTreePath, strFilePathName, true);
+
+                                                iNumberFilesProcessed++;
+                                            }
+                                            else
+                                            {
+                                                iNumberDuplicatesFound++;
+                                            }
+                                        }
+                                        #endregion
+                                    }
+                                }
+                            }
+                            catch { }
+                        }
+
+                        if (duplicateNumbers.Count == 0) break;
+
+                        bProgress = true;
+                    }
+
+                    try
+                    {
+                        int iRootLength = strSourceDirectory.Length;
+
+                        string strRelativePath = string.Empty;
+
+                        if (iRootLength + 1 < strTreePath.Length && bFolder == true) // if this is single eml's and not root folder..
+                        {
+                            strRelativePath = strTreePath.ToString().Substring(iRootLength + 1);
+                            int sep1 = strRelativePath.LastIndexOf('\\');
+                            if (sep1 != -1)
+                            {
+                                strRelativePath = strRelativePath.Substring(0, sep1);
+                            }
+                            else
+                            {
+                                strRelativePath = strSourceDirectory;
+                                sep1 = strRelativePath.LastIndexOf('\\');
+                                if (sep1 != -1)
+                                {
+                                    strRelativePath = strRelativePath.Substring(sep1 + 1);
+                                }
+                                else strRelativePath = "";
+                            }
+                        }
+                        else
+                        {
+                            strRelativePath = strTreePath;
+                        }
+
+                        string strResult = @"Done: " + strRelativePath;
+                        AppendLogLine(strResult);
+
+                        if (iSavingType == 26)
+                        {
+                            strResult = @"Total records:" + Environment.NewLine + seenAddresses.Count.ToString();
+                        }
+                        else if (iSavingType == 27) // File system duplicates removal check
+                        {
+                            strResult = Resources.ResourceStrings.GetString(32629) + Environment.NewLine + iNumberFilesProcessed.ToString() + Resources.ResourceStrings.GetString(22073) + iTotNum.ToString();
+                            AppendLogLine(strResult);
+
+                            strResult = @"Total duplicates found:" + Environment.NewLine + iNumberDuplicatesFound;
+                        }
+                        else
+                        {
+                            strResult = Resources.ResourceStrings.GetString(32699) + Environment.NewLine + iNumberFilesProcessed.ToString() + Resources.ResourceStrings.GetString(22073) + iTotNum.ToString();
+                        }
+
+                        AppendLogLine(strResult);
+                    }
+                    catch { }
+                }
+                catch { }
+
+                SetPathStatus("", true);
+            }
+            catch { }
+        }
+    }
+}
