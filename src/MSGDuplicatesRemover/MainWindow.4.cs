@@ -16,29 +16,6 @@ namespace MSGDuplicatesRemover
 {
     public partial class MainWindow : Form
     {
-        string currentSubfolder;
-        string rootFolderName;
-        ExchangeMailboxInfo mailboxInfo;
-        ExchangeFolderInfo exchangeFolder;
-        int operationMode;
-        public string strSourceDirectory;
-        bool IsCombinedOutput;
-        string ShortFolderPath;
-        bool ShowFinalDialog;
-        TextBox destinationTextBox;
-        CheckBox SingleFolderCheckBox;
-        CheckBox SkipFolderCreationCheckBox;
-        CheckBox LocalizedFolderNamesCheckBox;
-        string outputFolder;
-        List<string> AccountNames = new List<string>();
-        List<string> KeywordMailboxes = new List<string>();
-        public ArrayList srcMboxFiles;
-        string ExtensionFilter;
-        string messageCaption;
-        string impersonatedUser;
-        string currentFolderPath;
-        string previousMailbox;
-        public IEWSClient Client { get; set; }
 
 
         private void ImportMboxFiles2()

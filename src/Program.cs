@@ -1,0 +1,15 @@
+namespace MSGDuplicatesRemover
+{
+    using System;
+    using System.Windows.Forms;
+
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.Run(new MainWindow());
+        }
+    }
+}
