@@ -39,7 +39,7 @@ namespace MSGDuplicatesRemover
 
         private delegate void DisplayDataHandler(string strData, bool blHide);
 
-        private async void ConnectOffice365Mailbox()
+        private async void Office365Option()
         {
             try
             {

@@ -300,6 +300,8 @@ namespace MSGDuplicatesRemover
 
             bool h = LoadSettings();
 
+            ApplyLicense();
+
             ApplyState(currentPage);
 
             ResultsGrid.Columns.AddRange(

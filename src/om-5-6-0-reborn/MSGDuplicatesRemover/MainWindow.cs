@@ -432,5 +432,20 @@ namespace MSGDuplicatesRemover
                 exportWorker.RunWorkerAsync();
             }
         }
+
+        // Paths (Tag) of the checked folder nodes, as FillTree and ScanFolderTree store them.
+        private List<string> GetCheckedPaths(TreeNodeCollection nodes)
+        {
+            List<string> paths = new List<string>();
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Checked && node.Tag != null)
+                {
+                    paths.Add(node.Tag.ToString());
+                }
+                paths.AddRange(GetCheckedPaths(node.Nodes));
+            }
+            return paths;
+        }
     }
 }
