@@ -11,7 +11,6 @@ using MSGDuplicatesRemover;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using Aspose.Email;
-using MailBee.Pop3Mail;
 using Microsoft.Identity.Client;
 
 namespace MSGDuplicatesRemover

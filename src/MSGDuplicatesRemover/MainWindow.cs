@@ -6,8 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using MailBee.Mime;
 using MailBee.ImapMail;
-using MailBee.SmtpMail;
-using MailBee.Pop3Mail;
 using Aspose.Email.Mapi;
 using Microsoft.Identity.Client;
 using Resources;
