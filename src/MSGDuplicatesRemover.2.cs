@@ -6,8 +6,6 @@ namespace MSGDuplicatesRemover
  using System.Windows.Forms;
  using Aspose.Email.Storage.Pst;
  using Microsoft.VisualBasic.FileIO;
- using TextForm;
- using UpdateForm;
  using MailBee.Mime;
  using MailBee.ImapMail;
  using System.Net.Mail;
@@ -15,7 +13,6 @@ namespace MSGDuplicatesRemover
  using Aspose.Email.Storage.Mbox;
  using System.Security.Cryptography.X509Certificates;
  using System.Security.Cryptography;
- using LicenseConverter;
 
  public partial class MainWindow : Form
  {

@@ -13,7 +13,6 @@ using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;
 using Aspose.Email.Clients.Imap;
 using Aspose.Email.Storage.Pst;
-using Aspose.Email.Clients.Pop3;
 using Resources;
 
 namespace MSGDuplicatesRemover

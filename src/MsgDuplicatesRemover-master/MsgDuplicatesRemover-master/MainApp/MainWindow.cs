@@ -12,7 +12,6 @@ using Aspose.Email.Storage.Pst;
 // Folder Structure for Pst
 using Aspose.Email.Storage.Mbox;
 // Folder Structure for MBox
-using Aspose.Email.Mime;
 using System.Dynamic;
 using Microsoft.Identity.Client;
 using System.Security.Authentication;
