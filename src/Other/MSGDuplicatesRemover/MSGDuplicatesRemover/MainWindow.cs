@@ -663,7 +663,7 @@ namespace MSGDuplicatesRemover
                     dir = Dirs[i];
 
                     String subdir = string.Empty;
-                    int iPos = dir.ToString().LastIndexOf("\\");
+                    int iPos = dir.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                     if (iPos != (-1))
                     {
                         subdir = dir.ToString().Substring(iPos + 1);
