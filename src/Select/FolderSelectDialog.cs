@@ -4,7 +4,8 @@ using System.Windows.Forms;
 namespace FolderSelect
 {
     /// <summary>
-    /// Asks for a folder, owned by the given window.
+    /// Asks for a folder, owned by the given window. The path comes back in the Windows form the program
+    /// splits on ('\'); under Mono, MONO_IOMAP=all maps it back.
     /// </summary>
     public class FolderSelectDialog
     {
@@ -12,7 +13,7 @@ namespace FolderSelect
 
         public string FileName
         {
-            get { return dialog.SelectedPath; }
+            get { return dialog.SelectedPath.Replace('/', '\\'); }
         }
 
         public bool ShowDialog(IntPtr hWndOwner)

@@ -52,9 +52,10 @@ namespace MSGDuplicatesRemover.Tests
 
         public static string S(int offset) => ResourceStrings.GetString(offset);
 
-        /// <summary>Page 1 -> 2 -> 3 (the folder picked as BrowseFolder_Click does) -> tree checked -> page 4.</summary>
+        /// <summary>Page 1 -> 2 -> 3 (the folder picked as BrowseFolder_Click does, in the dialog's Windows form) -> tree checked -> page 4.</summary>
         public void OpenOptionsPage(string source)
         {
+            source = source.Replace('/', '\\');
             Click("actionButton");
             Get<TextBox>("pathBox").Text = source;
             Set("strSourceDirectory", source);
