@@ -321,7 +321,7 @@ namespace MSGDuplicatesRemover
                                     else if(tmpstr.ToLower().EndsWith(@"\drafts"))
                                         ob1=Client.GetFolderInfo(mailboxInfo.DraftsUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\inbox")||tmpstr.ToLower().EndsWith(@"\calendar"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.SentItemsUri);
+                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\outbox"))
                                         ob1=Client.GetFolderInfo(mailboxInfo.OutboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\journal"))
