@@ -23,7 +23,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 string ann = Mailboxes(app, "ann@example.com")[0];
                 app.WriteSampleMailbox();
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 app.RunJob(mode, () => SignIn(app, "ann@example.com", "secret", "mail.example.com"));
 
                 string root = NewFolder(ann);
@@ -48,7 +48,7 @@ namespace MSGDuplicatesRemover.Tests
                 app.WriteEml("Old/Inbox/c.eml", "Old inbox");
                 app.WriteEml("Postvak IN/Projekt/d.eml", "Dutch inbox");
                 app.WriteEml("Verzonden items/2025/e.eml", "Dutch sent");
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 app.RunJob(mode, () =>
                 {
                     SignIn(app, "ann@example.com", "secret", "mail.example.com");
@@ -76,7 +76,7 @@ namespace MSGDuplicatesRemover.Tests
                 string[] boxes = Mailboxes(app, "ann@example.com", "bob@example.com", "carl@example.com");
                 app.WriteEml("ann/Inbox/a.eml", "For Ann");
                 app.WriteEml("bob/Drafts/b.eml", "From Bob");
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 DataGridView grid = Connect(app, mode);
                 Assert.Equal(new[] { "ann", "bob" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
                 Assert.Equal("ann (ann@example.com)", grid.Rows[0].Cells[1].Value);
@@ -103,7 +103,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 string ann = Mailboxes(app, "ann@example.com")[0];
                 app.WriteSampleMailbox();
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 app.RunJob(mode, () => SignIn(app, user, password, server));
 
                 Assert.Equal(new[] { AppDriver.S(message) }, app.Messages);
@@ -118,7 +118,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 Mailboxes(app, "ann@example.com");
                 app.WriteEml("zed/Inbox/a.eml", "For nobody");
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 DataGridView grid = Connect(app, 31);
                 Assert.Equal(AppDriver.S(6165), grid.Rows[0].Cells[1].Value);
 
@@ -137,7 +137,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 Mailboxes(app, Enumerable.Range(0, 100).Select(i => "user" + i.ToString("D3") + "@example.com").Concat(new[] { "ann@example.com" }).ToArray());
                 app.WriteEml("ann/Inbox/a.eml", "For Ann");
-                OpenAsOnWindows(app);
+                app.OpenOptionsPage(app.Source);
                 Timer timer = new Timer { Interval = 50 };
                 timer.Tick += (sender, e) =>
                 {
@@ -170,26 +170,6 @@ namespace MSGDuplicatesRemover.Tests
             return addresses.Select(a => Directory.CreateDirectory(Path.Combine(store, a)).FullName).ToArray();
         }
 
-        // The wizard to page 4 as AppDriver.OpenOptionsPage, with the folder paths as Windows gives them (backslashes).
-        private static void OpenAsOnWindows(AppDriver app)
-        {
-            string source = app.Source.Replace('/', '\\');
-            app.Click("actionButton");
-            app.Get<TextBox>("pathBox").Text = source;
-            app.Set("strSourceDirectory", source);
-            app.Click("actionButton");
-            app.WaitUntil(() => !app.Get<System.ComponentModel.BackgroundWorker>("exportWorker").IsBusy && app.Get<TreeView>("resultTree").Nodes.Count > 0);
-            app.Pump();
-            foreach (TreeNode node in All(app.Get<TreeView>("resultTree").Nodes))
-            {
-                node.Tag = node.Tag?.ToString().Replace('/', '\\');
-                node.Checked = true;
-            }
-            app.Click("actionButton");
-        }
-
-        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes) =>
-            nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
 
         private static void SignIn(AppDriver app, string user, string password, string server)
         {

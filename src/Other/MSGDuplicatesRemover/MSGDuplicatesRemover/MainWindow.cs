@@ -660,10 +660,10 @@ namespace MSGDuplicatesRemover
                     if (cancelRequested == true)
                         break;
 
-                    dir = Dirs[i];
+                    dir = Dirs[i].Replace(Path.DirectorySeparatorChar, '\\');
 
                     String subdir = string.Empty;
-                    int iPos = dir.ToString().LastIndexOf(Path.DirectorySeparatorChar);
+                    int iPos = dir.ToString().LastIndexOf("\\");
                     if (iPos != (-1))
                     {
                         subdir = dir.ToString().Substring(iPos + 1);
