@@ -620,7 +620,7 @@ namespace MSGDuplicatesRemover {
             try {
                 DateTime dt1 = DateTime.Now;
                 string dtUnique = dt1.ToString("yyyy_MM_dd-HH_mm_ss-fff");
-                string spath_ok = ".\\The System Converter_Files_CSV_" + dtUnique + ".html";
+                string spath_ok = ".\\The System Converter_Files_CSV_" + dtUnique + ".zip";
 
                 string sDest_OkPath = destinationTextBox.Text.ToString() + "\\" + spath_ok;
                 CreateZipArchive(destinationTextBox.Text.ToString(), sDest_OkPath);

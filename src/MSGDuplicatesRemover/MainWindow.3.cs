@@ -232,7 +232,7 @@ namespace MSGDuplicatesRemover
 						}
 						else
 							folds = i;
-						ReadFolderStructure(folds, 25, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
+						ReadFolderStructure(folds, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
 					}
 					catch { }
 					i++;
@@ -287,7 +287,10 @@ namespace MSGDuplicatesRemover
 
 		private void OnFormLoad()
 		{
-
+			// Mode 23: the messages go into the PST prepared at exportFolder (dest\<date>.pst); the temporary box folder goes
+			Directory.Delete(destinationTextBox.Text, true);
+			Invoke((MethodInvoker)delegate { destinationTextBox.Text = exportFolder; });
+			ConvertMboxFiles();
 		}
 
 		private void OnFormShown()

@@ -367,7 +367,7 @@ namespace MSGDuplicatesRemover
                                         string currentDateTime = outputFolder2;
                                         CurrentOutputFile = exportFileName + @"\" + Resources.ResourceStrings.GetString(5695) + currentDateTime;
                                         FileStream fs = File.Create(CurrentOutputFile);
-                                        CurrentOutputFile = exportFileName + "\\" + Resources.ResourceStrings.GetString(5695) + currentDateTime + "\\";
+                                        CurrentOutputFile = exportFileName + "\\" + Resources.ResourceStrings.GetString(5695) + currentDateTime + Resources.ResourceStrings.GetString(5714) + "\\";
                                         DirectoryInfo di = Directory.CreateDirectory(CurrentOutputFile);
                                         destinationTextBox.Text = CurrentOutputFile;
                                         workerThread = new Thread(new ThreadStart(ExtractMboxesToStorage));
@@ -393,6 +393,8 @@ namespace MSGDuplicatesRemover
                                 {
                                     if (operationMode == 0)
                                         workerThread = new Thread(new ThreadStart(ConvertMboxFiles));
+                                    else if (operationMode == 22)
+                                        workerThread = new Thread(new ThreadStart(ExtractMboxToFoldersDeep));
                                     if (workerThread != null)
                                     {
                                         actionButton.Text = Resources.ResourceStrings.GetString(3083);

@@ -153,7 +153,7 @@ namespace MSGDuplicatesRemover
                             iSimilarityCounter = i;
                         }
 
-                        ReadFolderStructure(iSimilarityCounter, 4, null, strExportDestinationPath, srcMboxFiles[i].ToString(), "", null, null, null);
+                        ReadFolderStructure(iSimilarityCounter, operationMode == 22 ? 22 : 4, null, strExportDestinationPath, srcMboxFiles[i].ToString(), "", null, null, null);
 
                     }
                     catch

@@ -498,7 +498,7 @@ namespace MSGDuplicatesRemover
                                         if (index != -1) {
                                             string dirname = garb.Substring(0, index);
                                             if (!Directory.Exists(tempDestDir + '\\' + dirname)) {
-                                                string mboxPath = tempDestDir + ":\\" + dirname;
+                                                string mboxPath = tempDestDir + '\\' + dirname;
                                                 tempDestDir = tempDestDir + '\\' + dirname + Resources.ResourceStrings.GetString(5714);
                                                 DirectoryInfo di = Directory.CreateDirectory(tempDestDir);
                                                 CurrentOutputFile = mboxPath;
