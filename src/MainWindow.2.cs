@@ -301,6 +301,16 @@ namespace MSGDuplicatesRemover
 
         public void IMAPOption()
         {
+            if (ValidateImapConnection())
+            {
+                retryCount = 1;
+                BeginProcessing();
+            }
+            else
+            {
+                MessageBox.Show(Resources.ResourceStrings.GetString(24737), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                ResetControls();
+            }
         }
 
         private bool ValidateImapConnection()

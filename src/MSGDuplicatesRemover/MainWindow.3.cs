@@ -292,6 +292,45 @@ namespace MSGDuplicatesRemover
 
 		private void OnFormShown()
 		{
+			try
+			{
+				// Each checked folder goes into the IMAP folder of its relative path under the target folder GmailOption/IMAPOption made
+				// (ImapClient makes it, any missing level too); ReadFolderStructure appends through MailBee's Imap when retryCount is 1:
+				string targetFolder = destinationTextBox.Text;
+				lastError = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName; // its scratch files; deleted on close
+				Aspose.Email.Clients.Imap.ImapClient clientImap = new Aspose.Email.Clients.Imap.ImapClient(host, port, userName, password);
+				MailBee.ImapMail.Imap clientImapX = null;
+				if (retryCount == 1)
+				{
+					clientImapX = new MailBee.ImapMail.Imap();
+					clientImapX.Connect(host, port);
+					clientImapX.Login(userName, password);
+				}
+				for (int i = 0; i < srcMboxFiles.Count; i++)
+				{
+					if (IsCombinedOutput)
+						break;
+					string folderName = targetFolder + srcMboxFiles[i].ToString().Substring(strSourceDirectory.Length).Replace('\\', '/').TrimEnd('/');
+					clientImap.CreateFolder(folderName);
+					ReadFolderStructure(i, 21, null, folderName, srcMboxFiles[i].ToString(), "", null, clientImap, clientImapX);
+				}
+				clientImap.Dispose();
+				if (clientImapX != null)
+					clientImapX.Disconnect();
+
+				string str = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
+				AppendLogLine(Resources.ResourceStrings.GetString(26479) + targetFolder);
+				AppendLogLine(Resources.ResourceStrings.GetString(IsCombinedOutput ? 25273 : 25328));
+				ResetControls();
+				TopMostMessageBox.Show(str, messageCaption);
+				if (ShowFinalDialog == true)
+					TopMostMessageBox.Show(Resources.ResourceStrings.GetString(26544), messageCaption);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+				ResetControls();
+			}
 		}
 	}
 }
