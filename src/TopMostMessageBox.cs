@@ -20,6 +20,7 @@ namespace MSGDuplicatesRemover
                 {
                     topmostForm.Size = new System.Drawing.Size(1, 1);
                     topmostForm.StartPosition = FormStartPosition.Manual;
+                    topmostForm.Location = new System.Drawing.Point(SystemInformation.VirtualScreen.Right + 10, SystemInformation.VirtualScreen.Bottom + 10);
                     topmostForm.ShowInTaskbar = false;
                     topmostForm.TopMost = true;
                     topmostForm.Show();
