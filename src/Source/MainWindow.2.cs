@@ -106,7 +106,7 @@ namespace MSGDuplicatesRemover
                             if (cancelRequested) break;
 
                             string strTest = arrFilePaths[jt];
-                            if (strTest.ToLower().EndsWith(".msg") == true)
+                            if (strTest.ToLower().EndsWith(".eml") == true)
                             {
                                 iTotNum++;
                             }

@@ -34,6 +34,13 @@ namespace Aspose.Email.Printing
 
         public void Print(MailMessage message, string path, PrintFormat format)
         {
+            // libgdiplus draws text through pango, which is not safe on two threads at once: draw on the window's thread.
+            System.Windows.Forms.Form window = System.Windows.Forms.Application.OpenForms.Count > 0 ? System.Windows.Forms.Application.OpenForms[0] : null;
+            if (window != null && window.InvokeRequired)
+            {
+                window.Invoke((Action)(() => Print(message, path, format)));
+                return;
+            }
             string headers = string.Join("\n", message.HeaderBlock().Select(h => h.Key + ": " + h.Value));
             string body = message.PlainText;
             const int width = PageWidth - 2 * Margin;
@@ -61,7 +68,7 @@ namespace Aspose.Email.Printing
                         graphics.DrawLine(Pens.Gray, Margin, bodyTop - 6, Margin + width, bodyTop - 6);
                         graphics.DrawString(body, bodyFont, Brushes.Black, new RectangleF(Margin, bodyTop, width, height - bodyTop - Margin));
                     }
-                    page.Save(path, ImageFormat.Tiff);
+                    using (var stream = System.IO.File.Create(path)) page.Save(stream, ImageFormat.Tiff);
                 }
             }
         }

@@ -432,7 +432,7 @@ namespace MSGDuplicatesRemover
                     DialogResult dr = TopMostMessageBox.Show(strMsg, messageCaption);
                 }
 
-                strOpenRemdUpsPst = outputFolder + ResourceStrings.GetString(3691);
+                strOpenRemdUpsPst = outputFolder + "\\MSGDuplicatesRemover.log";
 
                 if (File.Exists(strOpenRemdUpsPst))
                     Process.Start(ResourceStrings.GetString(25703), "\"" + strOpenRemdUpsPst + "\"");

@@ -204,7 +204,7 @@ namespace MSGDuplicatesRemover
                     DialogResult dlg2 =  TopMostMessageBox.Show(strLogfileTextBox, messageCaption);
                 }
 
-                String PSTPath = outputFolder + ResourceStrings.GetString(3691);
+                String PSTPath = outputFolder + "\\MSGDuplicatesRemover.log";
 
                 if (File.Exists(PSTPath))
                 {
@@ -399,7 +399,7 @@ namespace MSGDuplicatesRemover
                    DialogResult dlg2 = TopMostMessageBox.Show(strLogfileTextBox, messageCaption);
                 }
 
-                String PSTPath = outputFolder + ResourceStrings.GetString(3691);
+                String PSTPath = outputFolder + "\\MSGDuplicatesRemover.log";
 
                 if (File.Exists(PSTPath))
                 {
