@@ -166,7 +166,7 @@ namespace MSGDuplicatesRemover
                     str8 = Resources.ResourceStrings.GetString(26544);
                     TopMostMessageBox.Show(str8, this.messageCaption);
                 }
-                string path = this.outputFolder + "\\MSGDuplicatesRemover.log";
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
                 if (File.Exists(path))
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
@@ -347,7 +347,7 @@ namespace MSGDuplicatesRemover
                     str8 = Resources.ResourceStrings.GetString(33295);
                     TopMostMessageBox.Show(str8, this.messageCaption);
                 }
-                string path = this.outputFolder + "\\MSGDuplicatesRemover.log";
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
                 if (File.Exists(path))
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
@@ -693,7 +693,7 @@ namespace MSGDuplicatesRemover
                     mstrOpenDestinationDirectory = Resources.ResourceStrings.GetString(26544);
                     TopMostMessageBox.Show(mstrOpenDestinationDirectory, this.messageCaption);
                 }
-                string path = this.outputFolder + "\\MSGDuplicatesRemover.log";
+                string path = this.outputFolder + Resources.ResourceStrings.GetString(3691);
                 if (File.Exists(path))
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);

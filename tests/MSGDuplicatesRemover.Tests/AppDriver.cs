@@ -42,7 +42,7 @@ namespace MSGDuplicatesRemover.Tests
 
         public string Source => Path.Combine(Root, "source");
         public string Destination => Path.Combine(Root, "out");
-        public string Log => File.ReadAllText(Path.Combine(Root, "log", "MSGDuplicatesRemover.log"));
+        public string Log => File.ReadAllText(Path.Combine(Root, "log") + S(3691));
 
         public T Get<T>(string name) => (T)Field(name).GetValue(Window);
         public void Set(string name, object value) => Field(name).SetValue(Window, value);

@@ -41,7 +41,7 @@ namespace MSGDuplicatesRemover.Tests
         private static string Head(string path, int count) => Encoding.ASCII.GetString(File.ReadAllBytes(path).Take(count).ToArray());
 
         private static string Log(AppDriver app) =>
-            File.ReadAllText(Path.Combine(app.Get<string>("outputFolder"), "MSGDuplicatesRemover.log"));
+            File.ReadAllText(app.Get<string>("outputFolder") + AppDriver.S(3691));
 
         private static string Saved(string counts) => "Messages saved / total:" + Environment.NewLine + counts;
 

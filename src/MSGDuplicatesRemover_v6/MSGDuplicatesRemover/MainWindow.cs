@@ -151,7 +151,7 @@ namespace MSGDuplicatesRemover
             {
                 FileStream fil = null;
 
-                String fileName = outputFolder + "\\MSGDuplicatesRemover.log";
+                String fileName = outputFolder + Resources.ResourceStrings.GetString(3691);
                 FileInfo fi = new FileInfo(fileName);
                 if (!fi.Exists)
                 {

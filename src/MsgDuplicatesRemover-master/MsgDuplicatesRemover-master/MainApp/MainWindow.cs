@@ -432,7 +432,7 @@ namespace MSGDuplicatesRemover
                     DialogResult dr = TopMostMessageBox.Show(strMsg, messageCaption);
                 }
 
-                strOpenRemdUpsPst = outputFolder + "\\MSGDuplicatesRemover.log";
+                strOpenRemdUpsPst = outputFolder + ResourceStrings.GetString(3691);
 
                 if (File.Exists(strOpenRemdUpsPst))
                     Process.Start(ResourceStrings.GetString(25703), "\"" + strOpenRemdUpsPst + "\"");

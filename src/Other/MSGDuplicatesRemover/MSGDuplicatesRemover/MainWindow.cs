@@ -204,7 +204,7 @@ namespace MSGDuplicatesRemover
                     DialogResult dlg2 =  TopMostMessageBox.Show(strLogfileTextBox, messageCaption);
                 }
 
-                String PSTPath = outputFolder + "\\MSGDuplicatesRemover.log";
+                String PSTPath = outputFolder + ResourceStrings.GetString(3691);
 
                 if (File.Exists(PSTPath))
                 {
@@ -399,7 +399,7 @@ namespace MSGDuplicatesRemover
                    DialogResult dlg2 = TopMostMessageBox.Show(strLogfileTextBox, messageCaption);
                 }
 
-                String PSTPath = outputFolder + "\\MSGDuplicatesRemover.log";
+                String PSTPath = outputFolder + ResourceStrings.GetString(3691);
 
                 if (File.Exists(PSTPath))
                 {
