@@ -5,7 +5,7 @@ namespace MSGDuplicatesRemover
     public partial class MainWindow
     {
         /// <summary>
-        /// A message box shown above every other window; called from a worker thread, it opens on the window's thread.
+        /// A message box shown above every other window, even when it is called from a worker thread.
         /// </summary>
         public static class TopMostMessageBox
         {
@@ -16,11 +16,6 @@ namespace MSGDuplicatesRemover
 
             public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
             {
-                Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
-                if (window != null && window.InvokeRequired)
-                {
-                    return (DialogResult)window.Invoke(new System.Func<DialogResult>(() => Show(text, caption, buttons)));
-                }
                 using (Form topmostForm = new Form())
                 {
                     topmostForm.Size = new System.Drawing.Size(1, 1);

@@ -35,7 +35,7 @@ namespace Aspose.Email.Printing
         public void Print(MailMessage message, string path, PrintFormat format)
         {
             // libgdiplus draws text through pango, which is not safe on two threads at once: draw on the window's thread.
-            System.Windows.Forms.Form window = System.Windows.Forms.Application.OpenForms.Count > 0 ? System.Windows.Forms.Application.OpenForms[0] : null;
+            System.Windows.Forms.Form window = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Visible);
             if (window != null && window.InvokeRequired)
             {
                 window.Invoke((Action)(() => Print(message, path, format)));
