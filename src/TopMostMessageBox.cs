@@ -5,7 +5,8 @@ namespace MSGDuplicatesRemover
     public partial class MainWindow
     {
         /// <summary>
-        /// A message box shown above every other window, even when it is called from a worker thread.
+        /// A message box shown above every other window; called from a worker thread, it opens on the main window's
+        /// thread (Mono draws text through pango, which is not safe on two threads at once).
         /// </summary>
         public static class TopMostMessageBox
         {
@@ -16,6 +17,14 @@ namespace MSGDuplicatesRemover
 
             public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
             {
+                for (int i = 0; i < Application.OpenForms.Count; i++)
+                {
+                    MainWindow window = Application.OpenForms[i] as MainWindow;
+                    if (window != null && window.InvokeRequired)
+                    {
+                        return (DialogResult)window.Invoke(new System.Func<DialogResult>(() => Show(text, caption, buttons)));
+                    }
+                }
                 using (Form topmostForm = new Form())
                 {
                     topmostForm.Size = new System.Drawing.Size(1, 1);

@@ -94,11 +94,18 @@ namespace MSGDuplicatesRemover.Tests
             Pump();
         }
 
+        /// <summary>
+        /// Lets this thread handle its messages, except while a worker's message box is open: Mono's drawing is not
+        /// safe on two threads at once, so this thread then only answers the box.
+        /// </summary>
         public void Pump()
         {
             for (int i = 0; i < 5; i++)
             {
-                Application.DoEvents();
+                if (!AnswerDialogs())
+                {
+                    Application.DoEvents();
+                }
                 Thread.Sleep(10);
             }
         }
@@ -112,16 +119,35 @@ namespace MSGDuplicatesRemover.Tests
                 {
                     throw new TimeoutException("Messages so far: " + string.Join(" | ", Messages));
                 }
-                Application.DoEvents();
+                if (!AnswerDialogs())
+                {
+                    Application.DoEvents();
+                }
                 Thread.Sleep(20);
             }
         }
 
-        private void AnswerDialogs()
+        /// <summary>Answers each message box once; true while a box of another thread is open.</summary>
+        private bool AnswerDialogs()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            bool workerDialog = false;
+            for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
             {
-                if (form.GetType().Name != "MessageBoxForm" || form.Tag != null)
+                Form form;
+                try
+                {
+                    form = Application.OpenForms[i];
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    continue;
+                }
+                if (form.GetType().Name != "MessageBoxForm")
+                {
+                    continue;
+                }
+                workerDialog |= form.InvokeRequired;
+                if (form.Tag != null)
                 {
                     continue;
                 }
@@ -143,6 +169,7 @@ namespace MSGDuplicatesRemover.Tests
                     close();
                 }
             }
+            return workerDialog;
         }
 
         /// <summary>Writes a message file under Source (relative path), plain text or with one attachment.</summary>
