@@ -459,7 +459,7 @@ namespace MSGDuplicatesRemover
             "Save as EML files (named with size)",
             "Export to Thunderbird profile",
             "Export to mail client profile (Local AppData)",
-            "(not available: job 27)",
+            "Extract email addresses (list per folder)",
             "Save as PDF files (ZIP archive)",
             "Upload to Office 365",
             "Upload to Office 365 (modern sign-in)",

@@ -319,7 +319,7 @@ namespace MSGDuplicatesRemover
                     userNameLabel.Visible = false;
                     extraTextBox.Visible = false;
                     portTextBox.Visible = false;
-                    if (operationMode == 20)
+                    if (operationMode == 20 || operationMode == 27)
                     {
                         EmailAddressesCheckBox.Visible = true;
                         SenderCheckBox.Visible = true;
@@ -327,14 +327,17 @@ namespace MSGDuplicatesRemover
                         CcCheckBox.Visible = true;
                         SubjectCheckBox.Visible = true;
                         BodyCheckBox.Visible = true;
-                        AttachmentsCheckBox.Visible = true;
-                        DeliveryTimeCheckBox.Visible = true;
                         EmailAddressesCheckBox.Checked = true;
                         SenderCheckBox.Checked = true;
                         ToCheckBox.Checked = true;
                         CcCheckBox.Checked = true;
                         SubjectCheckBox.Checked = true;
                         BodyCheckBox.Checked = true;
+                    }
+                    if (operationMode == 20)
+                    {
+                        AttachmentsCheckBox.Visible = true;
+                        DeliveryTimeCheckBox.Visible = true;
                         AttachmentsCheckBox.Checked = true;
                         DeliveryTimeCheckBox.Checked = true;
                         SourceComboBox.Enabled = false;

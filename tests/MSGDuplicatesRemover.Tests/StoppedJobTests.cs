@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MSGDuplicatesRemover.Tests
 {
-    // Modes 15-19, 22, 23, 25, 26 and 28. The source is given as "<root>\source", as a Windows folder path, so the
+    // Modes 15-19, 22, 23, 25-28. The source is given as "<root>\source", as a Windows folder path, so the
     // jobs' folder logic (which splits at '\') finds the source folder's name as it does on Windows.
     public class StoppedJobTests
     {
@@ -98,6 +98,19 @@ namespace MSGDuplicatesRemover.Tests
             {
                 Environment.SetEnvironmentVariable(variable, before);
                 Directory.Delete(home, true);
+            }
+        }
+
+        [Fact]
+        public void AddressListJobWritesEachFolderTheTickedFieldsAddressesOnce()
+        {
+            using (AppDriver app = Open())
+            {
+                app.RunJob(27, () => app.Get<CheckBox>("ToCheckBox").Checked = false);
+                string list = File.ReadAllText(Path.Combine(app.Destination, "source", "Inbox", "Messages.csv"));
+                Assert.Equal("Email Address\r\nann@example.com\r\ncarl@example.org\r\n", list);
+                Assert.Equal(AppDriver.S(2806), app.Get<Button>("actionButton").Text);
+                Assert.Contains(AppDriver.S(25413), app.Messages);
             }
         }
 

@@ -374,7 +374,7 @@ namespace MSGDuplicatesRemover
                                     }
                                     else if (operationMode == 27)
                                     {
-                                        workerThread = new Thread(new ThreadStart(ClearResults));
+                                        workerThread = new Thread(new ThreadStart(RemoveDuplicatesOpenFolder));
                                     }
                                     else if (operationMode == 28)
                                     {
