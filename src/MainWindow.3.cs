@@ -73,7 +73,7 @@ namespace MSGDuplicatesRemover
 				else
 				{
 					p = string.Empty;
-					string[] strFileNames = fileDialog.FileNames;
+					string[] strFileNames = Array.ConvertAll(fileDialog.FileNames, f => f.Replace(Path.DirectorySeparatorChar, '\\'));
 					j = strFileNames.Length;
 
 

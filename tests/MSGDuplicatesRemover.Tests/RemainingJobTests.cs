@@ -28,6 +28,44 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        [Fact]
+        public void SelectedFilesReachTheTreeAndTheDefaultJobLeavesOutTheDuplicateAndTheTrialKeeps25()
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                app.WriteSampleMailbox();
+                string inbox = Path.Combine(app.Source, "Inbox");
+                for (int i = 0; i < 23; i++)
+                {
+                    app.WriteEml("Inbox/m" + i.ToString("00") + ".eml", "Message " + i, body: "Text number " + i);
+                }
+                string picked = string.Join(" ", new[] { "a", "a-copy", "b" }.Concat(Enumerable.Range(0, 23).Select(i => "m" + i.ToString("00")))
+                    .Select(n => "\"" + Path.Combine(inbox, n + ".eml") + "\""));
+                app.Click("actionButton");
+                AnswerFileDialog(app, picked, () => app.Click("closeButton"));
+                Assert.Equal(inbox.Replace('/', '\\'), app.Get<TextBox>("pathBox").Text);
+
+                app.Click("actionButton");
+                app.WaitUntil(() => !app.Get<System.ComponentModel.BackgroundWorker>("exportWorker").IsBusy && app.Get<TreeView>("resultTree").Nodes.Count > 0);
+                app.Pump();
+                TreeNode folder = app.Get<TreeView>("resultTree").Nodes[0].Nodes[0];
+                Assert.Equal(inbox.Replace('/', '\\'), folder.Text);
+                Assert.Equal(25, folder.Nodes.Count);
+                Assert.Contains(folder.Nodes.Cast<TreeNode>(), n => n.Text == "a-copy.eml");
+                foreach (TreeNode file in folder.Nodes)
+                {
+                    file.Checked = true;
+                }
+                app.Click("actionButton");
+                app.RunJob(20);
+
+                string[] copied = app.Files(app.Destination, "*.eml").Select(Path.GetFileName).ToArray();
+                Assert.Contains("a.eml", copied);
+                Assert.DoesNotContain("a-copy.eml", copied);
+                Assert.Contains("b.eml", copied);
+            }
+        }
+
         // Four messages: a (ann -> bob, "Quarterly report", 7 Dec), b (carl -> team, "Holiday photos", 2 Dec),
         // c (dora -> bob, "Old news", 20 Nov), d (ann -> team, "Report draft", 3 Dec).
         [Theory]

@@ -586,7 +586,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     filesSelected = true;
-                    String[] strArray = fileDialog.FileNames;
+                    String[] strArray = Array.ConvertAll(fileDialog.FileNames, f => f.Replace(Path.DirectorySeparatorChar, '\\'));
                     int iCount = strArray.Length;
                     if (iCount > 0)
                     {
