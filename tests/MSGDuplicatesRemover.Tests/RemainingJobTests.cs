@@ -66,6 +66,28 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        [Fact]
+        public void ASourceFolderTypedInThisSystemsFormKeepsItsFoldersUnderItsNameInTheOutput()
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                app.WriteSampleMailbox();
+                app.WriteEml("Sent/d.eml", "Report draft");
+                app.Click("actionButton");
+                app.Get<TextBox>("pathBox").Text = app.Source;
+                app.Click("actionButton");
+                app.WaitUntil(() => !app.Get<System.ComponentModel.BackgroundWorker>("exportWorker").IsBusy && app.Get<TreeView>("resultTree").Nodes.Count > 0);
+                app.Pump();
+                app.Get<TreeView>("resultTree").Nodes[0].Checked = true;
+                app.Click("actionButton");
+                app.RunJob(20);
+
+                string output = Path.Combine(app.Destination, "source");
+                Assert.Equal(2, app.Files(Path.Combine(output, "Inbox"), "*.eml").Count(f => !f.Contains("Archive")));
+                Assert.Single(app.Files(Path.Combine(output, "Sent"), "d.eml"));
+            }
+        }
+
         // Four messages: a (ann -> bob, "Quarterly report", 7 Dec), b (carl -> team, "Holiday photos", 2 Dec),
         // c (dora -> bob, "Old news", 20 Nov), d (ann -> team, "Report draft", 3 Dec).
         [Theory]

@@ -30,7 +30,7 @@ namespace MSGDuplicatesRemover
                 }
                 AccountNames.Clear();
                 srcMboxFiles.Clear();
-                strSourceDirectory = pathBox.Text;
+                strSourceDirectory = pathBox.Text.Replace(Path.DirectorySeparatorChar, '\\');
                 ListSelectedPath = listSelectedPath;
                 for (int i = 0; i < listSelectedPath.Count; i++)
                 {
