@@ -52,13 +52,19 @@ namespace MSGDuplicatesRemover.Tests
 
         public static string S(int offset) => ResourceStrings.GetString(offset);
 
-        /// <summary>Page 1 -> 2 -> 3 (the folder picked as BrowseFolder_Click does, in the dialog's Windows form) -> tree checked -> page 4.</summary>
-        public void OpenOptionsPage(string source)
+        /// <summary>
+        /// Page 1 -> 2 -> 3 (the folder picked as BrowseFolder_Click does, in the dialog's Windows form, or typed into
+        /// the path box as given) -> tree checked -> page 4.
+        /// </summary>
+        public void OpenOptionsPage(string source, bool typed = false)
         {
-            source = source.Replace('/', '\\');
             Click("actionButton");
+            if (!typed)
+            {
+                source = source.Replace('/', '\\');
+                Set("strSourceDirectory", source);
+            }
             Get<TextBox>("pathBox").Text = source;
-            Set("strSourceDirectory", source);
             Click("actionButton");
             WaitUntil(() => !Get<System.ComponentModel.BackgroundWorker>("exportWorker").IsBusy && Get<TreeView>("resultTree").Nodes.Count > 0);
             Pump();

@@ -73,13 +73,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 app.WriteSampleMailbox();
                 app.WriteEml("Sent/d.eml", "Report draft");
-                app.Click("actionButton");
-                app.Get<TextBox>("pathBox").Text = app.Source;
-                app.Click("actionButton");
-                app.WaitUntil(() => !app.Get<System.ComponentModel.BackgroundWorker>("exportWorker").IsBusy && app.Get<TreeView>("resultTree").Nodes.Count > 0);
-                app.Pump();
-                app.Get<TreeView>("resultTree").Nodes[0].Checked = true;
-                app.Click("actionButton");
+                app.OpenOptionsPage(app.Source, typed: true);
                 app.RunJob(20);
 
                 string output = Path.Combine(app.Destination, "source");
