@@ -166,15 +166,11 @@ namespace MSGDuplicatesRemover
                         }
                         catch
                         {
-                            bool flag2 = Client != null;
-                            if (!flag2)
-                            {
-                                string resource = ResourceStrings.GetString(40349);
-                                MessageBoxButtons buttons = MessageBoxButtons.OK;
-                                DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
-                                ResetControls();
-                                return;
-                            }
+                            string resource = ResourceStrings.GetString(40349);
+                            MessageBoxButtons buttons = MessageBoxButtons.OK;
+                            DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                            ResetControls();
+                            return;
                         }
 
                         StartMailboxScan();

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using MailBee.ImapMail;
 using Microsoft.Identity.Client;
 using Aspose.Email.Clients.Exchange.WebService;
@@ -34,6 +35,7 @@ namespace MSGDuplicatesRemover
                 int j;
                 string strMailbox;
                 string strSourceshortname;
+                string strPickedSrcDir;
                 string tempMailBox;
                 string variableText;
                 string strThisArgument;
@@ -72,6 +74,7 @@ namespace MSGDuplicatesRemover
                 strLastKeyLabel = string.Empty;
                 strkeylabel = string.Empty;
                 SrcFldrLen = strSourceDirectory.Length;
+                strPickedSrcDir = strSourceDirectory;
                 strPreviousSrcDir = string.Empty;
                 LoopCount = 0;
 
@@ -82,7 +85,7 @@ namespace MSGDuplicatesRemover
                         try
                         {
                             strMailbox = string.Empty;
-                            strSourceshortname = srcMboxFiles[j].ToString().Substring(strSourceDirectory.Length + 1);
+                            strSourceshortname = srcMboxFiles[j].ToString().Substring(strPickedSrcDir.Length + 1);
                             Pos1 = strSourceshortname.IndexOf('\\');
                             if (Pos1 != -1)
                                 strSourceshortname = strSourceshortname.Substring(0, Pos1);
@@ -313,7 +316,7 @@ namespace MSGDuplicatesRemover
                                     {
                                         if (folderPath.IndexOf(ResourceStrings.GetString(26050), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26063), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26063)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.NotesUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -321,7 +324,7 @@ namespace MSGDuplicatesRemover
                                         }
                                         else if (folderPath.IndexOf(ResourceStrings.GetString(26076), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26089), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26089)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.TasksUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -331,10 +334,10 @@ namespace MSGDuplicatesRemover
                                         {
                                             if (folderPath.IndexOf(replaceParent2 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = folderPath.Replace(replaceParent2 + ResourceStrings.GetString(5627), "");
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent2 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26115), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26115)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.InboxUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -344,10 +347,10 @@ namespace MSGDuplicatesRemover
                                         {
                                             if (folderPath.IndexOf(replaceParent1 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = folderPath.Replace(replaceParent1 + ResourceStrings.GetString(5627), "");
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent1 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26157), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26157)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.DeletedItemsUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -357,10 +360,10 @@ namespace MSGDuplicatesRemover
                                         {
                                             if (folderPath.IndexOf(replaceParent4 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = folderPath.Replace(replaceParent4 + ResourceStrings.GetString(5627), "");
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent4 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26201), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26201)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.DraftsUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -370,9 +373,10 @@ namespace MSGDuplicatesRemover
                                         {
                                             if (folderPath.IndexOf(replaceParent5 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = folderPath.Replace(replaceParent5 + ResourceStrings.GetString(5627), "");
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent5 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26250), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26250)), "", RegexOptions.IgnoreCase);
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26239)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.SentItemsUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -380,7 +384,7 @@ namespace MSGDuplicatesRemover
                                         }
                                         else if (folderPath.IndexOf(ResourceStrings.GetString(26273), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26288), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26288)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.OutboxUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -388,7 +392,7 @@ namespace MSGDuplicatesRemover
                                         }
                                         else if (folderPath.IndexOf(ResourceStrings.GetString(26303), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            folderPath = folderPath.Replace(ResourceStrings.GetString(26320), "");
+                                            folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26320)), "", RegexOptions.IgnoreCase);
                                             strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                             Client.FolderExists(mailboxInfo.JournalUri, strVersionPath, out folderDest);
                                             if (folderDest == null)
@@ -403,30 +407,36 @@ namespace MSGDuplicatesRemover
                                                 if (folderDest == null)
                                                     folderDest = Client.CreateFolder(mailboxInfo.RootUri, strVersionPath);
                                             }
-                                            catch
+                                            catch (Exception ex)
                                             {
+                                                AppendLogLine(srcMboxFiles[j].ToString() + ResourceStrings.GetString(18379) + ex.Message);
                                             }
                                         }
                                     }
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    AppendLogLine(srcMboxFiles[j].ToString() + ResourceStrings.GetString(18379) + ex.Message);
                                 }
                             }
                             else
                             {
                                 strVersionPath = folderPath.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
                                 strVerEMLFilePath = rootFolderName + ResourceStrings.GetString(22073) + strVersionPath;
-                                folderDest = Client.CreateFolder(mailboxInfo.RootUri, strVerEMLFilePath);
+                                Client.FolderExists(mailboxInfo.RootUri, strVerEMLFilePath, out folderDest);
+                                if (folderDest == null)
+                                    folderDest = Client.CreateFolder(mailboxInfo.RootUri, strVerEMLFilePath);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            AppendLogLine(srcMboxFiles[j].ToString() + ResourceStrings.GetString(18379) + ex.Message);
                         }
                         ReadFolderStructure(LoopCount, 11, null, "", srcMboxFiles[j].ToString(), "", folderDest, null, null);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        AppendLogLine(srcMboxFiles[j].ToString() + ResourceStrings.GetString(18379) + ex.Message);
                     }
                 }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Aspose.Email.Clients;
 using Aspose.Email.Clients.Exchange;
@@ -36,6 +37,7 @@ namespace MSGDuplicatesRemover
                 string strPreviousFolderExportPath=string.Empty;
                 bool evaluateRootFolder=true;
                 int snippetStart=strSourceDirectory.Length;
+                string strPickedSourceDir=strSourceDirectory;
                 string strPrevSubFolderName=string.Empty;
                 int FolderLevel=0;
                 for (int i=0;i<srcMboxFiles.Count;i++)
@@ -47,7 +49,7 @@ namespace MSGDuplicatesRemover
                             string importMailbox=string.Empty;
                             string folderName=srcMboxFiles[i].ToString();
 
-                            folderName=folderName.Substring(strSourceDirectory.Length+1);
+                            folderName=folderName.Substring(strPickedSourceDir.Length+1);
 
                             int index3=folderName.IndexOf('\\');
                             if(index3!=-1)
@@ -295,13 +297,13 @@ namespace MSGDuplicatesRemover
                             string destinationFolderC1=strFoldForPath;
                             if(SingleFolderCheckBox.Checked)
                             {
-                                string frchild=@"\Calendar";
-                                string schild=@"\Contacts";
-                                string tchild=@"\Conversation History";
-                                string fchild=@"\Deleted Items";
-                                string sichild=@"\Drafts";
-                                string eichild=@"\Inbox";
-                                string nichild=@"\Journal";
+                                string frchild=@"Deleted Items";
+                                string schild=@"Inbox";
+                                string tchild=@"Outbox";
+                                string fchild=@"Drafts";
+                                string sichild=@"Sent Items";
+                                string eichild=@"Calendar";
+                                string nichild=@"Contacts";
                                 if(LocalizedFolderNamesCheckBox.Checked)
                                 {
                                     LoadCaptions(ref frchild,ref schild,ref tchild,ref fchild,ref sichild,ref eichild,ref nichild);
@@ -328,7 +330,7 @@ namespace MSGDuplicatesRemover
                                         ob1=Client.GetFolderInfo(mailboxInfo.JournalUri);
                                     else if(destinationFolderC1.IndexOf(@"\notes",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\notes","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\notes"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.NotesUri,path2,out ob1);
@@ -337,7 +339,7 @@ namespace MSGDuplicatesRemover
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\tasks",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\tasks","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\tasks"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.TasksUri,path2,out ob1);
@@ -348,9 +350,9 @@ namespace MSGDuplicatesRemover
                                     {
                                         if(destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=destinationFolderC1.Replace(schild+@"\","");
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(schild+@"\"),"",RegexOptions.IgnoreCase);
                                         }
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\inbox","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\inbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.InboxUri,path2,out ob1);
@@ -361,9 +363,9 @@ namespace MSGDuplicatesRemover
                                     {
                                         if(destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=destinationFolderC1.Replace(frchild+@"\","");
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(frchild+@"\"),"",RegexOptions.IgnoreCase);
                                         }
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\deleted items","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\deleted items"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out ob1);
@@ -374,9 +376,9 @@ namespace MSGDuplicatesRemover
                                     {
                                         if(destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=destinationFolderC1.Replace(fchild+@"\","");
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(fchild+@"\"),"",RegexOptions.IgnoreCase);
                                         }
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\drafts","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\drafts"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.DraftsUri,path2,out ob1);
@@ -387,9 +389,10 @@ namespace MSGDuplicatesRemover
                                     {
                                         if(destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=destinationFolderC1.Replace(sichild+@"\","");
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(sichild+@"\"),"",RegexOptions.IgnoreCase);
                                         }
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\sent items","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent items"),"",RegexOptions.IgnoreCase);
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.SentItemsUri,path2,out ob1);
@@ -398,7 +401,7 @@ namespace MSGDuplicatesRemover
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\outbox",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\outbox","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\outbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.OutboxUri,path2,out ob1);
@@ -407,7 +410,7 @@ namespace MSGDuplicatesRemover
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\journal",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        destinationFolderC1=destinationFolderC1.Replace(@"\journal","");
+                                        destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\journal"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
                                         Client.FolderExists(mailboxInfo.JournalUri,path2,out ob1);
@@ -424,34 +427,40 @@ namespace MSGDuplicatesRemover
                                             if(ob1==null)
                                                 ob1=Client.CreateFolder(mailboxInfo.RootUri,path2);
                                         }
-                                        catch
+                                        catch(Exception ex)
                                         {
+                                            AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                                         }
 
 
                                     }
                                 }
-                                catch
+                                catch(Exception ex)
                                 {
+                                    AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                                 }
                             }
                             else
                             {
                                 string path2=destinationFolderC1.Replace(@"\",@"\\");
                                 destinationFolderC1=rootFolderName+@"\\"+path2;
-                                ob1=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
+                                Client.FolderExists(mailboxInfo.RootUri,destinationFolderC1,out ob1);
+                                if(ob1==null)
+                                    ob1=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
                             }
 
                         }
-                        catch
+                        catch(Exception ex)
                         {
+                            AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                         }
 
                         ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",ob1,null,null);
 
                     }
-                    catch
+                    catch(Exception ex)
                     {
+                        AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                     }
                 }
 

@@ -64,6 +64,32 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // SingleFolderCheckBox without localized names: a subfolder of a well-known folder goes below the mailbox's own
+        // folder without that folder's name (case ignored; "Sent" as "Sent Items"); one of Calendar keeps its path.
+        [Theory]
+        [InlineData(30)]
+        [InlineData(31)]
+        public void SingleFolderPutsSubfoldersOfWellKnownFoldersBelowTheMailboxOwnFolders(int mode)
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                string ann = Mailboxes(app, "ann@example.com")[0];
+                app.WriteEml("Archive/Notes/Old/a.eml", "Old note");
+                app.WriteEml("Archive/Sent/2025/b.eml", "Was sent");
+                app.WriteEml("Archive/Calendar/2025/c.eml", "Meeting");
+                app.OpenOptionsPage(app.Source);
+                app.RunJob(mode, () =>
+                {
+                    SignIn(app, "ann@example.com", "secret", "mail.example.com");
+                    app.Get<CheckBox>("SingleFolderCheckBox").Checked = true;
+                });
+
+                Assert.Equal(new[] { "Old note" }, Subjects(Path.Combine(ann, "Notes", "Archive", "Old")));
+                Assert.Equal(new[] { "Was sent" }, Subjects(Path.Combine(ann, "Sent Items", "Archive", "2025")));
+                Assert.Equal(new[] { "Meeting" }, Subjects(Path.Combine(ann, "Archive", "Calendar", "2025")));
+            }
+        }
+
         // SkipFolderCreationCheckBox: the Results grid lists the source's top folders; a row whose name is in a mailbox's
         // is mapped to it, the row's button opens the menu of mailboxes, StartButton uploads each into its mailbox.
         [Theory]
@@ -97,7 +123,8 @@ namespace MSGDuplicatesRemover.Tests
         [InlineData(30, "", "", "", 39714)]
         [InlineData(31, "ann@example.com", "secret", "", 21881)]
         [InlineData(32, "", "secret", "mail.example.com", 21881)]
-        public void MissingSignInDetailsAreRefused(int mode, string user, string password, string server, int message)
+        [InlineData(29, "nobody@example.com", "secret", "", 40349)]
+        public void MissingOrUnknownSignInDetailsAreRefused(int mode, string user, string password, string server, int message)
         {
             using (AppDriver app = new AppDriver())
             {
