@@ -67,8 +67,10 @@ namespace MSGDuplicatesRemover
                             }
                             mailboxInfo = Client.GetMailboxInfo(targetMailbox);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            AppendLogLine(targetMailbox + ResourceStrings.GetString(18379) + ex.Message);
+                            return;
                         }
                     }
                 }
@@ -117,7 +119,7 @@ namespace MSGDuplicatesRemover
                                 folderInfo = Client.GetFolderInfo(mailboxInfo.JournalUri);
                             else if (path.IndexOf(ResourceStrings.GetString(26050), StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                path = path.Replace(ResourceStrings.GetString(26063), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26063)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.NotesUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -125,7 +127,7 @@ namespace MSGDuplicatesRemover
                             }
                             else if (path.IndexOf(ResourceStrings.GetString(26076), StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                path = path.Replace(ResourceStrings.GetString(26089), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26089)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.TasksUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -135,9 +137,9 @@ namespace MSGDuplicatesRemover
                             {
                                 if (path.IndexOf(inboxName + separator, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    path = path.Replace(inboxName + separator, "");
+                                    path = Regex.Replace(path, Regex.Escape(inboxName + separator), "", RegexOptions.IgnoreCase);
                                 }
-                                path = path.Replace(ResourceStrings.GetString(26115), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26115)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.InboxUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -147,9 +149,9 @@ namespace MSGDuplicatesRemover
                             {
                                 if (path.IndexOf(deletedItemsName + separator, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    path = path.Replace(deletedItemsName + separator, "");
+                                    path = Regex.Replace(path, Regex.Escape(deletedItemsName + separator), "", RegexOptions.IgnoreCase);
                                 }
-                                path = path.Replace(ResourceStrings.GetString(26157), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26157)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.DeletedItemsUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -159,9 +161,9 @@ namespace MSGDuplicatesRemover
                             {
                                 if (path.IndexOf(draftsName + separator, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    path = path.Replace(draftsName + separator, "");
+                                    path = Regex.Replace(path, Regex.Escape(draftsName + separator), "", RegexOptions.IgnoreCase);
                                 }
-                                path = path.Replace(ResourceStrings.GetString(26201), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26201)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.DraftsUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -171,9 +173,10 @@ namespace MSGDuplicatesRemover
                             {
                                 if (path.IndexOf(sentItemsName + separator, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    path = path.Replace(sentItemsName + separator, "");
+                                    path = Regex.Replace(path, Regex.Escape(sentItemsName + separator), "", RegexOptions.IgnoreCase);
                                 }
-                                path = path.Replace(ResourceStrings.GetString(26250), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26250)), "", RegexOptions.IgnoreCase);
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26239)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.SentItemsUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -181,7 +184,7 @@ namespace MSGDuplicatesRemover
                             }
                             else if (path.IndexOf(ResourceStrings.GetString(26273), StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                path = path.Replace(ResourceStrings.GetString(26288), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26288)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.OutboxUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -189,7 +192,7 @@ namespace MSGDuplicatesRemover
                             }
                             else if (path.IndexOf(ResourceStrings.GetString(26303), StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                path = path.Replace(ResourceStrings.GetString(26320), "");
+                                path = Regex.Replace(path, Regex.Escape(ResourceStrings.GetString(26320)), "", RegexOptions.IgnoreCase);
                                 subPath = path.Replace(separator, folderSeparator);
                                 Client.FolderExists(mailboxInfo.JournalUri, subPath, out folderInfo);
                                 if (folderInfo == null)
@@ -204,13 +207,15 @@ namespace MSGDuplicatesRemover
                                     if (folderInfo == null)
                                         folderInfo = Client.CreateFolder(mailboxInfo.RootUri, subPath);
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
+                                    AppendLogLine(folderPath + ResourceStrings.GetString(18379) + ex.Message);
                                 }
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            AppendLogLine(folderPath + ResourceStrings.GetString(18379) + ex.Message);
                         }
                     }
                     else
@@ -220,12 +225,14 @@ namespace MSGDuplicatesRemover
                         Client.FolderExists(mailboxInfo.RootUri, fullPath, out folderInfo);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    AppendLogLine(folderPath + ResourceStrings.GetString(18379) + ex.Message);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                AppendLogLine(folderPath + ResourceStrings.GetString(18379) + ex.Message);
             }
         }
 
@@ -279,14 +286,21 @@ namespace MSGDuplicatesRemover
                     }
 
                     string filePath = directory + ResourceStrings.GetString(5627) + attachmentName;
-                    string fullDirectory = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                    string fullFilePath = Path.GetFullPath(filePath);
-                    if (!fullFilePath.StartsWith(fullDirectory, StringComparison.OrdinalIgnoreCase))
-                        continue;
-                    filePath = fullFilePath;
-                    if (!File.Exists(filePath))
+                    try
                     {
-                        attachment.Save(filePath);
+                        string fullDirectory = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        string fullFilePath = Path.GetFullPath(filePath);
+                        if (!fullFilePath.StartsWith(fullDirectory, StringComparison.OrdinalIgnoreCase))
+                            continue;
+                        filePath = fullFilePath;
+                        if (!File.Exists(filePath))
+                        {
+                            attachment.Save(filePath);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        AppendLogLine(filePath + ResourceStrings.GetString(18379) + ex.Message);
                     }
                 }
             }
