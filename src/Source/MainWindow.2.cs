@@ -972,6 +972,7 @@ namespace MSGDuplicatesRemover
                                                             strItemName = attachment.DisplayName;
                                                         else if (attachment.FileName != null)
                                                             strItemName = attachment.FileName;
+                                                        strItemName = Path.GetFileName(strItemName.Replace('\\', '/')); // its name alone: the file stays in the folder
 
                                                         // Check if directory exists... if not, create..
                                                         string folderPathAtt = folderPath + @"\Attachments";
@@ -1483,6 +1484,7 @@ namespace MSGDuplicatesRemover
                                                             strItemName = attachment.DisplayName;
                                                         else if (attachment.FileName != null)
                                                             strItemName = attachment.FileName;
+                                                        strItemName = Path.GetFileName(strItemName.Replace('\\', '/')); // its name alone: the file stays in the folder
 
                                                         // Check if directory exists... if not, create..
                                                         string folderPathAtt = folderPath + @"\Attachments";

@@ -128,6 +128,8 @@ namespace MSGDuplicatesRemover.Tests
                 Assert.Contains("<!--SUBJECT-->\nOld news<!--/SUBJECT-->", item);
                 Assert.Contains("<tr><th>From:</th><td><span class=\"address\"><span class=\"email\">\"dora@example.net\"", item);
                 Assert.Contains("Hello there.", item);
+                string photos = app.Files(app.Destination, "Item-*.pdf").Select(File.ReadAllText).Single(t => t.Contains("Holiday photos"));
+                Assert.Contains(" href=\"The System Converter_source/Inbox/Attachments/photo.jpg\">Attachment</a>", photos);
                 byte[] zip = File.ReadAllBytes(app.Files(app.Destination, "*.zip").Single());
                 string content = Encoding.UTF8.GetString(zip);
                 Assert.StartsWith("PK\u0003\u0004", content);

@@ -86,7 +86,7 @@ namespace MSGDuplicatesRemover
                     foreach (MapiAttachment mapiAttachment in oMAPIMsg.Attachments)
                     {
                         // Take only those which aren't actual attachments of the message
-                        if (oMAPIMsg.BodyHtml.Contains(mapiAttachment.DisplayName))
+                        if (oMAPIMsg.BodyHtml != null && mapiAttachment.DisplayName != null && oMAPIMsg.BodyHtml.Contains(mapiAttachment.DisplayName))
                         {
                             try
                             {
@@ -108,7 +108,7 @@ namespace MSGDuplicatesRemover
                                 else if (mapiAttachment.DisplayName != null) attachmentFileName = mapiAttachment.DisplayName;
                                 else if (mapiAttachment.FileName != null) attachmentFileName = mapiAttachment.FileName;
 
-                                String attachmentPath = attachmentsFolder + Resources.ResourceStrings.GetString(5627) + attachmentFileName;
+                                String attachmentPath = attachmentsFolder + Resources.ResourceStrings.GetString(5627) + Path.GetFileName(attachmentFileName.Replace('\\', '/'));
                                 mapiAttachment.Save(attachmentPath);
 
                                 if(System.IO.File.Exists(attachmentPath))
@@ -175,7 +175,7 @@ namespace MSGDuplicatesRemover
                     {
                         try
                         {
-                            String attachmentPath = attachmentsFolder + Resources.ResourceStrings.GetString(5627) + mapiAttachment.Name;
+                            String attachmentPath = attachmentsFolder + Resources.ResourceStrings.GetString(5627) + Path.GetFileName(mapiAttachment.Name.Replace('\\', '/'));
                             mapiAttachment.Save(attachmentPath);
 
                             if (System.IO.File.Exists(attachmentPath))
