@@ -331,7 +331,7 @@ namespace MSGDuplicatesRemover
                         }
                         try
                         {
-                            string str2 = attachment.Content.ToString();
+                            string str2 = Convert.ToBase64String(attachment.Content);
                             if (str2 != string.Empty)
                             {
                                 builder2.Append(str2.Trim());
@@ -443,7 +443,7 @@ namespace MSGDuplicatesRemover
                 }
                 try
                 {
-                    if (builder.ToString().Trim() != string.Empty)
+                    if (builder3.ToString().Trim() != string.Empty)
                     {
                         builder.Append(builder3.ToString().Trim());
                     }
@@ -471,7 +471,7 @@ namespace MSGDuplicatesRemover
         private static string ComputeMd5Hash(string input)
         {
             string str;
-            MemoryStream inputStream = new MemoryStream(Encoding.ASCII.GetBytes(input));
+            MemoryStream inputStream = new MemoryStream(Encoding.UTF8.GetBytes(input));
             using (MD5 md = MD5.Create())
             {
                 byte[] buffer = md.ComputeHash((Stream) inputStream);

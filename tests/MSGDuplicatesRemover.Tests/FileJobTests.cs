@@ -198,24 +198,28 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
-        // BuildMessageKey: the ticked fields make the key; To/Cc count only when another field gave text.
+        // BuildMessageKey: the ticked fields make the key (To/Cc alone too; an attachment by its name and content; any text).
         [Theory]
         [InlineData("body", "Subject Body", 2)]
         [InlineData("body", "Subject", 1)]
         [InlineData("sender", "Subject Sender", 2)]
         [InlineData("to", "Subject To", 2)]
-        [InlineData("to", "To", 1)]
+        [InlineData("to", "To", 2)]
         [InlineData("attachment", "Subject Attachments", 2)]
         [InlineData("attachment", "Subject", 1)]
+        [InlineData("content", "Subject Attachments", 2)]
+        [InlineData("accent", "Subject Body", 2)]
         public void DuplicateKeyFollowsTheCompareCheckboxes(string differing, string ticked, int copies)
         {
             Action<AppDriver> input = app =>
             {
-                app.WriteEml(@"Inbox/one.eml", "Same subject");
-                app.WriteEml(@"Inbox/two.eml", "Same subject", body: differing == "body" ? "Other text." : "Hello there.",
+                app.WriteEml(@"Inbox/one.eml", "Same subject", body: differing == "accent" ? "5 €" : "Hello there.",
+                    attachmentName: differing == "content" ? "a.bin" : null);
+                string two = app.WriteEml(@"Inbox/two.eml", "Same subject", body: differing == "body" ? "Other text." : differing == "accent" ? "5 £" : "Hello there.",
                     from: differing == "sender" ? "Carl <carl@example.org>" : "Ann Sender <ann@example.com>",
                     to: differing == "to" ? "eve@example.net" : "bob@example.com",
-                    attachmentName: differing == "attachment" ? "a.bin" : null);
+                    attachmentName: differing == "attachment" || differing == "content" ? "a.bin" : null);
+                File.WriteAllText(two, File.ReadAllText(two).Replace("AQIDBA==", differing == "content" ? "AQIDBQ==" : "AQIDBA=="));
             };
             Action<AppDriver> options = app =>
             {
