@@ -133,6 +133,24 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // A folder the job cannot make (a file has its name) is named in the log with the error.
+        [Theory]
+        [InlineData(5)]
+        [InlineData(6)]
+        public void Modes5And6LogAFolderTheyCannotWrite(int mode)
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteSampleMailbox();
+                Directory.CreateDirectory(Path.Combine(app.Destination, "source", "Inbox"));
+                File.WriteAllText(Path.Combine(app.Destination, "source", "Inbox", "Archive"), "");
+            };
+            using (AppDriver app = Run(mode, null, input))
+            {
+                Assert.Contains(@"\source\Inbox\Archive\: ", Log(app));
+            }
+        }
+
         [Fact]
         public void Mode8PrintsEachMessageAsTiff()
         {

@@ -98,8 +98,9 @@ namespace MSGDuplicatesRemover
                                     DirectoryInfo info = Directory.CreateDirectory(strExportDestinationPath);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                AppendLogLine(strExportDestinationPath + ": " + ex.Message);
                             }
                         }
                         else
@@ -156,8 +157,9 @@ namespace MSGDuplicatesRemover
                         ReadFolderStructure(iSimilarityCounter, operationMode == 22 ? 22 : 4, null, strExportDestinationPath, srcMboxFiles[i].ToString(), "", null, null, null);
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        AppendLogLine(srcMboxFiles[i] + ": " + ex.Message);
                     }
                 }
                 if (mboxWriter != null)
@@ -300,8 +302,9 @@ namespace MSGDuplicatesRemover
                                     DirectoryInfo info = Directory.CreateDirectory(strExportDestinationPath);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                AppendLogLine(strExportDestinationPath + ": " + ex.Message);
                             }
                         }
                         else
@@ -357,8 +360,9 @@ namespace MSGDuplicatesRemover
                         ReadFolderStructure(iSimilarityCounter, 3, null, strExportDestinationPath, srcMboxFiles[i].ToString(), "", null, null,null);
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        AppendLogLine(srcMboxFiles[i] + ": " + ex.Message);
                     }
                 }
 
