@@ -1318,6 +1318,11 @@ namespace MSGDuplicatesRemover
                                                     }
                                                     catch { }
 
+                                                    if (bRetry == false && bProgress == true)
+                                                    {
+                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                    }
+
                                                     if (bRetry == true)
                                                     {
                                                         if (bProgress == false)
@@ -1808,7 +1813,7 @@ namespace MSGDuplicatesRemover
                                                             }
                                                             catch { }
 
-                                                            break;
+                                                            // the message is not up yet: ask below, as for any other failure, whether to retry it
                                                         }
                                                     }
 
