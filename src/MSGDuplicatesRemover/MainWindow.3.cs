@@ -184,7 +184,7 @@ namespace MSGDuplicatesRemover
 									DirectoryInfo dirCreator = System.IO.Directory.CreateDirectory(dirName);
 								}
 							}
-							catch { }
+							catch (Exception ex) { AppendLogLine(dirName + ": " + ex.Message); }
 						}
 						else
 						{
@@ -234,7 +234,7 @@ namespace MSGDuplicatesRemover
 							folds = i;
 						ReadFolderStructure(folds, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
 					}
-					catch { }
+					catch (Exception ex) { AppendLogLine(srcMboxFiles[i] + ": " + ex.Message); }
 					i++;
 				}
 				string str;
@@ -277,7 +277,7 @@ namespace MSGDuplicatesRemover
 
 				// Open the destination directory:
 				if (System.IO.Directory.Exists(tmpSavingDirectory) == true)
-					Process.Start("notepad.exe", tmpSavingDirectory);
+					Process.Start("explorer.exe", tmpSavingDirectory);
 			}
 			catch (Exception ex)
 			{
