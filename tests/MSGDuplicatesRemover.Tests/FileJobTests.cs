@@ -103,7 +103,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 Assert.Equal(InInbox("", "Attachments/photo.jpg"), Names(app));
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(Path.Combine(Inbox(app), "Attachments", "photo.jpg")));
-                Assert.Contains("Files exists in destination location.", Log(app));
+                Assert.Contains("Remove Duplicates successfully Completed!", Log(app));
             }
         }
 
@@ -169,7 +169,7 @@ namespace MSGDuplicatesRemover.Tests
             using (AppDriver app = Run(9))
             {
                 Assert.Empty(Names(app));
-                Assert.Contains("Data file has no duplicates to remove!" + Environment.NewLine
+                Assert.Contains("Remove Duplicates successfully Completed!" + Environment.NewLine
                     + "   The Duplicates Removed Data file can be found at: " + app.Destination, app.Messages);
                 Assert.Contains(Saved("3/3"), Log(app));
             }

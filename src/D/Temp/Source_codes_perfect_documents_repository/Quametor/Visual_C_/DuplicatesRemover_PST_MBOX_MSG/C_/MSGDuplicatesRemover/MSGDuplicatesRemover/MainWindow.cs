@@ -62,7 +62,7 @@ namespace MSGDuplicatesRemover
                                         DirectoryInfo di = Directory.CreateDirectory(tempDestDir);
                                     }
                                 }
-                                catch { }
+                                catch (System.Exception ex) { AppendLogLine(tempDestDir + ": " + ex.Message); }
                             }
                             else {
                                 tempDestDir = destinationTextBox.Text.ToString();
@@ -107,10 +107,10 @@ namespace MSGDuplicatesRemover
                         else
                             break;
                     }
-                    catch { }
+                    catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (!IsCombinedOutput)
+                if (IsCombinedOutput)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -118,7 +118,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (!IsCombinedOutput) {
+                    if (IsCombinedOutput) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -200,7 +200,7 @@ namespace MSGDuplicatesRemover
                                         DirectoryInfo di = Directory.CreateDirectory(tempDestDir);
                                     }
                                 }
-                                catch { }
+                                catch (System.Exception ex) { AppendLogLine(tempDestDir + ": " + ex.Message); }
                             }
                             else {
                                 tempDestDir = destinationTextBox.Text.ToString();
@@ -244,10 +244,10 @@ namespace MSGDuplicatesRemover
                         else
                             break;
                     }
-                    catch { }
+                    catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (!IsCombinedOutput)
+                if (IsCombinedOutput)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -255,7 +255,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (!IsCombinedOutput) {
+                    if (IsCombinedOutput) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -337,7 +337,7 @@ namespace MSGDuplicatesRemover
                                         DirectoryInfo di = Directory.CreateDirectory(tempDestDir);
                                     }
                                 }
-                                catch { }
+                                catch (System.Exception ex) { AppendLogLine(tempDestDir + ": " + ex.Message); }
                             }
                             else {
                                 tempDestDir = destinationTextBox.Text.ToString();
@@ -381,10 +381,10 @@ namespace MSGDuplicatesRemover
                         else
                             break;
                     }
-                    catch { }
+                    catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (!IsCombinedOutput)
+                if (IsCombinedOutput)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -392,7 +392,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (!IsCombinedOutput) {
+                    if (IsCombinedOutput) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -482,7 +482,7 @@ namespace MSGDuplicatesRemover
                                         }
                                     }
                                 }
-                                catch { }
+                                catch (System.Exception ex) { AppendLogLine(tempDestDir + ": " + ex.Message); }
                             }
                             else {
                                 tempDestDir = destinationTextBox.Text.ToString();
@@ -535,14 +535,14 @@ namespace MSGDuplicatesRemover
                         else
                             break;
                     }
-                    catch { }
+                    catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 if (mboxWriter != null) {
                     mboxWriter.Dispose();
                     mboxWriter = null;
                 }
                 string status = string.Empty;
-                if (!IsCombinedOutput)
+                if (IsCombinedOutput)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -554,7 +554,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (!IsCombinedOutput) {
+                    if (IsCombinedOutput) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
