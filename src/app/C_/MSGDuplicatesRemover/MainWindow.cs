@@ -496,7 +496,7 @@ namespace MSGDuplicatesRemover
                 File.WriteAllBytes(htmlFilePath,
                     Encoding.UTF8.GetBytes(htmlContent));
             }
-            catch { }
+            catch (Exception ex) { AppendLogLine(htmlFilePath + ": " + ex.Message); }
         }
     }
 }
