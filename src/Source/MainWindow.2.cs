@@ -972,6 +972,7 @@ namespace MSGDuplicatesRemover
                                                             strItemName = attachment.DisplayName;
                                                         else if (attachment.FileName != null)
                                                             strItemName = attachment.FileName;
+                                                        strItemName = Path.GetFileName(strItemName.Replace('\\', '/')); // its name alone: the file stays in the folder
 
                                                         // Check if directory exists... if not, create..
                                                         string folderPathAtt = folderPath + @"\Attachments";
@@ -1317,6 +1318,11 @@ namespace MSGDuplicatesRemover
                                                     }
                                                     catch { }
 
+                                                    if (bRetry == false && bProgress == true)
+                                                    {
+                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                    }
+
                                                     if (bRetry == true)
                                                     {
                                                         if (bProgress == false)
@@ -1483,6 +1489,7 @@ namespace MSGDuplicatesRemover
                                                             strItemName = attachment.DisplayName;
                                                         else if (attachment.FileName != null)
                                                             strItemName = attachment.FileName;
+                                                        strItemName = Path.GetFileName(strItemName.Replace('\\', '/')); // its name alone: the file stays in the folder
 
                                                         // Check if directory exists... if not, create..
                                                         string folderPathAtt = folderPath + @"\Attachments";
@@ -1806,7 +1813,7 @@ namespace MSGDuplicatesRemover
                                                             }
                                                             catch { }
 
-                                                            break;
+                                                            // the message is not up yet: ask below, as for any other failure, whether to retry it
                                                         }
                                                     }
 

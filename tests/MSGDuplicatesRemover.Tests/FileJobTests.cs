@@ -103,7 +103,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 Assert.Equal(InInbox("", "Attachments/photo.jpg"), Names(app));
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(Path.Combine(Inbox(app), "Attachments", "photo.jpg")));
-                Assert.Contains("Files exists in destination location.", Log(app));
+                Assert.Contains("Remove Duplicates successfully Completed!", Log(app));
             }
         }
 
@@ -133,6 +133,24 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // A folder the job cannot make (a file has its name) is named in the log with the error.
+        [Theory]
+        [InlineData(5)]
+        [InlineData(6)]
+        public void Modes5And6LogAFolderTheyCannotWrite(int mode)
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteSampleMailbox();
+                Directory.CreateDirectory(Path.Combine(app.Destination, "source", "Inbox"));
+                File.WriteAllText(Path.Combine(app.Destination, "source", "Inbox", "Archive"), "");
+            };
+            using (AppDriver app = Run(mode, null, input))
+            {
+                Assert.Contains(@"\source\Inbox\Archive\: ", Log(app));
+            }
+        }
+
         [Fact]
         public void Mode8PrintsEachMessageAsTiff()
         {
@@ -151,7 +169,7 @@ namespace MSGDuplicatesRemover.Tests
             using (AppDriver app = Run(9))
             {
                 Assert.Empty(Names(app));
-                Assert.Contains("Data file has no duplicates to remove!" + Environment.NewLine
+                Assert.Contains("Remove Duplicates successfully Completed!" + Environment.NewLine
                     + "   The Duplicates Removed Data file can be found at: " + app.Destination, app.Messages);
                 Assert.Contains(Saved("3/3"), Log(app));
             }
@@ -198,24 +216,28 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
-        // BuildMessageKey: the ticked fields make the key; To/Cc count only when another field gave text.
+        // BuildMessageKey: the ticked fields make the key (To/Cc alone too; an attachment by its name and content; any text).
         [Theory]
         [InlineData("body", "Subject Body", 2)]
         [InlineData("body", "Subject", 1)]
         [InlineData("sender", "Subject Sender", 2)]
         [InlineData("to", "Subject To", 2)]
-        [InlineData("to", "To", 1)]
+        [InlineData("to", "To", 2)]
         [InlineData("attachment", "Subject Attachments", 2)]
         [InlineData("attachment", "Subject", 1)]
+        [InlineData("content", "Subject Attachments", 2)]
+        [InlineData("accent", "Subject Body", 2)]
         public void DuplicateKeyFollowsTheCompareCheckboxes(string differing, string ticked, int copies)
         {
             Action<AppDriver> input = app =>
             {
-                app.WriteEml(@"Inbox/one.eml", "Same subject");
-                app.WriteEml(@"Inbox/two.eml", "Same subject", body: differing == "body" ? "Other text." : "Hello there.",
+                app.WriteEml(@"Inbox/one.eml", "Same subject", body: differing == "accent" ? "5 €" : "Hello there.",
+                    attachmentName: differing == "content" ? "a.bin" : null);
+                string two = app.WriteEml(@"Inbox/two.eml", "Same subject", body: differing == "body" ? "Other text." : differing == "accent" ? "5 £" : "Hello there.",
                     from: differing == "sender" ? "Carl <carl@example.org>" : "Ann Sender <ann@example.com>",
                     to: differing == "to" ? "eve@example.net" : "bob@example.com",
-                    attachmentName: differing == "attachment" ? "a.bin" : null);
+                    attachmentName: differing == "attachment" || differing == "content" ? "a.bin" : null);
+                File.WriteAllText(two, File.ReadAllText(two).Replace("AQIDBA==", differing == "content" ? "AQIDBQ==" : "AQIDBA=="));
             };
             Action<AppDriver> options = app =>
             {
