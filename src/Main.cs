@@ -625,7 +625,8 @@ namespace MSGDuplicatesRemover {
                 string sDest_OkPath = destinationTextBox.Text.ToString() + "\\" + spath_ok;
                 CreateZipArchive(destinationTextBox.Text.ToString(), sDest_OkPath);
             }
-            catch {
+            catch (Exception ex) {
+                AppendLogLine(destinationTextBox.Text + ": " + ex.Message);
             }
 
 

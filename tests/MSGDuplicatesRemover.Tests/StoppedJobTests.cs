@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -133,6 +134,35 @@ namespace MSGDuplicatesRemover.Tests
                 Assert.StartsWith("PK\u0003\u0004", content);
                 Assert.Contains("The System Converter_source/Inbox/Archive/Item-1.pdf", content);
                 Assert.Contains("Old news", content);
+            }
+        }
+
+        // The archive reads back entry by entry: a folder name with accents (UTF-8 name length) and a folder with more
+        // attributes than Directory (a leading '.' makes it Hidden here) are entries like the others.
+        [Fact]
+        public void PdfJobZipReadsBackWithAccentedAndHiddenFolders()
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                app.WriteEml("Boîte/a.eml", "Accents");
+                app.WriteEml(".Sent/b.eml", "Hidden");
+                app.OpenOptionsPage(app.Root + "\\source");
+                app.Set("defaultFolder", Path.GetDirectoryName(new Uri(typeof(MainWindow).Assembly.CodeBase).LocalPath));
+                app.RunJob(28);
+                string folder = Path.Combine(app.Destination, "The System Converter_source");
+                using (ZipArchive zip = new ZipArchive(File.OpenRead(app.Files(app.Destination, "*.zip").Single())))
+                {
+                    foreach (string name in new[] { "Boîte/Item-1.pdf", ".Sent/Item-1.pdf" })
+                    {
+                        ZipArchiveEntry entry = zip.GetEntry("The System Converter_source/" + name);
+                        Assert.NotNull(entry);
+                        using (StreamReader reader = new StreamReader(entry.Open()))
+                        {
+                            Assert.Equal(File.ReadAllText(Path.Combine(folder, name)), reader.ReadToEnd());
+                        }
+                    }
+                    Assert.NotNull(zip.GetEntry("The System Converter_source/.Sent/"));
+                }
             }
         }
     }

@@ -459,6 +459,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 List<Int64> pos = new List<Int64>();
+                List<string> skipped = new List<string>();
                 string DIRname = "";
 
                 string[] files = Directory.GetFileSystemEntries(DirPath, ResourceStrings.GetString(28637), SearchOption.AllDirectories);
@@ -473,6 +474,7 @@ namespace MSGDuplicatesRemover
                 // Local file headers followed by the file data
                 foreach (string k in files)
                 {
+                    Int64 ld_start = ofs.Position;
                     try
                     {
                         FileInfo pFile = new System.IO.FileInfo(k);
@@ -483,7 +485,7 @@ namespace MSGDuplicatesRemover
                         name = name.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
 
                         //add Slashes to the End of a Dir name in a Zip File
-                        if (pFile.Attributes == FileAttributes.Directory)
+                        if ((pFile.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                         {
                             name = name + ResourceStrings.GetString(22073);
                         }
@@ -512,7 +514,7 @@ namespace MSGDuplicatesRemover
                         int crc = 0;
                         try
                         {
-                            if (pFile.Attributes != FileAttributes.Directory)
+                            if ((pFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                             {
                                 // Convert File to byte 
 
@@ -546,7 +548,7 @@ namespace MSGDuplicatesRemover
                         ofs.Write(ld_siz12, 0, 8);
 
                         string str1 = name;
-                        ushort length = (ushort)str1.Length;
+                        ushort length = (ushort)Encoding.UTF8.GetByteCount(str1);
                         byte num5 = (byte)length;
                         ofs.WriteByte(num5);
                         byte num6 = (byte)((uint)length >> 8);
@@ -586,14 +588,21 @@ namespace MSGDuplicatesRemover
                         ofs.Write(ext_data, 0, 4);
 
                         // file data
-                        if (pFile.Attributes != FileAttributes.Directory)
+                        if ((pFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                         {
                             string filename = k;
                             byte[] fileData = File.ReadAllBytes(filename);
                             ofs.Write(fileData, 0, fileData.Length);
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        // drop the partial entry; the central directory leaves the file out too
+                        ofs.SetLength(ld_start);
+                        pos.Remove(ld_start);
+                        skipped.Add(k);
+                        AppendLogLine(k + ": " + ex.Message);
+                    }
                 }
 
                 // central directory
@@ -604,6 +613,8 @@ namespace MSGDuplicatesRemover
 
                 foreach (string k in files)
                 {
+                    if (skipped.Contains(k))
+                        continue;
                     try
                     {
                         FileInfo pFile = new System.IO.FileInfo(k);
@@ -613,7 +624,7 @@ namespace MSGDuplicatesRemover
 
                         name = name.Replace(ResourceStrings.GetString(5627), ResourceStrings.GetString(22073));
 
-                        if (pFile.Attributes == FileAttributes.Directory)
+                        if ((pFile.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                             name = name + ResourceStrings.GetString(22073);
 
                         i++;
@@ -635,7 +646,7 @@ namespace MSGDuplicatesRemover
                         int crc = 0;
                         try
                         {
-                            if (pFile.Attributes != FileAttributes.Directory)
+                            if ((pFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                             {
                                 string filename = k;
                                 byte[] art = File.ReadAllBytes(filename);
@@ -665,7 +676,7 @@ namespace MSGDuplicatesRemover
                         ofs.Write(ld_siz12, 0, 8);
 
                         string str1 = name;
-                        ushort length = (ushort)str1.Length;
+                        ushort length = (ushort)Encoding.UTF8.GetByteCount(str1);
                         byte num5 = (byte)length;
                         ofs.WriteByte(num5);
                         byte num6 = (byte)((uint)length >> 8);
@@ -823,7 +834,10 @@ namespace MSGDuplicatesRemover
                 try{ofs.Write(ld_ffff, 0, ld_ffff.Length); } catch { }
                 ofs.Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                AppendLogLine(outputZipFile + ": " + ex.Message);
+            }
         }//End of Func CreateZipArchive
     }
 }
