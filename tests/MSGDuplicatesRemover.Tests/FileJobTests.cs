@@ -172,6 +172,22 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // A quote in a field is doubled inside the quoted CSV field; two attachments of the same name are both kept.
+        [Fact]
+        public void Mode12EscapesQuotesAndKeepsSameNamedAttachments()
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteEml("Inbox/q.eml", "Re: \"Plan\", draft", attachmentName: "photo.jpg");
+                app.WriteEml("Inbox/r.eml", "Other", attachmentName: "photo.jpg");
+            };
+            using (AppDriver app = Run(12, null, input))
+            {
+                Assert.Contains(",\"Re: \"\"Plan\"\", draft\",", File.ReadAllText(Path.Combine(Inbox(app), "Messages.csv")));
+                Assert.Equal(2, app.Files(Path.Combine(Inbox(app), "Attachments")).Length);
+            }
+        }
+
         [Fact]
         public void Mode20CopiesTheUniqueMessagesAndCountsThem()
         {

@@ -30,7 +30,7 @@ namespace MSGDuplicatesRemover
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
-                try { s += Q + mapiMessage.Subject + Q + C; } catch { s += Q.ToString() + Q.ToString() + C; }
+                try { s += Q + mapiMessage.Subject.Replace("\"", "\"\"") + Q + C; } catch { s += Q.ToString() + Q.ToString() + C; }
 
                 try 
                 {
@@ -42,7 +42,7 @@ namespace MSGDuplicatesRemover
                         body = body.Remove(32500);
                     }
 
-                    s += Q + body + Q + C;
+                    s += Q + body.Replace("\"", "\"\"") + Q + C;
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
@@ -52,7 +52,7 @@ namespace MSGDuplicatesRemover
                     from = from.Replace("\r\n", "");
                     from = from.Replace("\t", ",");
 
-                    s += Q + from + Q + C;
+                    s += Q + from.Replace("\"", "\"\"") + Q + C;
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
@@ -62,7 +62,7 @@ namespace MSGDuplicatesRemover
                     to = to.Replace("\r\n", "");
                     to = to.Replace("\t", ",");
 
-                    s += Q + to + Q + C;
+                    s += Q + to.Replace("\"", "\"\"") + Q + C;
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
@@ -72,7 +72,7 @@ namespace MSGDuplicatesRemover
                     cc = cc.Replace("\r\n", "");
                     cc = cc.Replace("\t", ",");
 
-                    s += Q + cc + Q + C;
+                    s += Q + cc.Replace("\"", "\"\"") + Q + C;
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
@@ -95,7 +95,7 @@ namespace MSGDuplicatesRemover
                         }
                     }
 
-                    s += Q + Attachments + Q + C;
+                    s += Q + Attachments.Replace("\"", "\"\"") + Q + C;
                 }
                 catch { s += Q.ToString() + Q.ToString() + C; }
 
@@ -121,9 +121,11 @@ namespace MSGDuplicatesRemover
                                     DirectoryInfo di = Directory.CreateDirectory(attachmentsDirName);
                                 }
 
-                                string fileName = Path.GetFileName(name);
+                                string fileName = Path.GetFileName(name.Replace('\\', '/'));
                                 string basePath = Path.GetFullPath(attachmentsDirName).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                                 string targetPath = Path.GetFullPath(Path.Combine(attachmentsDirName, fileName));
+                                for (int n = 1; File.Exists(targetPath); n++)
+                                    targetPath = Path.GetFullPath(Path.Combine(attachmentsDirName, n + "_" + fileName));
 
                                 if (fileName.Length > 0 && targetPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                                 {
@@ -133,7 +135,7 @@ namespace MSGDuplicatesRemover
                                 Attachments = attachmentsDirName;
                             }
                         }
-                        catch { }
+                        catch (Exception ex) { AppendLogLine(name + ": " + ex.Message); }
                     }
 
                     s += Q + Attachments + Q + C;
@@ -309,7 +311,7 @@ namespace MSGDuplicatesRemover
                     {
                         DateTime date = new DateTime(dateTo.Year, dateTo.Month, dateTo.Day);
                         dateCompare = DateTime.Compare(date2, date);
-                        if (dateCompare < 0)
+                        if (dateCompare <= 0)
                         {
                             checkCount++;
                         }
@@ -358,7 +360,7 @@ namespace MSGDuplicatesRemover
 
                 mailboxInfo = Client.GetMailboxInfo(userNameTextBox.Text);
             }
-            catch { }
+            catch (Exception ex) { AppendLogLine(userNameTextBox.Text + ": " + ex.Message); }
         }
         #endregion
     }
