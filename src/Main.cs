@@ -74,8 +74,8 @@ namespace MSGDuplicatesRemover {
                                 if (!Directory.Exists(strPath)) {
                                     DirectoryInfo dd = Directory.CreateDirectory(strPath);
                                 }
-                            } catch {
-
+                            } catch (Exception ex) {
+                                AppendLogLine(strPath + ": " + ex.Message);
 							}
                         } else {
                             strPath = destinationTextBox.Text;
@@ -121,8 +121,8 @@ namespace MSGDuplicatesRemover {
                             iMacFldr = iFiles;
                         }
                         ReadFolderStructure(iMacFldr, 2, null, strPath, srcMboxFiles[iFiles].ToString(), "", null, null, null);
-                    } catch {
-
+                    } catch (Exception ex) {
+                        AppendLogLine(srcMboxFiles[iFiles] + ": " + ex.Message);
 					}
                 }
 			string strMessage;
@@ -243,8 +243,8 @@ namespace MSGDuplicatesRemover {
                                 if (!Directory.Exists(strPath)) {
                                     DirectoryInfo dd = Directory.CreateDirectory(strPath);
                                 }
-                            } catch {
-
+                            } catch (Exception ex) {
+                                AppendLogLine(strPath + ": " + ex.Message);
 							}
                         } else {
                             strPath = destinationTextBox.Text;
@@ -291,8 +291,8 @@ namespace MSGDuplicatesRemover {
                         }
                         ReadFolderStructure(iMacFldr, 16, null, strPath, srcMboxFiles[iFiles].ToString(), "", null, null, null);
 
-                    } catch {
-
+                    } catch (Exception ex) {
+                        AppendLogLine(srcMboxFiles[iFiles] + ": " + ex.Message);
 					}
                 }
 			string strMessage;
@@ -401,8 +401,8 @@ namespace MSGDuplicatesRemover {
                                 if (!Directory.Exists(strPath)) {
                                     DirectoryInfo dd = Directory.CreateDirectory(strPath);
                                 }
-                            } catch {
-
+                            } catch (Exception ex) {
+                                AppendLogLine(strPath + ": " + ex.Message);
 							}
                         } else {
                             strPath = destinationTextBox.Text;
@@ -450,8 +450,8 @@ namespace MSGDuplicatesRemover {
                         ReadFolderStructure(iMacFldr, 19, null, strPath, srcMboxFiles[iFiles].ToString(), "", null, null, null);
 
                         
-                    } catch {
-
+                    } catch (Exception ex) {
+                        AppendLogLine(srcMboxFiles[iFiles] + ": " + ex.Message);
 					}
                 }
 			string strMessage;
@@ -563,8 +563,8 @@ namespace MSGDuplicatesRemover {
                                 if (!Directory.Exists(strPath)) {
                                     DirectoryInfo dd = Directory.CreateDirectory(strPath);
                                 }
-                            } catch {
-
+                            } catch (Exception ex) {
+                                AppendLogLine(strPath + ": " + ex.Message);
 							}
                         } else {
                             strPath = destinationTextBox.Text;
@@ -611,8 +611,8 @@ namespace MSGDuplicatesRemover {
                         }
                         ReadFolderStructure(iMacFldr, 13, null, strPath, srcMboxFiles[iFiles].ToString(), "", null, null, null);
                         
-                    } catch {
-
+                    } catch (Exception ex) {
+                        AppendLogLine(srcMboxFiles[iFiles] + ": " + ex.Message);
 					}
                 }
 

@@ -128,8 +128,9 @@ namespace MSGDuplicatesRemover
                         }
                         this.ReadFolderStructure(num2, 1, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
                     }
-                    catch
+                    catch (Exception exception)
                     {
+                        this.AppendLogLine(this.srcMboxFiles[i] + ": " + exception.Message);
                     }
                 }
                 string str8;
@@ -309,8 +310,9 @@ namespace MSGDuplicatesRemover
                         }
                         this.ReadFolderStructure(num2, 27, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
                     }
-                    catch (Exception)
+                    catch (Exception exception)
                     {
+                        this.AppendLogLine(this.srcMboxFiles[i] + ": " + exception.Message);
                     }
                 }
                 string str8;
@@ -482,8 +484,9 @@ namespace MSGDuplicatesRemover
                         }
                         this.ReadFolderStructure(num2, 26, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
                     }
-                    catch
+                    catch (Exception exception)
                     {
+                        this.AppendLogLine(this.srcMboxFiles[i] + ": " + exception.Message);
                     }
                 }
                 string str8;
@@ -655,8 +658,9 @@ namespace MSGDuplicatesRemover
                         }
                         this.ReadFolderStructure(num2, 6, null, text, this.srcMboxFiles[i].ToString(), string.Empty, null, null, null);
                     }
-                    catch
+                    catch (Exception exception)
                     {
+                        this.AppendLogLine(this.srcMboxFiles[i] + ": " + exception.Message);
                     }
                 }
                 string mstrOpenDestinationDirectory;

@@ -94,6 +94,22 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // A folder the job can't make (a file of that name is in the way) is written to the log, not skipped unseen.
+        [Fact]
+        public void Mode2WritesAFolderItCannotMakeIntoTheLog()
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteSampleMailbox();
+                Directory.CreateDirectory(app.Destination);
+                File.WriteAllText(Path.Combine(app.Destination, "source"), "");
+            };
+            using (AppDriver app = Run(2, null, input))
+            {
+                Assert.Contains("\\source\\Inbox\\: ", Log(app));
+            }
+        }
+
         [Theory]
         [InlineData(4)]
         [InlineData(10)]

@@ -362,8 +362,9 @@ namespace MSGDuplicatesRemover
 
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        AppendLogLine(srcMboxFiles[i] + ": " + ex.Message);
                     }
                 } // for loop to read all mbx files of directory complete
 
