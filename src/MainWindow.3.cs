@@ -108,7 +108,7 @@ namespace MSGDuplicatesRemover
 								{
 									string szText2 = szText.Substring(szText.Length - 5, 5);
 									if (szText2 == ResourceStrings.GetString(34116))
-										szText = szText.Replace(ResourceStrings.GetString(34116), "");
+										szText = szText.Remove(szText.Length - 5);
 								}
 								this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, szText, 23, 23 });
 								treenodeChild = this.rootNode;
@@ -125,7 +125,7 @@ namespace MSGDuplicatesRemover
 			}
 			catch (System.Exception)
 			{
-
+				RefreshTreeView();
 			}
 		}
 

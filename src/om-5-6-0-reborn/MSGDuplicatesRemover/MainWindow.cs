@@ -367,6 +367,7 @@ namespace MSGDuplicatesRemover
                                         string currentDateTime = outputFolder2;
                                         CurrentOutputFile = exportFileName + @"\" + Resources.ResourceStrings.GetString(5695) + currentDateTime;
                                         FileStream fs = File.Create(CurrentOutputFile);
+                                        fs.Close();
                                         CurrentOutputFile = exportFileName + "\\" + Resources.ResourceStrings.GetString(5695) + currentDateTime + Resources.ResourceStrings.GetString(5714) + "\\";
                                         DirectoryInfo di = Directory.CreateDirectory(CurrentOutputFile);
                                         destinationTextBox.Text = CurrentOutputFile;

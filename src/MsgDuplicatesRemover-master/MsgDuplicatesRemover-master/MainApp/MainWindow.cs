@@ -140,6 +140,9 @@ namespace MSGDuplicatesRemover
                                         strPstName = strSourceDirectory.ToString().Substring(nSourceNameIndex + 1);
                                     }
 
+                                    if (outPst != null)
+                                        outPst.Dispose();
+
                                     outPst = PersonalStorage.Create(destinationTextBox.Text.Trim() + ResourceStrings.GetString(5627) + strPstName + ResourceStrings.GetString(16046), FileFormatVersion.Unicode);
                                     outPst.Store.ChangeDisplayName(saveDialog.FileName);
                                     nLastIndexOfSourceDirectory = strSourceDirectory.Length;
