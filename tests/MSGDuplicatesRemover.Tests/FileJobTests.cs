@@ -94,6 +94,22 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
+        // A folder the job can't make (a file of that name is in the way) is written to the log, not skipped unseen.
+        [Fact]
+        public void Mode2WritesAFolderItCannotMakeIntoTheLog()
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteSampleMailbox();
+                Directory.CreateDirectory(app.Destination);
+                File.WriteAllText(Path.Combine(app.Destination, "source"), "");
+            };
+            using (AppDriver app = Run(2, null, input))
+            {
+                Assert.Contains("\\source\\Inbox\\: ", Log(app));
+            }
+        }
+
         [Theory]
         [InlineData(4)]
         [InlineData(10)]
@@ -187,6 +203,22 @@ namespace MSGDuplicatesRemover.Tests
                 Assert.Contains("\"Holiday photos\",\"Hello there.\",\"carl@example.org\",\"bob@example.com\",\"\",\"photo.jpg,\"", csv);
                 Assert.Contains("\"Old news\"", File.ReadAllText(Path.Combine(Inbox(app), "Archive", "Messages.csv")));
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, File.ReadAllBytes(Path.Combine(Inbox(app), "Attachments", "photo.jpg")));
+            }
+        }
+
+        // A quote in a field is doubled inside the quoted CSV field; two attachments of the same name are both kept.
+        [Fact]
+        public void Mode12EscapesQuotesAndKeepsSameNamedAttachments()
+        {
+            Action<AppDriver> input = app =>
+            {
+                app.WriteEml("Inbox/q.eml", "Re: \"Plan\", draft", attachmentName: "photo.jpg");
+                app.WriteEml("Inbox/r.eml", "Other", attachmentName: "photo.jpg");
+            };
+            using (AppDriver app = Run(12, null, input))
+            {
+                Assert.Contains(",\"Re: \"\"Plan\"\", draft\",", File.ReadAllText(Path.Combine(Inbox(app), "Messages.csv")));
+                Assert.Equal(2, app.Files(Path.Combine(Inbox(app), "Attachments")).Length);
             }
         }
 
