@@ -245,15 +245,11 @@ namespace MSGDuplicatesRemover
                     }
                     catch (Exception)
                     {
-                        flag = Client == null;
-                        if (flag)
-                        {
-                            text = Resources.ResourceStrings.GetString(22076);
-                            messageBoxButtons = MessageBoxButtons.OK;
-                            DialogResult dialogResult = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
-                            ResetControls();
-                            return;
-                        }
+                        text = Resources.ResourceStrings.GetString(22076);
+                        messageBoxButtons = MessageBoxButtons.OK;
+                        DialogResult dialogResult = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                        ResetControls();
+                        return;
                     }
                     StartImapScan();
                 }

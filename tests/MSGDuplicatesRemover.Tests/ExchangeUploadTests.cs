@@ -97,7 +97,8 @@ namespace MSGDuplicatesRemover.Tests
         [InlineData(30, "", "", "", 39714)]
         [InlineData(31, "ann@example.com", "secret", "", 21881)]
         [InlineData(32, "", "secret", "mail.example.com", 21881)]
-        public void MissingSignInDetailsAreRefused(int mode, string user, string password, string server, int message)
+        [InlineData(32, "nobody@example.com", "secret", "mail.example.com", 22076)]
+        public void MissingOrWrongSignInDetailsAreRefused(int mode, string user, string password, string server, int message)
         {
             using (AppDriver app = new AppDriver())
             {
@@ -108,6 +109,20 @@ namespace MSGDuplicatesRemover.Tests
 
                 Assert.Equal(new[] { AppDriver.S(message) }, app.Messages);
                 Assert.Empty(app.Files(ann, "*.eml"));
+            }
+        }
+
+        // A row is matched against each mailbox by its whole name, then by the part before its '@' (or '.').
+        [Fact]
+        public void MappingMatchesEachMailboxByTheWholeRowName()
+        {
+            using (AppDriver app = new AppDriver())
+            {
+                Mailboxes(app, "ann@example.com", "jo.doe@example.com", "john@example.com");
+                app.WriteEml("jo.doe@example.com/Inbox/a.eml", "For Jo");
+                app.OpenOptionsPage(app.Source);
+                DataGridView grid = Connect(app, 31);
+                Assert.Equal("jo.doe (jo.doe@example.com)", grid.Rows[0].Cells[1].Value);
             }
         }
 

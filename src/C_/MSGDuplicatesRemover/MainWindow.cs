@@ -86,6 +86,7 @@ namespace MSGDuplicatesRemover
 										catch { }
 									}
 								}
+								objSearchMails.Dispose();
 							}
 
 							if (KeywordMailboxes.Count == 0)
@@ -188,13 +189,13 @@ namespace MSGDuplicatesRemover
 
 													if (index != -1)
 													{
-														strRowElement = strRowElement.Substring(0, index);
+														string strShortElement = strRowElement.Substring(0, index);
 
-														if (strCellValue.Contains(strRowElement))
+														if (strCellValue.Contains(strShortElement))
 														{
 															ResultsGrid.Rows[j].Cells[1].Value = strCellValue;
 														}
-														else if (strCellValue.IndexOf(strRowElement, 0, StringComparison.OrdinalIgnoreCase) != -1)
+														else if (strCellValue.IndexOf(strShortElement, 0, StringComparison.OrdinalIgnoreCase) != -1)
 														{
 															ResultsGrid.Rows[j].Cells[1].Value = strCellValue;
 														}
@@ -254,7 +255,7 @@ namespace MSGDuplicatesRemover
 				if (PathLabel.InvokeRequired == true)
 				{
 					DisplayDataHandler sbg = new DisplayDataHandler(SetPathStatus);
-					this.Invoke(sbg, new object[] { strDataSetLabel });
+					this.Invoke(sbg, new object[] { strDataSetLabel, bShowFinal });
 				}
 				else
 				{
