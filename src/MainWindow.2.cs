@@ -405,7 +405,7 @@ namespace MSGDuplicatesRemover
                                 flag = (operationMode == 35);
                                 if (flag)
                                 {
-                                    value = userNameTextBox.Text.Trim();
+                                    value = userNameTextBox.Text.Trim().ToLower();
                                     host = Resources.ResourceStrings.GetString(23035);
                                     port = 993;
                                 }
@@ -414,7 +414,7 @@ namespace MSGDuplicatesRemover
                                     flag = (operationMode == 36);
                                     if (flag)
                                     {
-                                        flag = (extraTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty);
+                                        flag = (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port));
                                         if (flag)
                                         {
                                             string text2 = string.Empty;
@@ -457,6 +457,7 @@ namespace MSGDuplicatesRemover
                         {
                             flag3 = imap.Login(text3 + value, password);
                             text3 += value;
+                            userName = text3;
                         }
                         flag = flag3;
                         if (flag)
@@ -496,6 +497,7 @@ namespace MSGDuplicatesRemover
                         }
                         imap.Disconnect();
                     }
+                    else result = true;
                 }
                 catch (Exception ex)
                 {
@@ -512,6 +514,7 @@ namespace MSGDuplicatesRemover
                             folderCreated = true;
                         }
                     }
+                    try { imap.Disconnect(); } catch { }
                 }
                 flag = result;
                 if (flag)
@@ -573,10 +576,12 @@ namespace MSGDuplicatesRemover
                             }
                             bool flag2 = imap.Disconnect();
                         }
+                        else result = true;
                     }
                     catch
                     {
                         result = true;
+                        try { imap.Disconnect(); } catch { }
                     }
                 }
                 flag = (result && operationMode == 35);
@@ -630,10 +635,12 @@ namespace MSGDuplicatesRemover
                             }
                             bool flag2 = imap.Disconnect();
                         }
+                        else result = true;
                     }
                     catch
                     {
                         result = true;
+                        try { imap.Disconnect(); } catch { }
                     }
                 }
                 flag = result;

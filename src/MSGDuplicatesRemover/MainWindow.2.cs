@@ -82,7 +82,7 @@ namespace MSGDuplicatesRemover
                     }
                     else if (operationMode == 36)
                     {
-                        if (extraTextBox.Text.Trim() == string.Empty || portTextBox.Text.Trim() == string.Empty)
+                        if (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port))
                         {
                             string msgServer = string.Empty;
                             if (extraTextBox.Text.Trim() == string.Empty)
@@ -109,6 +109,7 @@ namespace MSGDuplicatesRemover
                     {
                         client = new ImapClient(host, port, loginName + domainSuffix, password);
                         loginName += domainSuffix;
+                        userName = loginName;
                     }
                     client.Timeout = 40000;
                     client.GetFolderInfo(ResourceStrings.GetString(23534));
@@ -183,6 +184,7 @@ namespace MSGDuplicatesRemover
                             {
                                 MessageBox.Show(ResourceStrings.GetString(24737), messageCaption, buttons, MessageBoxIcon.Warning);
                             }
+                            client.Dispose();
                             ResetControls();
                             return;
                         }
@@ -229,6 +231,7 @@ namespace MSGDuplicatesRemover
                             {
                                 MessageBox.Show(ResourceStrings.GetString(24737), messageCaption, buttons, MessageBoxIcon.Warning);
                             }
+                            client.Dispose();
                             ResetControls();
                             return;
                         }
