@@ -5,6 +5,7 @@ namespace MSGDuplicatesRemover
     using System.Diagnostics;
     using System.Drawing;
     using System.IO;
+    using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
     using MSGDuplicatesRemover;
@@ -95,14 +96,14 @@ namespace MSGDuplicatesRemover
                             ListViewItem item1 = new ListViewItem();
                             string[] strNameSplit = strEMailAdress.Split(',');
 
-                            lstAccountNames.Add(strNameSplit[0]);
-                            lstMyUserNames.Add(MailboxesAdmin[intIterator].DisplayName);
                             item1.Text = MailboxesAdmin[intIterator].DisplayName;
 
                             ListViewItem.ListViewSubItem subitem1 = item1.SubItems.Add(strNameSplit[0]);
 
-                            if (!listViewMailboxes.Items.Contains(item1))
+                            if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == item1.Text && i.SubItems[1].Text == subitem1.Text))
                             {
+                                lstAccountNames.Add(strNameSplit[0]);
+                                lstMyUserNames.Add(MailboxesAdmin[intIterator].DisplayName);
 
                                 var listitem = listViewMailboxes.Items.Add(item1);
                                 listitem.ImageIndex = 2;
@@ -139,7 +140,7 @@ namespace MSGDuplicatesRemover
 
                 var item1 = superitem.Add(mail.DeliveryTime.ToLongDateString() + " " + mail.DeliveryTime.ToLongTimeString());
                 var subitems = listItem.SubItems.Add(mail.SenderName);
-                var subitem11 = listItem.SubItems.Add(mail.DisplayTo.ToString());
+                var subitem11 = listItem.SubItems.Add(mail.DisplayTo);
                 var subitems33 = listItem.SubItems.Add(mail.Subject);
 
             }
@@ -440,14 +441,13 @@ namespace MSGDuplicatesRemover
 
                             if (strNameSplit.Length == 2)
                             {
-                                lstMyUserNames.Add(strNameSplit[0]);
-                                lstAccountNames.Add(strNameSplit[1]);
-
                                 item1.Text = strNameSplit[0];
                                 item1.SubItems.Add(strNameSplit[1]);
 
-                                if (!listViewMailboxes.Items.Contains(item1))
+                                if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == item1.Text && i.SubItems[1].Text == strNameSplit[1]))
                                 {
+                                    lstMyUserNames.Add(strNameSplit[0]);
+                                    lstAccountNames.Add(strNameSplit[1]);
 
                                     var listitem = listViewMailboxes.Items.Add(item1);
                                     listitem.ImageIndex = 2;
@@ -471,7 +471,9 @@ namespace MSGDuplicatesRemover
             {
                 if ((iListViewSelectedIndex == 31) || (iListViewSelectedIndex == 32))
                 {
-                    DialogResult result = MessageBox.Show("No Mailboxes found. \n" + "Do you want to proceed and download an excel sheet containing all the Office365 Mailboxes", ResourceStrings.GetString(37665), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    DialogResult result = MessageBox.Show("No Mailboxes found. \n" + "Do you want to proceed and download an excel sheet containing all the Office365 Mailboxes", ResourceStrings.GetString(37665), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                    if (result != DialogResult.Yes)
+                        return;
                 }
                 else
                 {
@@ -568,8 +570,9 @@ namespace MSGDuplicatesRemover
             {
                 if ((iListViewSelectedIndex == 31) || (iListViewSelectedIndex == 32))
                 {
-                    MessageBox.Show("No mailboxes found. \n"
-                        + "Do you want to proceed and download an excel sheet containing all the Office365 mailboxes", ResourceStrings.GetString(38917), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    if (MessageBox.Show("No mailboxes found. \n"
+                        + "Do you want to proceed and download an excel sheet containing all the Office365 mailboxes", ResourceStrings.GetString(38917), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) != DialogResult.Yes)
+                        return;
                 }
                 else
                 {
