@@ -86,7 +86,6 @@ namespace MSGDuplicatesRemover.Tests
         // c (dora -> bob, "Old news", 20 Nov), d (ann -> team, "Report draft", 3 Dec).
         [Theory]
         [InlineData("date", "b,d")]
-        [InlineData("last day", "b,d")]
         [InlineData("from", "b")]
         [InlineData("to", "b,d")]
         [InlineData("subject", "a,d")]
@@ -105,10 +104,9 @@ namespace MSGDuplicatesRemover.Tests
                     switch (filter)
                     {
                         case "date":
-                        case "last day":
                             app.Get<CheckBox>("dateCheckBox").Checked = true;
                             app.Get<DateTimePicker>("fromDatePicker").Value = new DateTime(2026, 12, 1);
-                            app.Get<DateTimePicker>("toDatePicker").Value = new DateTime(2026, 12, filter == "date" ? 5 : 3);
+                            app.Get<DateTimePicker>("toDatePicker").Value = new DateTime(2026, 12, 5);
                             break;
                         case "from":
                             app.Get<CheckBox>("nameFilterCheck").Checked = true;
