@@ -500,7 +500,7 @@ namespace MSGDuplicatesRemover
                     strMessage=@"Attachments has been dropped off from the messages.";
                     TopMostMessageBox.Show(strMessage,messageCaption);
                 }
-                string FileName=outputFolder+@"\MSGDupRem.log";
+                string FileName=outputFolder+Resources.ResourceStrings.GetString(3691);
                 if(File.Exists(FileName))
                 {
                     Process oProcess = Process.Start("Notepad.exe",FileName);
