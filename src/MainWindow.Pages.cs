@@ -10,17 +10,13 @@ namespace MSGDuplicatesRemover
 			{
 				if (!mainTabs.InvokeRequired)
 				{
-					bool newCondition = state == 1;
-					if (!newCondition)
+					if (state != 1)
 					{
-						newCondition = state == 2;
-						if (!newCondition)
+						if (state != 2)
 						{
-							newCondition = state == 3;
-							if (!newCondition)
+							if (state != 3)
 							{
-								newCondition = state == 4;
-								if (!newCondition)
+								if (state != 4)
 								{
 
 								}
@@ -34,13 +30,12 @@ namespace MSGDuplicatesRemover
 
 									actionButton.Text = Resources.ResourceStrings.GetString(2806);
 
-									newCondition = operationMode != 30 && operationMode != 31 && operationMode != 32;
-									if (((!newCondition)) && (SkipFolderCreationCheckBox.Checked))
+									if ((operationMode == 30 || operationMode == 31 || operationMode == 32) && SkipFolderCreationCheckBox.Checked)
 									{
 										actionButton.Text = Resources.ResourceStrings.GetString(2823);
 									}
 
-									bool dummy12out = InitializeDefaults();
+									InitializeDefaults();
 								}
 							}
 							else
