@@ -168,11 +168,11 @@ namespace MSGDuplicatesRemover
 
                                     MailMessage eml = MailMessage.Load(strTreePath);
 
-                                    MapiMessage mapiMsg_Copy_Compare = MapiMessage.FromMailMessage(eml, MapiConversionOptions.UnicodeFormat);
+                                    MapiMessage mapiMessage = MapiMessage.FromMailMessage(eml, MapiConversionOptions.UnicodeFormat);
 
                                     try
                                     {
-                                        mapiMsg_Copy_Compare.DeliveryTime = mapiMsg_Copy_Compare.ClientSubmitTime;
+                                        mapiMessage.DeliveryTime = mapiMessage.ClientSubmitTime;
                                     }
                                     catch { }
 
@@ -184,7 +184,7 @@ namespace MSGDuplicatesRemover
                                     {
                                         try
                                         {
-                                            bSaveItem = MatchesFilters(mapiMsg_Copy_Compare, mailMsg_Copy.From.ToString(), mailMsg_Copy.Date);
+                                            bSaveItem = MatchesFilters(mapiMessage, mailMsg_Copy.From.ToString(), mailMsg_Copy.Date);
                                         }
                                         catch
                                         {
@@ -197,7 +197,7 @@ namespace MSGDuplicatesRemover
                                         #region Save as PST
                                         if (iSavingType == 0)
                                         {
-                                            folderInfo_Write.AddMessage(mapiMsg_Copy_Compare);
+                                            folderInfo_Write.AddMessage(mapiMessage);
 
                                             iNumberFilesProcessed++;
                                         }
@@ -209,7 +209,7 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".msg";
 
@@ -255,7 +255,7 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + ".mhtml";
 
@@ -303,7 +303,7 @@ namespace MSGDuplicatesRemover
                                                     string strFileName = string.Empty;
                                                     string strBelmetixFileName = string.Empty;
 
-                                                    strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                    strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                     strBelmetixFileName = folderPath + @"\" + strFileName + ".html";
 
@@ -339,11 +339,11 @@ namespace MSGDuplicatesRemover
 
                                                     byte[] arrData = File.ReadAllBytes(strBelmetixFileName);
 
-                                                    MapiMessage mae = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                    MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                     string strAttachment = string.Empty;
 
-                                                    foreach (MapiAttachment attachment in mae.Attachments)
+                                                    foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                     {
                                                         try
                                                         {
@@ -382,8 +382,8 @@ namespace MSGDuplicatesRemover
 
                                                     try
                                                     {
-                                                        if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                        if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                         else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                             from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                     }
@@ -490,7 +490,7 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".eml";
 
@@ -558,11 +558,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -601,8 +601,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -699,7 +699,7 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31796);
 
@@ -759,11 +759,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -802,8 +802,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -900,7 +900,7 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31814);
 
@@ -956,11 +956,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -1018,8 +1018,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -1116,7 +1116,7 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31990);
 
@@ -1157,7 +1157,7 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".eml";
 
@@ -1205,19 +1205,19 @@ namespace MSGDuplicatesRemover
 
                                                 if (size >= 31457280)
                                                 {
-                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+                                                    SaveAttachments(mapiMessage, mailMsg_Copy.Subject);
 
                                                     mailMsg_Copy.Attachments.Clear();
-                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                    mapiMessage.Attachments.Clear();
                                                 }
                                             }
                                             catch { }
 
                                             try
                                             {
-                                                if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 || mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                if (mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Post", 0) == 0 || mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Note", 0) == 0)
                                                 {
-                                                    MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                    MailMessage postedNote = mapiMessage.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                                     try
                                                     {
                                                         postedNote.BodyEncoding = System.Text.Encoding.UTF8;
@@ -1280,10 +1280,10 @@ namespace MSGDuplicatesRemover
                                                 {
                                                     try
                                                     {
-                                                        if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 ||
-                                                            mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                        if (mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Post", 0) == 0 ||
+                                                            mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Note", 0) == 0)
                                                         {
-                                                            MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                            MailMessage postedNote = mapiMessage.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                                             try
                                                             {
                                                                 postedNote.BodyEncoding = System.Text.Encoding.UTF8;
@@ -1356,7 +1356,7 @@ namespace MSGDuplicatesRemover
                                         {
                                             string strPdfPath = folderPath + @"\" + "Item-" + num + ".pdf";
 
-                                            ExportMessageWithAttachments(eml, mapiMsg_Copy_Compare, strPdfPath, folderPath);
+                                            ExportMessageWithAttachments(eml, mapiMessage, strPdfPath, folderPath);
 
                                             iNumberFilesProcessed++;
                                         }
@@ -1388,7 +1388,7 @@ namespace MSGDuplicatesRemover
                                                         _strEmailAsTiff = _strEmailAsTiff.ToString().Substring(0, index);
                                                 }
 
-                                                string strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                string strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 string strFile = folderPath + @"\" + num + @".";
                                                 strFile += strFileName + ".";
@@ -1440,7 +1440,7 @@ namespace MSGDuplicatesRemover
 
                                                 string strInfo = string.Empty;
 
-                                                strInfo = BuildMessageRow(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+                                                strInfo = BuildMessageRow(mapiMessage, mailMsg_Copy, folderPath);
 
                                                 File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
                                                 File.AppendAllText(strTxtPath, strInfo);
@@ -1473,11 +1473,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -1535,8 +1535,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -1633,7 +1633,7 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + ".png";
 
@@ -1969,10 +1969,10 @@ namespace MSGDuplicatesRemover
 
                                                 if (size >= 31457280)
                                                 {
-                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+                                                    SaveAttachments(mapiMessage, mailMsg_Copy.Subject);
 
                                                     mailMsg_Copy.Attachments.Clear();
-                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                    mapiMessage.Attachments.Clear();
                                                 }
                                             }
                                             catch { }
@@ -2007,7 +2007,7 @@ namespace MSGDuplicatesRemover
 
                                             string strInfo = string.Empty;
 
-                                            strInfo = ExtractAddresses(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+                                            strInfo = ExtractAddresses(mapiMessage, mailMsg_Copy, folderPath);
 
                                             File.AppendAllText(strTxtPath, strInfo);
                                             iNumberFilesProcessed++;
@@ -2016,7 +2016,7 @@ namespace MSGDuplicatesRemover
                                         #region file-system / Save in source folders
                                         else if (iSavingType == 27)
                                         {
-                                            string strUnique = BuildMessageKey(mapiMsg_Copy_Compare);
+                                            string strUnique = BuildMessageKey(mapiMessage);
 
                                             if (collectedPaths.Contains(strUnique) == false)
                                             {
