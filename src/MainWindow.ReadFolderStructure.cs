@@ -101,12 +101,12 @@ namespace MSGDuplicatesRemover
                         num = 0;
                         bFolder = true;
 
-                        for (int jt = 0; jt < arrFilePaths.Length; jt++)
+                        for (int fileIndex = 0; fileIndex < arrFilePaths.Length; fileIndex++)
                         {
                             if (cancelRequested) break;
 
-                            string strTest = arrFilePaths[jt];
-                            if (strTest.ToLower().EndsWith(".eml") == true)
+                            string strCandidatePath = arrFilePaths[fileIndex];
+                            if (strCandidatePath.ToLower().EndsWith(".eml") == true)
                             {
                                 iTotNum++;
                             }
@@ -119,41 +119,41 @@ namespace MSGDuplicatesRemover
                         iTotNum++;
                     }
 
-                    bool bProgress = false;
-                    int iFoundDuplicate = -1;
-                    List<int> duplicateNumbers = new List<int>();
+                    bool bRetryPass = false;
+                    int iRetryPos = -1;
+                    List<int> retryFileIndices = new List<int>();
 
-                    for (int t = 0; t < 7; )
+                    for (int attempt = 0; attempt < 7; )
                     {
-                        string eStr = @"Attempt: " + t.ToString() + @" Processed so far:";
+                        string strAttemptStatus = @"Attempt: " + attempt.ToString() + @" Processed so far:";
 
-                        if (t > 0) SetPathStatus(eStr, false);
+                        if (attempt > 0) SetPathStatus(strAttemptStatus, false);
 
-                        t++;
+                        attempt++;
 
-                        for (int w = 0; w < arrFilePaths.Length; w++)
+                        for (int fileIndex = 0; fileIndex < arrFilePaths.Length; fileIndex++)
                         {
                             try
                             {
                                 // Check duplicates also if needed
-                                if (t > 1)
+                                if (attempt > 1)
                                 {
-                                    if (duplicateNumbers.Count == 0) break;
+                                    if (retryFileIndices.Count == 0) break;
 
-                                    bool bSholdBreak = false;
-                                    for (int pr = 0; pr < duplicateNumbers.Count; pr++)
+                                    bool bInRetryList = false;
+                                    for (int retryPos = 0; retryPos < retryFileIndices.Count; retryPos++)
                                     {
-                                        if (w == duplicateNumbers[pr])
+                                        if (fileIndex == retryFileIndices[retryPos])
                                         {
-                                            iFoundDuplicate = pr;
-                                            bSholdBreak = true;
+                                            iRetryPos = retryPos;
+                                            bInRetryList = true;
                                             break;
                                         }
                                     }
-                                    if (bSholdBreak == false) continue;
+                                    if (bInRetryList == false) continue;
                                 }
 
-                                strTreePath = arrFilePaths[w];
+                                strTreePath = arrFilePaths[fileIndex];
 
                                 if (strTreePath.ToLower().EndsWith(".eml") == true)
                                 {
@@ -1235,9 +1235,9 @@ namespace MSGDuplicatesRemover
 
                                                     iNumberFilesProcessed++;
 
-                                                    if (bProgress == true)
+                                                    if (bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
                                                 }
                                                 else
@@ -1252,9 +1252,9 @@ namespace MSGDuplicatesRemover
 
                                                     iNumberFilesProcessed++;
 
-                                                    if (bProgress == true)
+                                                    if (bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
                                                 }
                                             }
@@ -1318,16 +1318,16 @@ namespace MSGDuplicatesRemover
                                                     }
                                                     catch { }
 
-                                                    if (bRetry == false && bProgress == true)
+                                                    if (bRetry == false && bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
 
                                                     if (bRetry == true)
                                                     {
-                                                        if (bProgress == false)
+                                                        if (bRetryPass == false)
                                                         {
-                                                            duplicateNumbers.Add(w);
+                                                            retryFileIndices.Add(fileIndex);
                                                             bRetry = false;
                                                         }
                                                     }
@@ -2050,9 +2050,9 @@ namespace MSGDuplicatesRemover
                             catch { }
                         }
 
-                        if (duplicateNumbers.Count == 0) break;
+                        if (retryFileIndices.Count == 0) break;
 
-                        bProgress = true;
+                        bRetryPass = true;
                     }
 
                     try
