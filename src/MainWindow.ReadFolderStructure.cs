@@ -33,20 +33,20 @@ namespace MSGDuplicatesRemover
 
                 if (iSavingType == 22 || iSavingType == 4)
                 {
-                    string strPstFolder = string.Empty;
-                    int iSep2 = folderPath.LastIndexOf('\\');
-                    if (iSep2 != -1)
+                    string strFolderName = string.Empty;
+                    int iLastSep = folderPath.LastIndexOf('\\');
+                    if (iLastSep != -1)
                     {
-                        strPstFolder = folderPath.Substring(iSep2 + 1);
+                        strFolderName = folderPath.Substring(iLastSep + 1);
                     }
 
                     if (iSavingType == 22)
                     {
-                        OpimLogger.WriteOPIM(folderPath + @"\" + strPstFolder + ".txt", OPIMType.MBox);
+                        OpimLogger.WriteOPIM(folderPath + @"\" + strFolderName + ".txt", OPIMType.MBox);
                     }
                     else
                     {
-                        string strOut = folderPath + @"\" + strPstFolder + ".txt";
+                        string strOut = folderPath + @"\" + strFolderName + ".txt";
                         if(File.Exists(strOut)==false)
                         {
                             if(mboxWriter!=null)
@@ -62,19 +62,19 @@ namespace MSGDuplicatesRemover
                 {
                     if (iSavingType == 12) // Mbox
                     {
-                        string strPstFolder = string.Empty;
-                        int iSep2 = folderPath.LastIndexOf('\\');
-                        if (iSep2 != -1)
+                        string strFolderName = string.Empty;
+                        int iLastSep = folderPath.LastIndexOf('\\');
+                        if (iLastSep != -1)
                         {
-                            strPstFolder = folderPath.Substring(iSep2 + 1);
-                            strPstFolder = strPstFolder.Replace(@":", @"");
+                            strFolderName = folderPath.Substring(iLastSep + 1);
+                            strFolderName = strFolderName.Replace(@":", @"");
                         }
 
-                        int iSep1 = folderPath.ToString().LastIndexOf('\\');
+                        int iParentEnd = folderPath.LastIndexOf('\\');
 
-                        string tempParentFolderPath = folderPath.Substring(0, iSep1);
+                        string tempParentFolderPath = folderPath.Substring(0, iParentEnd);
 
-                        tempParentFolderPath = tempParentFolderPath + @"\" + strPstFolder;
+                        tempParentFolderPath = tempParentFolderPath + @"\" + strFolderName;
                     }
                 }
 
@@ -1338,12 +1338,12 @@ namespace MSGDuplicatesRemover
                                         #region Mbox
                                         else if (iSavingType == 12)
                                         {
-                                            string strSubj = mailMsg_Copy.Body;
+                                            string strBody = mailMsg_Copy.Body;
 
-                                            if (strSubj.IndexOf("From:", 0) != -1)
+                                            if (strBody.IndexOf("From:", 0) != -1)
                                             {
-                                                strSubj = strSubj.Replace("From:", "From :");
-                                                mailMsg_Copy.Body = strSubj;
+                                                strBody = strBody.Replace("From:", "From :");
+                                                mailMsg_Copy.Body = strBody;
                                             }
 
                                             mboxWriter.WriteMessage(mailMsg_Copy);
@@ -1376,23 +1376,23 @@ namespace MSGDuplicatesRemover
                                             {
                                                 long length = new System.IO.FileInfo(strTempPath).Length;
 
-                                                string _strEmailAsTiff = string.Empty;
+                                                string strSourceName = string.Empty;
 
                                                 // Find just name of source file
                                                 int index = strTreePath.LastIndexOf('\\');
                                                 if (index != -1)
                                                 {
-                                                    _strEmailAsTiff = strTreePath.Substring(index + 1);
-                                                    index = _strEmailAsTiff.ToString().LastIndexOf('.');
+                                                    strSourceName = strTreePath.Substring(index + 1);
+                                                    index = strSourceName.LastIndexOf('.');
                                                     if(index != -1)
-                                                        _strEmailAsTiff = _strEmailAsTiff.ToString().Substring(0, index);
+                                                        strSourceName = strSourceName.Substring(0, index);
                                                 }
 
                                                 string strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 string strFile = folderPath + @"\" + num + @".";
                                                 strFile += strFileName + ".";
-                                                strFile += _strEmailAsTiff;
+                                                strFile += strSourceName;
                                                 strFile += Resources.ResourceStrings.GetString(32124);
                                                 strFile += length.ToString();
                                                 strFile += Resources.ResourceStrings.GetString(32131);
@@ -1763,11 +1763,11 @@ namespace MSGDuplicatesRemover
                                                     {
                                                         if (bFoundSmall == true)
                                                         {
-                                                            MailBee.Mime.MailMessage _message = new MailBee.Mime.MailMessage();
+                                                            MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();
 
-                                                            if (_message.LoadMessage(strResultPath))
+                                                            if (mailBeeMessage.LoadMessage(strResultPath))
                                                             {
-                                                                bSuccess = clientImapTargetX.UploadMessage(_message, folderPath, MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen), _message.Date);
+                                                                bSuccess = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen), mailBeeMessage.Date);
                                                             }
                                                         }
 
