@@ -215,7 +215,6 @@ namespace MSGDuplicatesRemover
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".msg";
                                             }
 
@@ -261,7 +260,6 @@ namespace MSGDuplicatesRemover
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".mhtml";
                                                 }
 
@@ -309,7 +307,6 @@ namespace MSGDuplicatesRemover
 
                                                     if (File.Exists(strBelmetixFileName) == true)
                                                     {
-                                                        strBelmetixFileName = string.Empty;
                                                         strBelmetixFileName = folderPath + @"\" + strFileName + "_" + num + ".html";
                                                     }
 
@@ -496,7 +493,6 @@ namespace MSGDuplicatesRemover
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
                                             }
 
@@ -705,7 +701,6 @@ namespace MSGDuplicatesRemover
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31796);
                                                 }
 
@@ -906,7 +901,6 @@ namespace MSGDuplicatesRemover
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31814);
                                                 }
 
@@ -978,15 +972,14 @@ namespace MSGDuplicatesRemover
                                                         string folderPathAtt = folderPath + @"\Attachments";
                                                         if (Directory.Exists(folderPathAtt) == false)
                                                         {
-                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                            Directory.CreateDirectory(folderPathAtt);
                                                         }
 
                                                         string fileNameWithPath = folderPathAtt + @"\" + strItemName;
 
                                                         if (File.Exists(fileNameWithPath) == true)
                                                         {
-                                                            string strChangedName = num + "_" + strItemName;
-                                                            strItemName = strChangedName;
+                                                            strItemName = num + "_" + strItemName;
                                                             fileNameWithPath = folderPathAtt + @"\" + strItemName;
                                                         }
 
@@ -1122,7 +1115,6 @@ namespace MSGDuplicatesRemover
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31990);
                                                 }
 
@@ -1163,7 +1155,6 @@ namespace MSGDuplicatesRemover
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
                                             }
 
@@ -1495,15 +1486,14 @@ namespace MSGDuplicatesRemover
                                                         string folderPathAtt = folderPath + @"\Attachments";
                                                         if (Directory.Exists(folderPathAtt) == false)
                                                         {
-                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                            Directory.CreateDirectory(folderPathAtt);
                                                         }
 
                                                         string fileNameWithPath = folderPathAtt + @"\" + strItemName;
 
                                                         if (File.Exists(fileNameWithPath) == true)
                                                         {
-                                                            string strChangedName = num + "_" + strItemName;
-                                                            strItemName = strChangedName;
+                                                            strItemName = num + "_" + strItemName;
                                                             fileNameWithPath = folderPathAtt + @"\" + strItemName;
                                                         }
 
@@ -1639,7 +1629,6 @@ namespace MSGDuplicatesRemover
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".png";
                                                 }
 
@@ -1832,7 +1821,7 @@ namespace MSGDuplicatesRemover
                                                         {
                                                             try
                                                             {
-                                                                bool bDisconnected = clientImapTargetX.Disconnect();
+                                                                clientImapTargetX.Disconnect();
                                                             }
                                                             catch { }
 
@@ -1844,7 +1833,7 @@ namespace MSGDuplicatesRemover
                                                                 {
                                                                     if (clientImapTargetX.Login(userName, password))
                                                                     {
-                                                                        bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+                                                                        clientImapTargetX.SelectFolder(folderPath);
 
                                                                         try
                                                                         {
@@ -1873,7 +1862,7 @@ namespace MSGDuplicatesRemover
                                                                     {
                                                                         if (clientImapTargetX.Login(userName, password))
                                                                         {
-                                                                            bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+                                                                            clientImapTargetX.SelectFolder(folderPath);
 
                                                                             try
                                                                             {
