@@ -1419,9 +1419,7 @@ namespace MSGDuplicatesRemover
                                         {
                                             try
                                             {
-                                                string strTxtPath = string.Empty;
-
-                                                strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+                                                string strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
 
                                                 if (File.Exists(strTxtPath) == false)
                                                 {
@@ -1429,9 +1427,7 @@ namespace MSGDuplicatesRemover
                                                     File.WriteAllText(strTxtPath, strToSave, Encoding.UTF8);
                                                 }
 
-                                                string strInfo = string.Empty;
-
-                                                strInfo = BuildMessageRow(mapiMessage, mailMsg_Copy, folderPath);
+                                                string strInfo = BuildMessageRow(mapiMessage, mailMsg_Copy, folderPath);
 
                                                 File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
                                                 File.AppendAllText(strTxtPath, strInfo);
@@ -1444,9 +1440,7 @@ namespace MSGDuplicatesRemover
 
                                         else if (iSavingType == 20)
                                         {
-                                            string strBelmetixFileName = string.Empty;
-
-                                            strBelmetixFileName = folderPath + @"\html_" + num + ".eml";
+                                            string strBelmetixFileName = folderPath + @"\html_" + num + ".eml";
 
                                             try
                                             {
@@ -1983,9 +1977,7 @@ namespace MSGDuplicatesRemover
 
                                         else if (iSavingType == 26)
                                         {
-                                            string strTxtPath = string.Empty;
-
-                                            strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+                                            string strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
 
                                             if (File.Exists(strTxtPath) == false)
                                             {
@@ -1994,9 +1986,7 @@ namespace MSGDuplicatesRemover
                                                 File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
                                             }
 
-                                            string strInfo = string.Empty;
-
-                                            strInfo = ExtractAddresses(mapiMessage, mailMsg_Copy, folderPath);
+                                            string strInfo = ExtractAddresses(mapiMessage, mailMsg_Copy, folderPath);
 
                                             File.AppendAllText(strTxtPath, strInfo);
                                             iNumberFilesProcessed++;
@@ -2019,9 +2009,7 @@ namespace MSGDuplicatesRemover
                                                     strFileName = strTreePath.Substring(index + 1);
                                                 }
 
-                                                string strFilePathName = string.Empty;
-
-                                                strFilePathName = folderPath + @"\" + strFileName;
+                                                string strFilePathName = folderPath + @"\" + strFileName;
 
                                                 System.IO.File.Copy(strTreePath, strFilePathName, true);
 
