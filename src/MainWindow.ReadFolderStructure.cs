@@ -2041,18 +2041,18 @@ namespace MSGDuplicatesRemover
                         if (iRootLength + 1 < strTreePath.Length && bFolder == true) // if this is single eml's and not root folder..
                         {
                             strRelativePath = strTreePath.ToString().Substring(iRootLength + 1);
-                            int sep1 = strRelativePath.LastIndexOf('\\');
-                            if (sep1 != -1)
+                            int iLastSep = strRelativePath.LastIndexOf('\\');
+                            if (iLastSep != -1)
                             {
-                                strRelativePath = strRelativePath.Substring(0, sep1);
+                                strRelativePath = strRelativePath.Substring(0, iLastSep);
                             }
                             else
                             {
                                 strRelativePath = strSourceDirectory;
-                                sep1 = strRelativePath.LastIndexOf('\\');
-                                if (sep1 != -1)
+                                iLastSep = strRelativePath.LastIndexOf('\\');
+                                if (iLastSep != -1)
                                 {
-                                    strRelativePath = strRelativePath.Substring(sep1 + 1);
+                                    strRelativePath = strRelativePath.Substring(iLastSep + 1);
                                 }
                                 else strRelativePath = "";
                             }
