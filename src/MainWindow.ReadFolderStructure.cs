@@ -33,20 +33,20 @@ namespace MSGDuplicatesRemover
 
                 if (iSavingType == 22 || iSavingType == 4)
                 {
-                    string strPstFolder = string.Empty;
-                    int iSep2 = folderPath.LastIndexOf('\\');
-                    if (iSep2 != -1)
+                    string strFolderName = string.Empty;
+                    int iLastSep = folderPath.LastIndexOf('\\');
+                    if (iLastSep != -1)
                     {
-                        strPstFolder = folderPath.Substring(iSep2 + 1);
+                        strFolderName = folderPath.Substring(iLastSep + 1);
                     }
 
                     if (iSavingType == 22)
                     {
-                        OpimLogger.WriteOPIM(folderPath + @"\" + strPstFolder + ".txt", OPIMType.MBox);
+                        OpimLogger.WriteOPIM(folderPath + @"\" + strFolderName + ".txt", OPIMType.MBox);
                     }
                     else
                     {
-                        string strOut = folderPath + @"\" + strPstFolder + ".txt";
+                        string strOut = folderPath + @"\" + strFolderName + ".txt";
                         if(File.Exists(strOut)==false)
                         {
                             if(mboxWriter!=null)
@@ -62,19 +62,19 @@ namespace MSGDuplicatesRemover
                 {
                     if (iSavingType == 12) // Mbox
                     {
-                        string strPstFolder = string.Empty;
-                        int iSep2 = folderPath.LastIndexOf('\\');
-                        if (iSep2 != -1)
+                        string strFolderName = string.Empty;
+                        int iLastSep = folderPath.LastIndexOf('\\');
+                        if (iLastSep != -1)
                         {
-                            strPstFolder = folderPath.Substring(iSep2 + 1);
-                            strPstFolder = strPstFolder.Replace(@":", @"");
+                            strFolderName = folderPath.Substring(iLastSep + 1);
+                            strFolderName = strFolderName.Replace(@":", @"");
                         }
 
-                        int iSep1 = folderPath.ToString().LastIndexOf('\\');
+                        int iParentEnd = folderPath.LastIndexOf('\\');
 
-                        string tempParentFolderPath = folderPath.Substring(0, iSep1);
+                        string tempParentFolderPath = folderPath.Substring(0, iParentEnd);
 
-                        tempParentFolderPath = tempParentFolderPath + @"\" + strPstFolder;
+                        tempParentFolderPath = tempParentFolderPath + @"\" + strFolderName;
                     }
                 }
 
@@ -101,12 +101,12 @@ namespace MSGDuplicatesRemover
                         num = 0;
                         bFolder = true;
 
-                        for (int jt = 0; jt < arrFilePaths.Length; jt++)
+                        for (int fileIndex = 0; fileIndex < arrFilePaths.Length; fileIndex++)
                         {
                             if (cancelRequested) break;
 
-                            string strTest = arrFilePaths[jt];
-                            if (strTest.ToLower().EndsWith(".eml") == true)
+                            string strCandidatePath = arrFilePaths[fileIndex];
+                            if (strCandidatePath.ToLower().EndsWith(".eml") == true)
                             {
                                 iTotNum++;
                             }
@@ -119,41 +119,41 @@ namespace MSGDuplicatesRemover
                         iTotNum++;
                     }
 
-                    bool bProgress = false;
-                    int iFoundDuplicate = -1;
-                    List<int> duplicateNumbers = new List<int>();
+                    bool bRetryPass = false;
+                    int iRetryPos = -1;
+                    List<int> retryFileIndices = new List<int>();
 
-                    for (int t = 0; t < 7; )
+                    for (int attempt = 0; attempt < 7; )
                     {
-                        string eStr = @"Attempt: " + t.ToString() + @" Processed so far:";
+                        string strAttemptStatus = @"Attempt: " + attempt.ToString() + @" Processed so far:";
 
-                        if (t > 0) SetPathStatus(eStr, false);
+                        if (attempt > 0) SetPathStatus(strAttemptStatus, false);
 
-                        t++;
+                        attempt++;
 
-                        for (int w = 0; w < arrFilePaths.Length; w++)
+                        for (int fileIndex = 0; fileIndex < arrFilePaths.Length; fileIndex++)
                         {
                             try
                             {
                                 // Check duplicates also if needed
-                                if (t > 1)
+                                if (attempt > 1)
                                 {
-                                    if (duplicateNumbers.Count == 0) break;
+                                    if (retryFileIndices.Count == 0) break;
 
-                                    bool bSholdBreak = false;
-                                    for (int pr = 0; pr < duplicateNumbers.Count; pr++)
+                                    bool bInRetryList = false;
+                                    for (int retryPos = 0; retryPos < retryFileIndices.Count; retryPos++)
                                     {
-                                        if (w == duplicateNumbers[pr])
+                                        if (fileIndex == retryFileIndices[retryPos])
                                         {
-                                            iFoundDuplicate = pr;
-                                            bSholdBreak = true;
+                                            iRetryPos = retryPos;
+                                            bInRetryList = true;
                                             break;
                                         }
                                     }
-                                    if (bSholdBreak == false) continue;
+                                    if (bInRetryList == false) continue;
                                 }
 
-                                strTreePath = arrFilePaths[w];
+                                strTreePath = arrFilePaths[fileIndex];
 
                                 if (strTreePath.ToLower().EndsWith(".eml") == true)
                                 {
@@ -168,11 +168,11 @@ namespace MSGDuplicatesRemover
 
                                     MailMessage eml = MailMessage.Load(strTreePath);
 
-                                    MapiMessage mapiMsg_Copy_Compare = MapiMessage.FromMailMessage(eml, MapiConversionOptions.UnicodeFormat);
+                                    MapiMessage mapiMessage = MapiMessage.FromMailMessage(eml, MapiConversionOptions.UnicodeFormat);
 
                                     try
                                     {
-                                        mapiMsg_Copy_Compare.DeliveryTime = mapiMsg_Copy_Compare.ClientSubmitTime;
+                                        mapiMessage.DeliveryTime = mapiMessage.ClientSubmitTime;
                                     }
                                     catch { }
 
@@ -184,7 +184,7 @@ namespace MSGDuplicatesRemover
                                     {
                                         try
                                         {
-                                            bSaveItem = MatchesFilters(mapiMsg_Copy_Compare, mailMsg_Copy.From.ToString(), mailMsg_Copy.Date);
+                                            bSaveItem = MatchesFilters(mapiMessage, mailMsg_Copy.From.ToString(), mailMsg_Copy.Date);
                                         }
                                         catch
                                         {
@@ -197,7 +197,7 @@ namespace MSGDuplicatesRemover
                                         #region Save as PST
                                         if (iSavingType == 0)
                                         {
-                                            folderInfo_Write.AddMessage(mapiMsg_Copy_Compare);
+                                            folderInfo_Write.AddMessage(mapiMessage);
 
                                             iNumberFilesProcessed++;
                                         }
@@ -209,13 +209,12 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".msg";
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".msg";
                                             }
 
@@ -255,13 +254,12 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + ".mhtml";
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".mhtml";
                                                 }
 
@@ -303,13 +301,12 @@ namespace MSGDuplicatesRemover
                                                     string strFileName = string.Empty;
                                                     string strBelmetixFileName = string.Empty;
 
-                                                    strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                    strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                     strBelmetixFileName = folderPath + @"\" + strFileName + ".html";
 
                                                     if (File.Exists(strBelmetixFileName) == true)
                                                     {
-                                                        strBelmetixFileName = string.Empty;
                                                         strBelmetixFileName = folderPath + @"\" + strFileName + "_" + num + ".html";
                                                     }
 
@@ -339,11 +336,11 @@ namespace MSGDuplicatesRemover
 
                                                     byte[] arrData = File.ReadAllBytes(strBelmetixFileName);
 
-                                                    MapiMessage mae = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                    MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                     string strAttachment = string.Empty;
 
-                                                    foreach (MapiAttachment attachment in mae.Attachments)
+                                                    foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                     {
                                                         try
                                                         {
@@ -382,8 +379,8 @@ namespace MSGDuplicatesRemover
 
                                                     try
                                                     {
-                                                        if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                        if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                            from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                         else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                             from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                     }
@@ -490,13 +487,12 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".eml";
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
                                             }
 
@@ -558,11 +554,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -601,8 +597,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -699,13 +695,12 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31796);
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31796);
                                                 }
 
@@ -759,11 +754,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -802,8 +797,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -900,13 +895,12 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31814);
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31814);
                                                 }
 
@@ -956,11 +950,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -978,15 +972,14 @@ namespace MSGDuplicatesRemover
                                                         string folderPathAtt = folderPath + @"\Attachments";
                                                         if (Directory.Exists(folderPathAtt) == false)
                                                         {
-                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                            Directory.CreateDirectory(folderPathAtt);
                                                         }
 
                                                         string fileNameWithPath = folderPathAtt + @"\" + strItemName;
 
                                                         if (File.Exists(fileNameWithPath) == true)
                                                         {
-                                                            string strChangedName = num + "_" + strItemName;
-                                                            strItemName = strChangedName;
+                                                            strItemName = num + "_" + strItemName;
                                                             fileNameWithPath = folderPathAtt + @"\" + strItemName;
                                                         }
 
@@ -1018,8 +1011,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -1116,13 +1109,12 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + Resources.ResourceStrings.GetString(31990);
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + Resources.ResourceStrings.GetString(31990);
                                                 }
 
@@ -1157,13 +1149,12 @@ namespace MSGDuplicatesRemover
                                             string strFileName = string.Empty;
                                             string strMSGFileName = string.Empty;
 
-                                            strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                            strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                             strMSGFileName = folderPath + @"\" + strFileName + ".eml";
 
                                             if (File.Exists(strMSGFileName) == true)
                                             {
-                                                strMSGFileName = string.Empty;
                                                 strMSGFileName = folderPath + @"\" + strFileName + @"_" + num + ".eml";
                                             }
 
@@ -1205,19 +1196,19 @@ namespace MSGDuplicatesRemover
 
                                                 if (size >= 31457280)
                                                 {
-                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+                                                    SaveAttachments(mapiMessage, mailMsg_Copy.Subject);
 
                                                     mailMsg_Copy.Attachments.Clear();
-                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                    mapiMessage.Attachments.Clear();
                                                 }
                                             }
                                             catch { }
 
                                             try
                                             {
-                                                if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 || mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                if (mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Post", 0) == 0 || mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Note", 0) == 0)
                                                 {
-                                                    MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                    MailMessage postedNote = mapiMessage.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                                     try
                                                     {
                                                         postedNote.BodyEncoding = System.Text.Encoding.UTF8;
@@ -1235,9 +1226,9 @@ namespace MSGDuplicatesRemover
 
                                                     iNumberFilesProcessed++;
 
-                                                    if (bProgress == true)
+                                                    if (bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
                                                 }
                                                 else
@@ -1252,9 +1243,9 @@ namespace MSGDuplicatesRemover
 
                                                     iNumberFilesProcessed++;
 
-                                                    if (bProgress == true)
+                                                    if (bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
                                                 }
                                             }
@@ -1280,10 +1271,10 @@ namespace MSGDuplicatesRemover
                                                 {
                                                     try
                                                     {
-                                                        if (mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Post", 0) == 0 ||
-                                                            mapiMsg_Copy_Compare.MessageClass != null && mapiMsg_Copy_Compare.MessageClass.IndexOf("IPM.Note", 0) == 0)
+                                                        if (mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Post", 0) == 0 ||
+                                                            mapiMessage.MessageClass != null && mapiMessage.MessageClass.IndexOf("IPM.Note", 0) == 0)
                                                         {
-                                                            MailMessage postedNote = mapiMsg_Copy_Compare.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                                            MailMessage postedNote = mapiMessage.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                                             try
                                                             {
                                                                 postedNote.BodyEncoding = System.Text.Encoding.UTF8;
@@ -1318,16 +1309,16 @@ namespace MSGDuplicatesRemover
                                                     }
                                                     catch { }
 
-                                                    if (bRetry == false && bProgress == true)
+                                                    if (bRetry == false && bRetryPass == true)
                                                     {
-                                                        duplicateNumbers.RemoveAt(iFoundDuplicate);
+                                                        retryFileIndices.RemoveAt(iRetryPos);
                                                     }
 
                                                     if (bRetry == true)
                                                     {
-                                                        if (bProgress == false)
+                                                        if (bRetryPass == false)
                                                         {
-                                                            duplicateNumbers.Add(w);
+                                                            retryFileIndices.Add(fileIndex);
                                                             bRetry = false;
                                                         }
                                                     }
@@ -1338,12 +1329,12 @@ namespace MSGDuplicatesRemover
                                         #region Mbox
                                         else if (iSavingType == 12)
                                         {
-                                            string strSubj = mailMsg_Copy.Body;
+                                            string strBody = mailMsg_Copy.Body;
 
-                                            if (strSubj.IndexOf("From:", 0) != -1)
+                                            if (strBody.IndexOf("From:", 0) != -1)
                                             {
-                                                strSubj = strSubj.Replace("From:", "From :");
-                                                mailMsg_Copy.Body = strSubj;
+                                                strBody = strBody.Replace("From:", "From :");
+                                                mailMsg_Copy.Body = strBody;
                                             }
 
                                             mboxWriter.WriteMessage(mailMsg_Copy);
@@ -1356,7 +1347,7 @@ namespace MSGDuplicatesRemover
                                         {
                                             string strPdfPath = folderPath + @"\" + "Item-" + num + ".pdf";
 
-                                            ExportMessageWithAttachments(eml, mapiMsg_Copy_Compare, strPdfPath, folderPath);
+                                            ExportMessageWithAttachments(eml, mapiMessage, strPdfPath, folderPath);
 
                                             iNumberFilesProcessed++;
                                         }
@@ -1376,23 +1367,23 @@ namespace MSGDuplicatesRemover
                                             {
                                                 long length = new System.IO.FileInfo(strTempPath).Length;
 
-                                                string _strEmailAsTiff = string.Empty;
+                                                string strSourceName = string.Empty;
 
                                                 // Find just name of source file
                                                 int index = strTreePath.LastIndexOf('\\');
                                                 if (index != -1)
                                                 {
-                                                    _strEmailAsTiff = strTreePath.Substring(index + 1);
-                                                    index = _strEmailAsTiff.ToString().LastIndexOf('.');
+                                                    strSourceName = strTreePath.Substring(index + 1);
+                                                    index = strSourceName.LastIndexOf('.');
                                                     if(index != -1)
-                                                        _strEmailAsTiff = _strEmailAsTiff.ToString().Substring(0, index);
+                                                        strSourceName = strSourceName.Substring(0, index);
                                                 }
 
-                                                string strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                string strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 string strFile = folderPath + @"\" + num + @".";
                                                 strFile += strFileName + ".";
-                                                strFile += _strEmailAsTiff;
+                                                strFile += strSourceName;
                                                 strFile += Resources.ResourceStrings.GetString(32124);
                                                 strFile += length.ToString();
                                                 strFile += Resources.ResourceStrings.GetString(32131);
@@ -1428,9 +1419,7 @@ namespace MSGDuplicatesRemover
                                         {
                                             try
                                             {
-                                                string strTxtPath = string.Empty;
-
-                                                strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+                                                string strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
 
                                                 if (File.Exists(strTxtPath) == false)
                                                 {
@@ -1438,9 +1427,7 @@ namespace MSGDuplicatesRemover
                                                     File.WriteAllText(strTxtPath, strToSave, Encoding.UTF8);
                                                 }
 
-                                                string strInfo = string.Empty;
-
-                                                strInfo = BuildMessageRow(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+                                                string strInfo = BuildMessageRow(mapiMessage, mailMsg_Copy, folderPath);
 
                                                 File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
                                                 File.AppendAllText(strTxtPath, strInfo);
@@ -1453,9 +1440,7 @@ namespace MSGDuplicatesRemover
 
                                         else if (iSavingType == 20)
                                         {
-                                            string strBelmetixFileName = string.Empty;
-
-                                            strBelmetixFileName = folderPath + @"\html_" + num + ".eml";
+                                            string strBelmetixFileName = folderPath + @"\html_" + num + ".eml";
 
                                             try
                                             {
@@ -1473,11 +1458,11 @@ namespace MSGDuplicatesRemover
 
                                                 byte[] arrData = File.ReadAllBytes(strResultPath);
 
-                                                MapiMessage mlk = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
+                                                MapiMessage mapiForAttachments = MapiMessage.FromMailMessage(mailMsg_Copy, MapiConversionOptions.UnicodeFormat);
 
                                                 string strAttachment = string.Empty;
 
-                                                foreach (MapiAttachment attachment in mlk.Attachments)
+                                                foreach (MapiAttachment attachment in mapiForAttachments.Attachments)
                                                 {
                                                     try
                                                     {
@@ -1495,15 +1480,14 @@ namespace MSGDuplicatesRemover
                                                         string folderPathAtt = folderPath + @"\Attachments";
                                                         if (Directory.Exists(folderPathAtt) == false)
                                                         {
-                                                            DirectoryInfo di = Directory.CreateDirectory(folderPathAtt);
+                                                            Directory.CreateDirectory(folderPathAtt);
                                                         }
 
                                                         string fileNameWithPath = folderPathAtt + @"\" + strItemName;
 
                                                         if (File.Exists(fileNameWithPath) == true)
                                                         {
-                                                            string strChangedName = num + "_" + strItemName;
-                                                            strItemName = strChangedName;
+                                                            strItemName = num + "_" + strItemName;
                                                             fileNameWithPath = folderPathAtt + @"\" + strItemName;
                                                         }
 
@@ -1535,8 +1519,8 @@ namespace MSGDuplicatesRemover
 
                                                 try
                                                 {
-                                                    if (mapiMsg_Copy_Compare.DeliveryTime.ToString().Length > 0)
-                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMsg_Copy_Compare.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
+                                                    if (mapiMessage.DeliveryTime.ToString().Length > 0)
+                                                        from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mapiMessage.DeliveryTime.ToString() + "&gt;&gt;</span></p>";
                                                     else if (mailMsg_Copy.Date.ToString().Length > 0)
                                                         from = from + "</p><b></b>&nbsp;&nbsp;&lt;&lt;" + mailMsg_Copy.Date.ToString() + "&gt;&gt;</span></p>";
                                                 }
@@ -1633,13 +1617,12 @@ namespace MSGDuplicatesRemover
                                                 string strFileName = string.Empty;
                                                 string strMSGFileName = string.Empty;
 
-                                                strFileName = BuildFileName(mapiMsg_Copy_Compare, mailMsg_Copy, num, strTreePath);
+                                                strFileName = BuildFileName(mapiMessage, mailMsg_Copy, num, strTreePath);
 
                                                 strMSGFileName = folderPath + @"\" + strFileName + ".png";
 
                                                 if (File.Exists(strMSGFileName) == true)
                                                 {
-                                                    strMSGFileName = string.Empty;
                                                     strMSGFileName = folderPath + @"\" + strFileName + "_" + num + ".png";
                                                 }
 
@@ -1763,11 +1746,11 @@ namespace MSGDuplicatesRemover
                                                     {
                                                         if (bFoundSmall == true)
                                                         {
-                                                            MailBee.Mime.MailMessage _message = new MailBee.Mime.MailMessage();
+                                                            MailBee.Mime.MailMessage mailBeeMessage = new MailBee.Mime.MailMessage();
 
-                                                            if (_message.LoadMessage(strResultPath))
+                                                            if (mailBeeMessage.LoadMessage(strResultPath))
                                                             {
-                                                                bSuccess = clientImapTargetX.UploadMessage(_message, folderPath, MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen), _message.Date);
+                                                                bSuccess = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MessageFlagSet.SystemFlagsToString(SystemMessageFlags.Seen), mailBeeMessage.Date);
                                                             }
                                                         }
 
@@ -1832,7 +1815,7 @@ namespace MSGDuplicatesRemover
                                                         {
                                                             try
                                                             {
-                                                                bool bDisconnected = clientImapTargetX.Disconnect();
+                                                                clientImapTargetX.Disconnect();
                                                             }
                                                             catch { }
 
@@ -1844,7 +1827,7 @@ namespace MSGDuplicatesRemover
                                                                 {
                                                                     if (clientImapTargetX.Login(userName, password))
                                                                     {
-                                                                        bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+                                                                        clientImapTargetX.SelectFolder(folderPath);
 
                                                                         try
                                                                         {
@@ -1873,7 +1856,7 @@ namespace MSGDuplicatesRemover
                                                                     {
                                                                         if (clientImapTargetX.Login(userName, password))
                                                                         {
-                                                                            bool bSelected = clientImapTargetX.SelectFolder(folderPath);
+                                                                            clientImapTargetX.SelectFolder(folderPath);
 
                                                                             try
                                                                             {
@@ -1969,10 +1952,10 @@ namespace MSGDuplicatesRemover
 
                                                 if (size >= 31457280)
                                                 {
-                                                    SaveAttachments(mapiMsg_Copy_Compare, mailMsg_Copy.Subject);
+                                                    SaveAttachments(mapiMessage, mailMsg_Copy.Subject);
 
                                                     mailMsg_Copy.Attachments.Clear();
-                                                    mapiMsg_Copy_Compare.Attachments.Clear();
+                                                    mapiMessage.Attachments.Clear();
                                                 }
                                             }
                                             catch { }
@@ -1994,9 +1977,7 @@ namespace MSGDuplicatesRemover
 
                                         else if (iSavingType == 26)
                                         {
-                                            string strTxtPath = string.Empty;
-
-                                            strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
+                                            string strTxtPath = folderPath + @"\" + Resources.ResourceStrings.GetString(32140) + Resources.ResourceStrings.GetString(32157);
 
                                             if (File.Exists(strTxtPath) == false)
                                             {
@@ -2005,9 +1986,7 @@ namespace MSGDuplicatesRemover
                                                 File.AppendAllText(strTxtPath, Resources.ResourceStrings.GetString(31166));
                                             }
 
-                                            string strInfo = string.Empty;
-
-                                            strInfo = ExtractAddresses(mapiMsg_Copy_Compare, mailMsg_Copy, folderPath);
+                                            string strInfo = ExtractAddresses(mapiMessage, mailMsg_Copy, folderPath);
 
                                             File.AppendAllText(strTxtPath, strInfo);
                                             iNumberFilesProcessed++;
@@ -2016,7 +1995,7 @@ namespace MSGDuplicatesRemover
                                         #region file-system / Save in source folders
                                         else if (iSavingType == 27)
                                         {
-                                            string strUnique = BuildMessageKey(mapiMsg_Copy_Compare);
+                                            string strUnique = BuildMessageKey(mapiMessage);
 
                                             if (collectedPaths.Contains(strUnique) == false)
                                             {
@@ -2030,9 +2009,7 @@ namespace MSGDuplicatesRemover
                                                     strFileName = strTreePath.Substring(index + 1);
                                                 }
 
-                                                string strFilePathName = string.Empty;
-
-                                                strFilePathName = folderPath + @"\" + strFileName;
+                                                string strFilePathName = folderPath + @"\" + strFileName;
 
                                                 System.IO.File.Copy(strTreePath, strFilePathName, true);
 
@@ -2050,9 +2027,9 @@ namespace MSGDuplicatesRemover
                             catch { }
                         }
 
-                        if (duplicateNumbers.Count == 0) break;
+                        if (retryFileIndices.Count == 0) break;
 
-                        bProgress = true;
+                        bRetryPass = true;
                     }
 
                     try
@@ -2064,18 +2041,18 @@ namespace MSGDuplicatesRemover
                         if (iRootLength + 1 < strTreePath.Length && bFolder == true) // if this is single eml's and not root folder..
                         {
                             strRelativePath = strTreePath.ToString().Substring(iRootLength + 1);
-                            int sep1 = strRelativePath.LastIndexOf('\\');
-                            if (sep1 != -1)
+                            int iLastSep = strRelativePath.LastIndexOf('\\');
+                            if (iLastSep != -1)
                             {
-                                strRelativePath = strRelativePath.Substring(0, sep1);
+                                strRelativePath = strRelativePath.Substring(0, iLastSep);
                             }
                             else
                             {
                                 strRelativePath = strSourceDirectory;
-                                sep1 = strRelativePath.LastIndexOf('\\');
-                                if (sep1 != -1)
+                                iLastSep = strRelativePath.LastIndexOf('\\');
+                                if (iLastSep != -1)
                                 {
-                                    strRelativePath = strRelativePath.Substring(sep1 + 1);
+                                    strRelativePath = strRelativePath.Substring(iLastSep + 1);
                                 }
                                 else strRelativePath = "";
                             }
