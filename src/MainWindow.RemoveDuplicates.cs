@@ -44,10 +44,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -58,10 +58,10 @@ namespace MSGDuplicatesRemover
                         }
                         string text = string.Empty;
                         string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             text = str4;
                             try
                             {
@@ -85,25 +85,25 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
@@ -226,10 +226,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -240,10 +240,10 @@ namespace MSGDuplicatesRemover
                         }
                         string text = string.Empty;
                         string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             text = str4;
                             try
                             {
@@ -267,25 +267,25 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
@@ -400,10 +400,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -414,10 +414,10 @@ namespace MSGDuplicatesRemover
                         }
                         string text = string.Empty;
                         string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             text = str4;
                             try
                             {
@@ -441,25 +441,25 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
@@ -574,10 +574,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -588,10 +588,10 @@ namespace MSGDuplicatesRemover
                         }
                         string text = string.Empty;
                         string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
+                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             text = str4;
                             try
                             {
@@ -615,25 +615,25 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
