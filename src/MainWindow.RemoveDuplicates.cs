@@ -14,7 +14,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -107,12 +107,12 @@ namespace MSGDuplicatesRemover
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -120,7 +120,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -189,7 +189,7 @@ namespace MSGDuplicatesRemover
             {
                 this.collectedPaths.Clear();
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -289,12 +289,12 @@ namespace MSGDuplicatesRemover
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -302,7 +302,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -370,7 +370,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -463,12 +463,12 @@ namespace MSGDuplicatesRemover
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -476,7 +476,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -544,7 +544,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -637,12 +637,12 @@ namespace MSGDuplicatesRemover
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -650,7 +650,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
