@@ -57,12 +57,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
                         slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
                         if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -239,12 +237,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
                         slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
                         if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -413,12 +409,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
                         slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
                         if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -587,12 +581,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
                         slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
                         if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
