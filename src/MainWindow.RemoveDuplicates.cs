@@ -157,7 +157,7 @@ namespace MSGDuplicatesRemover
                 catch
                 {
                 }
-                string str9 = this.destinationTextBox.Text;
+                string destinationFolder = this.destinationTextBox.Text;
                 this.ResetControls();
                 TopMostMessageBox.Show(str8, this.messageCaption);
                 if (this.ShowFinalDialog)
@@ -170,9 +170,9 @@ namespace MSGDuplicatesRemover
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
                 }
-                if (Directory.Exists(str9))
+                if (Directory.Exists(destinationFolder))
                 {
-                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                    Process.Start(Resources.ResourceStrings.GetString(25703), destinationFolder);
                 }
             }
             catch (Exception exception)
@@ -337,7 +337,7 @@ namespace MSGDuplicatesRemover
                 catch
                 {
                 }
-                string str9 = this.destinationTextBox.Text;
+                string destinationFolder = this.destinationTextBox.Text;
                 this.ResetControls();
                 TopMostMessageBox.Show(str8, this.messageCaption);
                 if (this.ShowFinalDialog)
@@ -350,9 +350,9 @@ namespace MSGDuplicatesRemover
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
                 }
-                if (Directory.Exists(str9))
+                if (Directory.Exists(destinationFolder))
                 {
-                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                    Process.Start(Resources.ResourceStrings.GetString(25703), destinationFolder);
                 }
             }
             catch (Exception exception)
