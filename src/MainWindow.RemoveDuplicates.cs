@@ -14,7 +14,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -44,10 +44,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -57,12 +57,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -85,34 +83,34 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -120,7 +118,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -159,7 +157,7 @@ namespace MSGDuplicatesRemover
                 catch
                 {
                 }
-                string str9 = this.destinationTextBox.Text;
+                string destinationFolder = this.destinationTextBox.Text;
                 this.ResetControls();
                 TopMostMessageBox.Show(str8, this.messageCaption);
                 if (this.ShowFinalDialog)
@@ -172,9 +170,9 @@ namespace MSGDuplicatesRemover
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
                 }
-                if (Directory.Exists(str9))
+                if (Directory.Exists(destinationFolder))
                 {
-                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                    Process.Start(Resources.ResourceStrings.GetString(25703), destinationFolder);
                 }
             }
             catch (Exception exception)
@@ -189,7 +187,7 @@ namespace MSGDuplicatesRemover
             {
                 this.collectedPaths.Clear();
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -226,10 +224,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -239,12 +237,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -267,34 +263,34 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -302,7 +298,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -341,7 +337,7 @@ namespace MSGDuplicatesRemover
                 catch
                 {
                 }
-                string str9 = this.destinationTextBox.Text;
+                string destinationFolder = this.destinationTextBox.Text;
                 this.ResetControls();
                 TopMostMessageBox.Show(str8, this.messageCaption);
                 if (this.ShowFinalDialog)
@@ -354,9 +350,9 @@ namespace MSGDuplicatesRemover
                 {
                     Process process = Process.Start(Resources.ResourceStrings.GetString(25703), path);
                 }
-                if (Directory.Exists(str9))
+                if (Directory.Exists(destinationFolder))
                 {
-                    Process process2 = Process.Start(Resources.ResourceStrings.GetString(25703), str9);
+                    Process.Start(Resources.ResourceStrings.GetString(25703), destinationFolder);
                 }
             }
             catch (Exception exception)
@@ -370,7 +366,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -400,10 +396,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -413,12 +409,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -441,34 +435,34 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -476,7 +470,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
@@ -544,7 +538,7 @@ namespace MSGDuplicatesRemover
             try
             {
                 int length = this.strSourceDirectory.Length;
-                string str = string.Empty;
+                string previousFolder = string.Empty;
                 int num2 = 0;
                 for (int i = 0; i < this.srcMboxFiles.Count; i++)
                 {
@@ -574,10 +568,10 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        int num4 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        int slashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, num4);
+                            this.ShortFolderPath = this.srcMboxFiles[i].ToString().Substring(0, slashIndex);
                             string shortFolderPath = this.ShortFolderPath;
                             if (shortFolderPath.Length > 40)
                             {
@@ -587,12 +581,10 @@ namespace MSGDuplicatesRemover
                             this.ShortFolderPath = shortFolderPath;
                         }
                         string text = string.Empty;
-                        string str4 = string.Empty;
-                        num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num4 != -1)
+                        slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (slashIndex != -1)
                         {
-                            str4 = this.strSourceDirectory.ToString().Substring(num4 + 1);
-                            text = str4;
+                            text = this.strSourceDirectory.ToString().Substring(slashIndex + 1);
                             try
                             {
                                 text = this.destinationTextBox.Text + @"\" + text;
@@ -615,34 +607,34 @@ namespace MSGDuplicatesRemover
                         }
                         if ((length + 1) < this.srcMboxFiles[i].ToString().Length)
                         {
-                            string str5 = this.srcMboxFiles[i].ToString().Substring(length + 1);
-                            num4 = this.strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num4 != -1)
+                            string remainingPath = this.srcMboxFiles[i].ToString().Substring(length + 1);
+                            slashIndex = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (slashIndex != -1)
                             {
-                                num4 = str5.IndexOf('\\');
-                                while (num4 != -1)
+                                slashIndex = remainingPath.IndexOf('\\');
+                                while (slashIndex != -1)
                                 {
-                                    string str6 = str5.Substring(0, num4);
-                                    if (!Directory.Exists(text + @"\" + str6))
+                                    string folderName = remainingPath.Substring(0, slashIndex);
+                                    if (!Directory.Exists(text + @"\" + folderName))
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                         DirectoryInfo info3 = Directory.CreateDirectory(text);
                                     }
                                     else
                                     {
-                                        text = text + @"\" + str6;
+                                        text = text + @"\" + folderName;
                                     }
-                                    str5 = str5.Remove(0, num4 + 1);
-                                    num4 = str5.IndexOf('\\');
+                                    remainingPath = remainingPath.Remove(0, slashIndex + 1);
+                                    slashIndex = remainingPath.IndexOf('\\');
                                 }
                             }
                         }
-                        string str7 = string.Empty;
-                        int num5 = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileFolder = string.Empty;
+                        int lastSlashIndex = this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if (lastSlashIndex != -1)
                         {
-                            str7 = this.srcMboxFiles[i].ToString().Substring(0, num5);
-                            if ((str7 == str) || (str.Length == 0))
+                            fileFolder = this.srcMboxFiles[i].ToString().Substring(0, lastSlashIndex);
+                            if ((fileFolder == previousFolder) || (previousFolder.Length == 0))
                             {
                                 num2++;
                             }
@@ -650,7 +642,7 @@ namespace MSGDuplicatesRemover
                             {
                                 num2 = 1;
                             }
-                            str = str7;
+                            previousFolder = fileFolder;
                         }
                         else
                         {
