@@ -79,33 +79,32 @@ namespace MSGDuplicatesRemover
                     lstAccountNames.Clear();
                     lstMyUserNames.Clear();
 
-                    for (int intIterator = 0; intIterator < MailboxesAdmin.Length; intIterator++)
+                    for (int mailboxIndex = 0; mailboxIndex < MailboxesAdmin.Length; mailboxIndex++)
                     {
                         try
                         {
-                            string strMailAdress = MailboxesAdmin[intIterator].EmailAddresses[0].Address;
+                            string strMailAdress = MailboxesAdmin[mailboxIndex].EmailAddresses[0].Address;
                             if (strMailAdress.StartsWith(ResourceStrings.GetString(18175), StringComparison.OrdinalIgnoreCase))
                             {
-                                if (MailboxesAdmin[intIterator].EmailAddresses.Count > 1)
+                                if (MailboxesAdmin[mailboxIndex].EmailAddresses.Count > 1)
                                 {
-                                    strMailAdress = MailboxesAdmin[intIterator].EmailAddresses[1].Address;
+                                    strMailAdress = MailboxesAdmin[mailboxIndex].EmailAddresses[1].Address;
                                 }
                             }
-                            string strEMailAdress = strMailAdress;
 
-                            ListViewItem item1 = new ListViewItem();
-                            string[] strNameSplit = strEMailAdress.Split(',');
+                            ListViewItem mailboxItem = new ListViewItem();
+                            string[] strNameSplit = strMailAdress.Split(',');
 
-                            item1.Text = MailboxesAdmin[intIterator].DisplayName;
+                            mailboxItem.Text = MailboxesAdmin[mailboxIndex].DisplayName;
 
-                            ListViewItem.ListViewSubItem subitem1 = item1.SubItems.Add(strNameSplit[0]);
+                            ListViewItem.ListViewSubItem addressSubItem = mailboxItem.SubItems.Add(strNameSplit[0]);
 
-                            if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == item1.Text && i.SubItems[1].Text == subitem1.Text))
+                            if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == mailboxItem.Text && i.SubItems[1].Text == addressSubItem.Text))
                             {
                                 lstAccountNames.Add(strNameSplit[0]);
-                                lstMyUserNames.Add(MailboxesAdmin[intIterator].DisplayName);
+                                lstMyUserNames.Add(MailboxesAdmin[mailboxIndex].DisplayName);
 
-                                var listitem = listViewMailboxes.Items.Add(item1);
+                                var listitem = listViewMailboxes.Items.Add(mailboxItem);
                                 listitem.ImageIndex = 2;
                             }
                         }
@@ -136,12 +135,10 @@ namespace MSGDuplicatesRemover
                 else
                     listItem.ImageIndex = 0;
 
-                var superitem = listItem.SubItems;
-
-                var item1 = superitem.Add(mail.DeliveryTime.ToLongDateString() + " " + mail.DeliveryTime.ToLongTimeString());
-                var subitems = listItem.SubItems.Add(mail.SenderName);
-                var subitem11 = listItem.SubItems.Add(mail.DisplayTo);
-                var subitems33 = listItem.SubItems.Add(mail.Subject);
+                listItem.SubItems.Add(mail.DeliveryTime.ToLongDateString() + " " + mail.DeliveryTime.ToLongTimeString());
+                listItem.SubItems.Add(mail.SenderName);
+                listItem.SubItems.Add(mail.DisplayTo);
+                listItem.SubItems.Add(mail.Subject);
 
             }
             catch (Exception ex)
@@ -419,37 +416,37 @@ namespace MSGDuplicatesRemover
         {
             try
             {
-                DialogResult result1 = this.openFileDialog.ShowDialog();
+                DialogResult openResult = this.openFileDialog.ShowDialog();
 
-                if (result1 != DialogResult.Cancel)
+                if (openResult != DialogResult.Cancel)
                 {
                     this.textBoxFilePath.Text = this.openFileDialog.FileName;
 
                     try
                     {
 
-                        string[] strfilepath = System.IO.File.ReadAllLines(textBoxFilePath.Text);
+                        string[] fileLines = System.IO.File.ReadAllLines(textBoxFilePath.Text);
 
                         listViewMailboxes.Items.Clear();
                         this.lstAccountNames.Clear();
                         this.lstMyUserNames.Clear();
 
-                        foreach (string item in strfilepath)
+                        foreach (string line in fileLines)
                         {
-                            ListViewItem item1 = new ListViewItem();
-                            string[] strNameSplit = item.Split(',');
+                            ListViewItem mailboxItem = new ListViewItem();
+                            string[] strNameSplit = line.Split(',');
 
                             if (strNameSplit.Length == 2)
                             {
-                                item1.Text = strNameSplit[0];
-                                item1.SubItems.Add(strNameSplit[1]);
+                                mailboxItem.Text = strNameSplit[0];
+                                mailboxItem.SubItems.Add(strNameSplit[1]);
 
-                                if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == item1.Text && i.SubItems[1].Text == strNameSplit[1]))
+                                if (!listViewMailboxes.Items.Cast<ListViewItem>().Any(i => i.Text == mailboxItem.Text && i.SubItems[1].Text == strNameSplit[1]))
                                 {
                                     lstMyUserNames.Add(strNameSplit[0]);
                                     lstAccountNames.Add(strNameSplit[1]);
 
-                                    var listitem = listViewMailboxes.Items.Add(item1);
+                                    var listitem = listViewMailboxes.Items.Add(mailboxItem);
                                     listitem.ImageIndex = 2;
                                 }
 
@@ -459,7 +456,7 @@ namespace MSGDuplicatesRemover
 
                     catch (Exception ex)
                     {
-                        DialogResult result = MessageBox.Show(ex.Message, this.strMessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show(ex.Message, this.strMessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                 }
 
@@ -477,7 +474,7 @@ namespace MSGDuplicatesRemover
                 }
                 else
                 {
-                    DialogResult result = MessageBox.Show(ResourceStrings.GetString(37708), ResourceStrings.GetString(37665), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MessageBox.Show(ResourceStrings.GetString(37708), ResourceStrings.GetString(37665), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 Process.Start(new ProcessStartInfo(ResourceStrings.GetString(37958)));
             }
@@ -522,14 +519,13 @@ namespace MSGDuplicatesRemover
             }
             else
             {
-                string text1 = string.Empty;
+                string warningText = string.Empty;
                 if ((iListViewSelectedIndex == 31) || (iListViewSelectedIndex == 32))
-                    text1 = ResourceStrings.GetString(38075);
+                    warningText = ResourceStrings.GetString(38075);
                 else
-                    text1 = ResourceStrings.GetString(38211);
+                    warningText = ResourceStrings.GetString(38211);
 
-                MessageBoxButtons buttons1 = MessageBoxButtons.OK;
-                DialogResult result1 = MessageBox.Show(text1, this.strMessageBoxCaption, buttons1, MessageBoxIcon.Exclamation);
+                MessageBox.Show(warningText, this.strMessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
