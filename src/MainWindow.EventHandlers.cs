@@ -59,8 +59,8 @@ namespace MSGDuplicatesRemover
 		{
 			foreach (object obj in treeNode.Nodes)
 			{
-				TreeNode treeNode2 = (TreeNode)obj;
-				treeNode2.Checked = treeNode.Checked;
+				TreeNode childNode = (TreeNode)obj;
+				childNode.Checked = treeNode.Checked;
 			}
 		}
 
@@ -68,8 +68,8 @@ namespace MSGDuplicatesRemover
 		{
 			foreach (object obj in treeNode.Nodes)
 			{
-				TreeNode treeNode2 = (TreeNode)obj;
-				treeNode2.Checked = treeNode.Checked;
+				TreeNode childNode = (TreeNode)obj;
+				childNode.Checked = treeNode.Checked;
 			}
 		}
 
