@@ -181,7 +181,7 @@ namespace MSGDuplicatesRemover
 								dirName = destinationTextBox.Text + '\\' + dirName;
 								if (System.IO.Directory.Exists(dirName) == false)
 								{
-									DirectoryInfo dirCreator = System.IO.Directory.CreateDirectory(dirName);
+									System.IO.Directory.CreateDirectory(dirName);
 								}
 							}
 							catch (Exception ex) { AppendLogLine(dirName + ": " + ex.Message); }
@@ -209,7 +209,7 @@ namespace MSGDuplicatesRemover
 										if (System.IO.Directory.Exists(dirName + '\\' + tmpOrigSliceName) == false)
 										{
 											dirName = dirName + '\\' + tmpOrigSliceName;
-											DirectoryInfo dirCreator = System.IO.Directory.CreateDirectory(dirName);
+											System.IO.Directory.CreateDirectory(dirName);
 										}
 										else
 											dirName = dirName + '\\' + tmpOrigSliceName;
@@ -219,16 +219,16 @@ namespace MSGDuplicatesRemover
 							}
 						}
 
-						string tmpString = string.Empty;
+						string fileFolder = string.Empty;
 						dotPos = srcMboxFiles[i].ToString().LastIndexOf('\\');
 						if (dotPos != -1)
 						{
-							tmpString = srcMboxFiles[i].ToString().Substring(0, dotPos);
-							if (tmpString == prevDirSource || prevDirSource.Length == 0)
+							fileFolder = srcMboxFiles[i].ToString().Substring(0, dotPos);
+							if (fileFolder == prevDirSource || prevDirSource.Length == 0)
 								folds++;
 							else
 								folds = 1;
-							prevDirSource = tmpString;
+							prevDirSource = fileFolder;
 						}
 						else
 							folds = i;
@@ -237,13 +237,13 @@ namespace MSGDuplicatesRemover
 					catch (Exception ex) { AppendLogLine(srcMboxFiles[i] + ": " + ex.Message); }
 					i++;
 				}
-				string str;
+				string finalMessage;
 				if (IsCombinedOutput == true)
-					str = Properties.Resources.ProcessFinishedSaveText;
+					finalMessage = Properties.Resources.ProcessFinishedSaveText;
 				else
-					str = Properties.Resources.ProcessFinishedNoSaveText;
+					finalMessage = Properties.Resources.ProcessFinishedNoSaveText;
 
-				str += "\n\n\n" + Properties.Resources.ReExtractAllTextInfo + destinationTextBox.Text.Trim();
+				finalMessage += "\n\n\n" + Properties.Resources.ReExtractAllTextInfo + destinationTextBox.Text.Trim();
 
 				try
 				{
@@ -261,18 +261,18 @@ namespace MSGDuplicatesRemover
 				catch { }
 				string tmpSavingDirectory = destinationTextBox.Text;
 				ResetControls();
-				DialogResult dialogresult = TopMostMessageBox.Show(str, messageCaption);
+				TopMostMessageBox.Show(finalMessage, messageCaption);
 				if (ShowFinalDialog == true)
 				{
-					str = Resources.ResourceStrings.GetString(25413);
-					DialogResult finalDialogResult = TopMostMessageBox.Show(str, messageCaption);
+					finalMessage = Resources.ResourceStrings.GetString(25413);
+					TopMostMessageBox.Show(finalMessage, messageCaption);
 				}
 
 				// Show the logfile
 				string errorFileName = outputFolder + Properties.Resources.ErrorsFileName;
 				if (System.IO.File.Exists(errorFileName) == true)
 				{
-					Process errorsFileProcess = Process.Start("notepad.exe", errorFileName);
+					Process.Start("notepad.exe", errorFileName);
 				}
 
 				// Open the destination directory:
@@ -281,7 +281,7 @@ namespace MSGDuplicatesRemover
 			}
 			catch (Exception ex)
 			{
-				DialogResult res = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -321,11 +321,11 @@ namespace MSGDuplicatesRemover
 				if (clientImapX != null)
 					clientImapX.Disconnect();
 
-				string str = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
+				string finalMessage = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
 				AppendLogLine(Resources.ResourceStrings.GetString(26479) + targetFolder);
 				AppendLogLine(Resources.ResourceStrings.GetString(IsCombinedOutput ? 25273 : 25328));
 				ResetControls();
-				TopMostMessageBox.Show(str, messageCaption);
+				TopMostMessageBox.Show(finalMessage, messageCaption);
 				if (ShowFinalDialog == true)
 					TopMostMessageBox.Show(Resources.ResourceStrings.GetString(26544), messageCaption);
 			}
