@@ -39,10 +39,10 @@ namespace MSGDuplicatesRemover
                     {
                         string sPath = listSelectedPath[i].ToString();
                         sPath = sPath.Substring(strSourceDirectory.Length + 1);
-                        int iControlIndex = sPath.IndexOf('\\');
-                        if (iControlIndex != -1)
+                        int iSlashIndex = sPath.IndexOf('\\');
+                        if (iSlashIndex != -1)
                         {
-                            sPath = sPath.Substring(0, iControlIndex);
+                            sPath = sPath.Substring(0, iSlashIndex);
                         }
                         bool bEqualFound = false;
                         for (int k = 0; k < AccountNames.Count; k++)
@@ -263,11 +263,11 @@ namespace MSGDuplicatesRemover
                             || operationMode == 33 || operationMode == 34
                             || operationMode == 35 || operationMode == 36)
                         {
-                            string currenttDateTime = DateTime.Now.ToString("MM-dd-yyyy-hh-mm-tt");
+                            string currentDateTime = DateTime.Now.ToString("MM-dd-yyyy-hh-mm-tt");
                             if (defaultTitle != Resources.ResourceStrings.GetString(3192))
                                 destinationTextBox.Text = defaultTitle;
                             else
-                                destinationTextBox.Text = defaultTitle + " " + currenttDateTime;
+                                destinationTextBox.Text = defaultTitle + " " + currentDateTime;
                             actionButton.Text = Resources.ResourceStrings.GetString(3083);
                             userNameTextBox.Enabled = false;
                             passwordTextBox.Enabled = false;
@@ -288,7 +288,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     if (!Directory.Exists(destinationTextBox.Text) && operationMode != 25)
                                     {
-                                        DirectoryInfo di = Directory.CreateDirectory(destinationTextBox.Text);
+                                        Directory.CreateDirectory(destinationTextBox.Text);
                                     }
                                     if (operationMode == 2 || operationMode == 3)
                                     {
@@ -346,7 +346,7 @@ namespace MSGDuplicatesRemover
                                         exportFolder = destinationTextBox.Text;
                                         exportFolder = exportFolder + @"\" + completeDateTime + @".pst";
                                         destinationTextBox.Text = destinationTextBox.Text + @"\tempBoxfiles";
-                                        DirectoryInfo di = Directory.CreateDirectory(destinationTextBox.Text);
+                                        Directory.CreateDirectory(destinationTextBox.Text);
                                         workerThread = new Thread(new ThreadStart(OnFormLoad));
                                     }
                                     else if (operationMode == 24)
@@ -369,7 +369,7 @@ namespace MSGDuplicatesRemover
                                         FileStream fs = File.Create(CurrentOutputFile);
                                         fs.Close();
                                         CurrentOutputFile = exportFileName + "\\" + Resources.ResourceStrings.GetString(5695) + currentDateTime + Resources.ResourceStrings.GetString(5714) + "\\";
-                                        DirectoryInfo di = Directory.CreateDirectory(CurrentOutputFile);
+                                        Directory.CreateDirectory(CurrentOutputFile);
                                         destinationTextBox.Text = CurrentOutputFile;
                                         workerThread = new Thread(new ThreadStart(ExtractMboxesToStorage));
                                     }
@@ -418,7 +418,7 @@ namespace MSGDuplicatesRemover
                 }
                 catch (Exception ee)
                 {
-                         System.Windows.Forms.DialogResult diaRs = System.Windows.Forms.MessageBox.Show(ee.ToString());
+                         System.Windows.Forms.MessageBox.Show(ee.ToString());
                 }
                 return;
             }
