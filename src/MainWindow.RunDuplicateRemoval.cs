@@ -15,7 +15,7 @@ namespace MSGDuplicatesRemover
             {
                 mainTabs.SelectedTab.Text = "Files"; string warningString = "Select a source directory.";
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 return;
             }
             if (currentPage + 1 == 4)
@@ -25,7 +25,7 @@ namespace MSGDuplicatesRemover
                 {
                 string warningString = "Select a source directory for processing.";
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 return;
                 }
                 AccountNames.Clear();
@@ -91,7 +91,7 @@ namespace MSGDuplicatesRemover
                         {
                             string warningString = "Unable to get the source type. Please select a valid source directory.";
                             MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                             return;
                         }
                         defaultTitle = Resources.ResourceStrings.GetString(3192);
@@ -103,7 +103,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude TO email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -113,7 +113,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude TO domain names.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -123,7 +123,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude Cc email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -133,7 +133,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude sender email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -143,7 +143,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude sender domain name.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -153,7 +153,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude Subject.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                                 defaultTitle = customNameTextBox.Text;
@@ -410,7 +410,7 @@ namespace MSGDuplicatesRemover
                                 ResetControls();
                                 string warningString = "Enter the destination directory path.";
                                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                 return;
                             }
                         }
