@@ -92,9 +92,9 @@ namespace MSGDuplicatesRemover
 				if (dotPos != -1)
 				{
 					noExtFileName = fileName.Substring(dotPos + 1);
-					dotPos = noExtFileName.ToString().LastIndexOf('.');
+					dotPos = noExtFileName.LastIndexOf('.');
 					if (dotPos != -1)
-						noExtFileName = noExtFileName.ToString().Substring(0, dotPos);
+						noExtFileName = noExtFileName.Substring(0, dotPos);
 				}
 				finalFilename = noExtFileName;
 			}
@@ -127,7 +127,7 @@ namespace MSGDuplicatesRemover
 			{
 				int sourceLength = strSourceDirectory.Length;
 				string prevDirSource = string.Empty;
-				int folds = 0;
+				int fileNumberInFolder = 0;
 				int i = 0;
 				while (i < srcMboxFiles.Count)
 				{
@@ -171,10 +171,10 @@ namespace MSGDuplicatesRemover
 						// Create the directory where the files will be saved:
 						string dirName = string.Empty;
 						string tmpOrigSliceName = string.Empty;
-						dotPos = strSourceDirectory.ToString().LastIndexOf('\\');
+						dotPos = strSourceDirectory.LastIndexOf('\\');
 						if (dotPos != -1)
 						{
-							tmpOrigSliceName = strSourceDirectory.ToString().Substring(dotPos + 1);
+							tmpOrigSliceName = strSourceDirectory.Substring(dotPos + 1);
 							dirName = tmpOrigSliceName;
 							try
 							{
@@ -197,7 +197,7 @@ namespace MSGDuplicatesRemover
 						if ((sourceLength + 1) < srcMboxFiles[i].ToString().Length)
 						{
 							string tmpFullPathMboxNoDrive = srcMboxFiles[i].ToString().Substring(sourceLength + 1);
-							dotPos = strSourceDirectory.ToString().LastIndexOf('\\');
+							dotPos = strSourceDirectory.LastIndexOf('\\');
 							if (dotPos != -1)
 							{ // We have to work the directory structure of the original file:
 								while (dotPos != -1)
@@ -225,14 +225,14 @@ namespace MSGDuplicatesRemover
 						{
 							fileFolder = srcMboxFiles[i].ToString().Substring(0, dotPos);
 							if (fileFolder == prevDirSource || prevDirSource.Length == 0)
-								folds++;
+								fileNumberInFolder++;
 							else
-								folds = 1;
+								fileNumberInFolder = 1;
 							prevDirSource = fileFolder;
 						}
 						else
-							folds = i;
-						ReadFolderStructure(folds, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
+							fileNumberInFolder = i;
+						ReadFolderStructure(fileNumberInFolder, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
 					}
 					catch (Exception ex) { AppendLogLine(srcMboxFiles[i] + ": " + ex.Message); }
 					i++;
