@@ -92,9 +92,9 @@ namespace MSGDuplicatesRemover
 				if (dotPos != -1)
 				{
 					noExtFileName = fileName.Substring(dotPos + 1);
-					dotPos = noExtFileName.ToString().LastIndexOf('.');
+					dotPos = noExtFileName.LastIndexOf('.');
 					if (dotPos != -1)
-						noExtFileName = noExtFileName.ToString().Substring(0, dotPos);
+						noExtFileName = noExtFileName.Substring(0, dotPos);
 				}
 				finalFilename = noExtFileName;
 			}
@@ -127,7 +127,7 @@ namespace MSGDuplicatesRemover
 			{
 				int sourceLength = strSourceDirectory.Length;
 				string prevDirSource = string.Empty;
-				int folds = 0;
+				int fileNumberInFolder = 0;
 				int i = 0;
 				while (i < srcMboxFiles.Count)
 				{
@@ -171,17 +171,17 @@ namespace MSGDuplicatesRemover
 						// Create the directory where the files will be saved:
 						string dirName = string.Empty;
 						string tmpOrigSliceName = string.Empty;
-						dotPos = strSourceDirectory.ToString().LastIndexOf('\\');
+						dotPos = strSourceDirectory.LastIndexOf('\\');
 						if (dotPos != -1)
 						{
-							tmpOrigSliceName = strSourceDirectory.ToString().Substring(dotPos + 1);
+							tmpOrigSliceName = strSourceDirectory.Substring(dotPos + 1);
 							dirName = tmpOrigSliceName;
 							try
 							{
 								dirName = destinationTextBox.Text + '\\' + dirName;
 								if (System.IO.Directory.Exists(dirName) == false)
 								{
-									DirectoryInfo dirCreator = System.IO.Directory.CreateDirectory(dirName);
+									System.IO.Directory.CreateDirectory(dirName);
 								}
 							}
 							catch (Exception ex) { AppendLogLine(dirName + ": " + ex.Message); }
@@ -197,7 +197,7 @@ namespace MSGDuplicatesRemover
 						if ((sourceLength + 1) < srcMboxFiles[i].ToString().Length)
 						{
 							string tmpFullPathMboxNoDrive = srcMboxFiles[i].ToString().Substring(sourceLength + 1);
-							dotPos = strSourceDirectory.ToString().LastIndexOf('\\');
+							dotPos = strSourceDirectory.LastIndexOf('\\');
 							if (dotPos != -1)
 							{ // We have to work the directory structure of the original file:
 								while (dotPos != -1)
@@ -209,7 +209,7 @@ namespace MSGDuplicatesRemover
 										if (System.IO.Directory.Exists(dirName + '\\' + tmpOrigSliceName) == false)
 										{
 											dirName = dirName + '\\' + tmpOrigSliceName;
-											DirectoryInfo dirCreator = System.IO.Directory.CreateDirectory(dirName);
+											System.IO.Directory.CreateDirectory(dirName);
 										}
 										else
 											dirName = dirName + '\\' + tmpOrigSliceName;
@@ -219,31 +219,31 @@ namespace MSGDuplicatesRemover
 							}
 						}
 
-						string tmpString = string.Empty;
+						string fileFolder = string.Empty;
 						dotPos = srcMboxFiles[i].ToString().LastIndexOf('\\');
 						if (dotPos != -1)
 						{
-							tmpString = srcMboxFiles[i].ToString().Substring(0, dotPos);
-							if (tmpString == prevDirSource || prevDirSource.Length == 0)
-								folds++;
+							fileFolder = srcMboxFiles[i].ToString().Substring(0, dotPos);
+							if (fileFolder == prevDirSource || prevDirSource.Length == 0)
+								fileNumberInFolder++;
 							else
-								folds = 1;
-							prevDirSource = tmpString;
+								fileNumberInFolder = 1;
+							prevDirSource = fileFolder;
 						}
 						else
-							folds = i;
-						ReadFolderStructure(folds, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
+							fileNumberInFolder = i;
+						ReadFolderStructure(fileNumberInFolder, 9, null, dirName, srcMboxFiles[i].ToString(), "", null, null, null);
 					}
 					catch (Exception ex) { AppendLogLine(srcMboxFiles[i] + ": " + ex.Message); }
 					i++;
 				}
-				string str;
+				string finalMessage;
 				if (IsCombinedOutput == true)
-					str = Properties.Resources.ProcessFinishedSaveText;
+					finalMessage = Properties.Resources.ProcessFinishedSaveText;
 				else
-					str = Properties.Resources.ProcessFinishedNoSaveText;
+					finalMessage = Properties.Resources.ProcessFinishedNoSaveText;
 
-				str += "\n\n\n" + Properties.Resources.ReExtractAllTextInfo + destinationTextBox.Text.Trim();
+				finalMessage += "\n\n\n" + Properties.Resources.ReExtractAllTextInfo + destinationTextBox.Text.Trim();
 
 				try
 				{
@@ -261,18 +261,18 @@ namespace MSGDuplicatesRemover
 				catch { }
 				string tmpSavingDirectory = destinationTextBox.Text;
 				ResetControls();
-				DialogResult dialogresult = TopMostMessageBox.Show(str, messageCaption);
+				TopMostMessageBox.Show(finalMessage, messageCaption);
 				if (ShowFinalDialog == true)
 				{
-					str = Resources.ResourceStrings.GetString(25413);
-					DialogResult finalDialogResult = TopMostMessageBox.Show(str, messageCaption);
+					finalMessage = Resources.ResourceStrings.GetString(25413);
+					TopMostMessageBox.Show(finalMessage, messageCaption);
 				}
 
 				// Show the logfile
 				string errorFileName = outputFolder + Properties.Resources.ErrorsFileName;
 				if (System.IO.File.Exists(errorFileName) == true)
 				{
-					Process errorsFileProcess = Process.Start("notepad.exe", errorFileName);
+					Process.Start("notepad.exe", errorFileName);
 				}
 
 				// Open the destination directory:
@@ -281,7 +281,7 @@ namespace MSGDuplicatesRemover
 			}
 			catch (Exception ex)
 			{
-				DialogResult res = MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -321,11 +321,11 @@ namespace MSGDuplicatesRemover
 				if (clientImapX != null)
 					clientImapX.Disconnect();
 
-				string str = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
+				string finalMessage = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
 				AppendLogLine(Resources.ResourceStrings.GetString(26479) + targetFolder);
 				AppendLogLine(Resources.ResourceStrings.GetString(IsCombinedOutput ? 25273 : 25328));
 				ResetControls();
-				TopMostMessageBox.Show(str, messageCaption);
+				TopMostMessageBox.Show(finalMessage, messageCaption);
 				if (ShowFinalDialog == true)
 					TopMostMessageBox.Show(Resources.ResourceStrings.GetString(26544), messageCaption);
 			}

@@ -15,7 +15,7 @@ namespace MSGDuplicatesRemover
             {
                 mainTabs.SelectedTab.Text = "Files"; string warningString = "Select a source directory.";
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 return;
             }
             if (currentPage + 1 == 4)
@@ -25,7 +25,7 @@ namespace MSGDuplicatesRemover
                 {
                 string warningString = "Select a source directory for processing.";
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 return;
                 }
                 AccountNames.Clear();
@@ -39,10 +39,10 @@ namespace MSGDuplicatesRemover
                     {
                         string sPath = listSelectedPath[i].ToString();
                         sPath = sPath.Substring(strSourceDirectory.Length + 1);
-                        int iControlIndex = sPath.IndexOf('\\');
-                        if (iControlIndex != -1)
+                        int iSlashIndex = sPath.IndexOf('\\');
+                        if (iSlashIndex != -1)
                         {
-                            sPath = sPath.Substring(0, iControlIndex);
+                            sPath = sPath.Substring(0, iSlashIndex);
                         }
                         bool bEqualFound = false;
                         for (int k = 0; k < AccountNames.Count; k++)
@@ -91,7 +91,7 @@ namespace MSGDuplicatesRemover
                         {
                             string warningString = "Unable to get the source type. Please select a valid source directory.";
                             MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                            DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                             return;
                         }
                         defaultTitle = Resources.ResourceStrings.GetString(3192);
@@ -103,7 +103,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude TO email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -113,7 +113,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude TO domain names.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -123,7 +123,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude Cc email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -133,7 +133,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude sender email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -143,7 +143,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude sender domain name.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
@@ -153,7 +153,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     string warningString = "Enter the exclude Subject.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                    DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                    MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                     return;
                                 }
                                 defaultTitle = customNameTextBox.Text;
@@ -263,11 +263,11 @@ namespace MSGDuplicatesRemover
                             || operationMode == 33 || operationMode == 34
                             || operationMode == 35 || operationMode == 36)
                         {
-                            string currenttDateTime = DateTime.Now.ToString("MM-dd-yyyy-hh-mm-tt");
+                            string currentDateTime = DateTime.Now.ToString("MM-dd-yyyy-hh-mm-tt");
                             if (defaultTitle != Resources.ResourceStrings.GetString(3192))
                                 destinationTextBox.Text = defaultTitle;
                             else
-                                destinationTextBox.Text = defaultTitle + " " + currenttDateTime;
+                                destinationTextBox.Text = defaultTitle + " " + currentDateTime;
                             actionButton.Text = Resources.ResourceStrings.GetString(3083);
                             userNameTextBox.Enabled = false;
                             passwordTextBox.Enabled = false;
@@ -288,7 +288,7 @@ namespace MSGDuplicatesRemover
                                 {
                                     if (!Directory.Exists(destinationTextBox.Text) && operationMode != 25)
                                     {
-                                        DirectoryInfo di = Directory.CreateDirectory(destinationTextBox.Text);
+                                        Directory.CreateDirectory(destinationTextBox.Text);
                                     }
                                     if (operationMode == 2 || operationMode == 3)
                                     {
@@ -346,7 +346,7 @@ namespace MSGDuplicatesRemover
                                         exportFolder = destinationTextBox.Text;
                                         exportFolder = exportFolder + @"\" + completeDateTime + @".pst";
                                         destinationTextBox.Text = destinationTextBox.Text + @"\tempBoxfiles";
-                                        DirectoryInfo di = Directory.CreateDirectory(destinationTextBox.Text);
+                                        Directory.CreateDirectory(destinationTextBox.Text);
                                         workerThread = new Thread(new ThreadStart(OnFormLoad));
                                     }
                                     else if (operationMode == 24)
@@ -369,7 +369,7 @@ namespace MSGDuplicatesRemover
                                         FileStream fs = File.Create(CurrentOutputFile);
                                         fs.Close();
                                         CurrentOutputFile = exportFileName + "\\" + Resources.ResourceStrings.GetString(5695) + currentDateTime + Resources.ResourceStrings.GetString(5714) + "\\";
-                                        DirectoryInfo di = Directory.CreateDirectory(CurrentOutputFile);
+                                        Directory.CreateDirectory(CurrentOutputFile);
                                         destinationTextBox.Text = CurrentOutputFile;
                                         workerThread = new Thread(new ThreadStart(ExtractMboxesToStorage));
                                     }
@@ -410,7 +410,7 @@ namespace MSGDuplicatesRemover
                                 ResetControls();
                                 string warningString = "Enter the destination directory path.";
                                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                                DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                                 return;
                             }
                         }
@@ -418,7 +418,7 @@ namespace MSGDuplicatesRemover
                 }
                 catch (Exception ee)
                 {
-                         System.Windows.Forms.DialogResult diaRs = System.Windows.Forms.MessageBox.Show(ee.ToString());
+                         System.Windows.Forms.MessageBox.Show(ee.ToString());
                 }
                 return;
             }
