@@ -290,132 +290,132 @@ namespace MSGDuplicatesRemover
                         {
                         }
                         currentSubfolder=strFoldForPath;
-                        ExchangeFolderInfo ob1=new ExchangeFolderInfo();
+                        ExchangeFolderInfo targetFolderInfo=new ExchangeFolderInfo();
 
                         try
                         {
                             string destinationFolderC1=strFoldForPath;
                             if(SingleFolderCheckBox.Checked)
                             {
-                                string frchild=@"Deleted Items";
-                                string schild=@"Inbox";
-                                string tchild=@"Outbox";
-                                string fchild=@"Drafts";
-                                string sichild=@"Sent Items";
-                                string eichild=@"Calendar";
-                                string nichild=@"Contacts";
+                                string deletedItemsName=@"Deleted Items";
+                                string inboxName=@"Inbox";
+                                string outboxName=@"Outbox";
+                                string draftsName=@"Drafts";
+                                string sentItemsName=@"Sent Items";
+                                string calendarName=@"Calendar";
+                                string contactsName=@"Contacts";
                                 if(LocalizedFolderNamesCheckBox.Checked)
                                 {
-                                    LoadCaptions(ref frchild,ref schild,ref tchild,ref fchild,ref sichild,ref eichild,ref nichild);
+                                    LoadCaptions(ref deletedItemsName,ref inboxName,ref outboxName,ref draftsName,ref sentItemsName,ref calendarName,ref contactsName);
 
                                 }
                                 try
                                 {
                                     string tmpstr=destinationFolderC1;
                                     if(tmpstr.ToLower().EndsWith(@"\notes"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.NotesUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.NotesUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\tasks"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.TasksUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.TasksUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\contacts"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.InboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\deleted items"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.DeletedItemsUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.DeletedItemsUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\drafts"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.DraftsUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.DraftsUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\inbox")||tmpstr.ToLower().EndsWith(@"\calendar"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.InboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\outbox"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.OutboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.OutboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\journal"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.JournalUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.JournalUri);
                                     else if(destinationFolderC1.IndexOf(@"\notes",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\notes"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.NotesUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.NotesUri,path2);
+                                        Client.FolderExists(mailboxInfo.NotesUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.NotesUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\tasks",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\tasks"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.TasksUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.TasksUri,path2);
+                                        Client.FolderExists(mailboxInfo.TasksUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.TasksUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\inbox",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\inbox",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(inboxName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(inboxName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(schild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(inboxName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\inbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.InboxUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.InboxUri,path2);
+                                        Client.FolderExists(mailboxInfo.InboxUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.InboxUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\deleted items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\deleted items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(deletedItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(deletedItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(frchild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(deletedItemsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\deleted items"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.DeletedItemsUri,path2);
+                                        Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.DeletedItemsUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\drafts",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\drafts",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(draftsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(draftsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(fchild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(draftsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\drafts"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.DraftsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.DraftsUri,path2);
+                                        Client.FolderExists(mailboxInfo.DraftsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.DraftsUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\sent items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(@"\sent",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\sent items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(@"\sent",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(sentItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(sentItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(sichild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(sentItemsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent items"),"",RegexOptions.IgnoreCase);
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.SentItemsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.SentItemsUri,path2);
+                                        Client.FolderExists(mailboxInfo.SentItemsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.SentItemsUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\outbox",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\outbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.OutboxUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.OutboxUri,path2);
+                                        Client.FolderExists(mailboxInfo.OutboxUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.OutboxUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\journal",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\journal"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.JournalUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.JournalUri,path2);
+                                        Client.FolderExists(mailboxInfo.JournalUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.JournalUri,path2);
                                     }
                                     else
                                     {
@@ -423,9 +423,9 @@ namespace MSGDuplicatesRemover
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
                                         try
                                         {
-                                            Client.FolderExists(mailboxInfo.RootUri,path2,out ob1);
-                                            if(ob1==null)
-                                                ob1=Client.CreateFolder(mailboxInfo.RootUri,path2);
+                                            Client.FolderExists(mailboxInfo.RootUri,path2,out targetFolderInfo);
+                                            if(targetFolderInfo==null)
+                                                targetFolderInfo=Client.CreateFolder(mailboxInfo.RootUri,path2);
                                         }
                                         catch(Exception ex)
                                         {
@@ -444,9 +444,9 @@ namespace MSGDuplicatesRemover
                             {
                                 string path2=destinationFolderC1.Replace(@"\",@"\\");
                                 destinationFolderC1=rootFolderName+@"\\"+path2;
-                                Client.FolderExists(mailboxInfo.RootUri,destinationFolderC1,out ob1);
-                                if(ob1==null)
-                                    ob1=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
+                                Client.FolderExists(mailboxInfo.RootUri,destinationFolderC1,out targetFolderInfo);
+                                if(targetFolderInfo==null)
+                                    targetFolderInfo=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
                             }
 
                         }
@@ -455,7 +455,7 @@ namespace MSGDuplicatesRemover
                             AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                         }
 
-                        ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",ob1,null,null);
+                        ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",targetFolderInfo,null,null);
 
                     }
                     catch(Exception ex)
