@@ -124,16 +124,16 @@ namespace MSGDuplicatesRemover
                             {
                                 try
                                 {
-                                    int indx3=-1;
-                                    int indx5=-1;
+                                    int slashIndex=-1;
+                                    int firstSlashIndex=-1;
                                     string rootpath=string.Empty;
                                     string trial=string.Empty;
                                     for(int j2=0;j2<srcMboxFiles.Count;j2++)
                                     {
-                                        indx3=srcMboxFiles[j2].ToString().IndexOf('\\',snippetStart);
-                                        if(indx3!=-1)
+                                        slashIndex=srcMboxFiles[j2].ToString().IndexOf('\\',snippetStart);
+                                        if(slashIndex!=-1)
                                         {
-                                            rootpath=srcMboxFiles[j2].ToString().Substring(indx3+1);
+                                            rootpath=srcMboxFiles[j2].ToString().Substring(slashIndex+1);
                                             if(j2>0)
                                             {
                                                 if(rootpath.IndexOf(trial,0)!=0)
@@ -145,10 +145,10 @@ namespace MSGDuplicatesRemover
                                             else
                                             {
                                                 trial=rootpath;
-                                                indx5=trial.IndexOf(@"\",0);
-                                                if(indx5!=-1)
+                                                firstSlashIndex=trial.IndexOf(@"\",0);
+                                                if(firstSlashIndex!=-1)
                                                 {
-                                                    trial=trial.Substring(0,indx5);
+                                                    trial=trial.Substring(0,firstSlashIndex);
                                                 }
                                             }
 
@@ -182,10 +182,10 @@ namespace MSGDuplicatesRemover
 
                             if(ExtensionFilter.Length==0)
                             {
-                                int indx3=this.srcMboxFiles[i].ToString().IndexOf(@"\",3);
-                                if(indx3!=-1)
+                                int slashIndex=this.srcMboxFiles[i].ToString().IndexOf(@"\",3);
+                                if(slashIndex!=-1)
                                 {
-                                    string rootpath=this.srcMboxFiles[i].ToString().Substring(0,indx3);
+                                    string rootpath=this.srcMboxFiles[i].ToString().Substring(0,slashIndex);
                                     strSourceDirectory=rootpath;
                                     snippetStart=strSourceDirectory.Length;
 
@@ -202,23 +202,23 @@ namespace MSGDuplicatesRemover
                         {
                         }
                         string srcfoldName=string.Empty;
-                        int indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
-                        if(indx4!=-1)
+                        int separatorIndex=strSourceDirectory.ToString().LastIndexOf(@"\");
+                        if(separatorIndex!=-1)
                         {
-                            srcfoldName=strSourceDirectory.ToString().Substring(indx4+1);
+                            srcfoldName=strSourceDirectory.ToString().Substring(separatorIndex+1);
                         }
                         currentSubfolder=string.Empty;
                         if((snippetStart+1) <this.srcMboxFiles[i].ToString().Length)
                         {
                             string trial=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
 
-                            int x23=trial.LastIndexOf(@"\");
-                            if(x23!=-1)
+                            int subfolderEnd=trial.LastIndexOf(@"\");
+                            if(subfolderEnd!=-1)
                             {
-                                trial=trial.Substring(0,x23);
+                                trial=trial.Substring(0,subfolderEnd);
                                 currentSubfolder=trial;
-                                int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                                int folderPathEnd=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                                ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,folderPathEnd);
                                 string foldnamec1=ShortFolderPath;
 
                                 if(foldnamec1.Length>40)
@@ -231,8 +231,8 @@ namespace MSGDuplicatesRemover
                         }
                         else
                         {
-                            int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                            ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                            int folderPathEnd=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,folderPathEnd);
                             string foldnamec1=ShortFolderPath;
                             if(foldnamec1.Length>40)
                             {
@@ -242,10 +242,10 @@ namespace MSGDuplicatesRemover
                             ShortFolderPath=foldnamec1;
                         }
                         string folderpattern=string.Empty;
-                        int indx2=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if(indx2!=-1)
+                        int lastSlashIndex=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if(lastSlashIndex!=-1)
                         {
-                            folderpattern=this.srcMboxFiles[i].ToString().Substring(0,indx2);
+                            folderpattern=this.srcMboxFiles[i].ToString().Substring(0,lastSlashIndex);
                             if(folderpattern==strPrevSubFolderName||strPrevSubFolderName.Length==0)
                                 FolderLevel=FolderLevel+1;
                             else
@@ -259,24 +259,24 @@ namespace MSGDuplicatesRemover
                         {
                             string tempstr1=string.Empty;
                             tempstr1=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
-                            indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
-                            if(indx4!=-1)
+                            separatorIndex=strSourceDirectory.ToString().LastIndexOf(@"\");
+                            if(separatorIndex!=-1)
                             {
                                 string parfold=string.Empty;
                                 while(true)
                                 {
-                                    indx4=tempstr1.IndexOf(@"\");
-                                    if(indx4!=-1)
+                                    separatorIndex=tempstr1.IndexOf(@"\");
+                                    if(separatorIndex!=-1)
                                     {
 
-                                        parfold=tempstr1.Substring(0,indx4);
+                                        parfold=tempstr1.Substring(0,separatorIndex);
                                         if(strFoldForPath.Length==0)
                                         {
                                             strFoldForPath=strFoldForPath+parfold;
                                         }
                                         else
                                             strFoldForPath=strFoldForPath+@"\"+parfold;
-                                        tempstr1=tempstr1.Remove(0,indx4+1);
+                                        tempstr1=tempstr1.Remove(0,separatorIndex+1);
                                     }
                                     else
                                     {
