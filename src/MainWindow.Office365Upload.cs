@@ -49,13 +49,13 @@ namespace MSGDuplicatesRemover
                 string folderName;
                 string strVersionPath;
                 string strVerEMLFilePath;
-                string replaceParent1;
-                string replaceParent2;
-                string replaceParent3;
-                string replaceParent4;
-                string replaceParent5;
-                string replaceParent6;
-                string replaceParent7;
+                string deletedItemsName;
+                string inboxName;
+                string outboxName;
+                string draftsName;
+                string sentItemsName;
+                string calendarName;
+                string contactsName;
                 string ProgressMessage;
                 string strDestFolder;
                 string strLogFilePath;
@@ -282,15 +282,15 @@ namespace MSGDuplicatesRemover
                             folderPath = strFolderPath;
                             if (SingleFolderCheckBox.Checked)
                             {
-                                replaceParent1 = ResourceStrings.GetString(25896);
-                                replaceParent2 = ResourceStrings.GetString(23534);
-                                replaceParent3 = ResourceStrings.GetString(25923);
-                                replaceParent4 = ResourceStrings.GetString(25936);
-                                replaceParent5 = ResourceStrings.GetString(25949);
-                                replaceParent6 = ResourceStrings.GetString(25970);
-                                replaceParent7 = ResourceStrings.GetString(25987);
+                                deletedItemsName = ResourceStrings.GetString(25896);
+                                inboxName = ResourceStrings.GetString(23534);
+                                outboxName = ResourceStrings.GetString(25923);
+                                draftsName = ResourceStrings.GetString(25936);
+                                sentItemsName = ResourceStrings.GetString(25949);
+                                calendarName = ResourceStrings.GetString(25970);
+                                contactsName = ResourceStrings.GetString(25987);
                                 if (LocalizedFolderNamesCheckBox.Checked)
-                                    LoadCaptions(ref replaceParent1, ref replaceParent2, ref replaceParent3, ref replaceParent4, ref replaceParent5, ref replaceParent6, ref replaceParent7);
+                                    LoadCaptions(ref deletedItemsName, ref inboxName, ref outboxName, ref draftsName, ref sentItemsName, ref calendarName, ref contactsName);
 
                                 // Map well-known folders to the mailbox's standard folders
                                 try
@@ -330,11 +330,11 @@ namespace MSGDuplicatesRemover
                                             if (folderDest == null)
                                                 folderDest = Client.CreateFolder(mailboxInfo.TasksUri, strVersionPath);
                                         }
-                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26102), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(replaceParent2 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26102), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(inboxName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            if (folderPath.IndexOf(replaceParent2 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (folderPath.IndexOf(inboxName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent2 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(inboxName + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
                                             folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26115)), "", RegexOptions.IgnoreCase);
@@ -343,11 +343,11 @@ namespace MSGDuplicatesRemover
                                             if (folderDest == null)
                                                 folderDest = Client.CreateFolder(mailboxInfo.InboxUri, strVersionPath);
                                         }
-                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26128), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(replaceParent1 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26128), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(deletedItemsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            if (folderPath.IndexOf(replaceParent1 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (folderPath.IndexOf(deletedItemsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent1 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(deletedItemsName + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
                                             folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26157)), "", RegexOptions.IgnoreCase);
@@ -356,11 +356,11 @@ namespace MSGDuplicatesRemover
                                             if (folderDest == null)
                                                 folderDest = Client.CreateFolder(mailboxInfo.DeletedItemsUri, strVersionPath);
                                         }
-                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26186), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(replaceParent4 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26186), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(draftsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            if (folderPath.IndexOf(replaceParent4 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (folderPath.IndexOf(draftsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent4 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(draftsName + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
 
                                             folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26201)), "", RegexOptions.IgnoreCase);
@@ -369,11 +369,11 @@ namespace MSGDuplicatesRemover
                                             if (folderDest == null)
                                                 folderDest = Client.CreateFolder(mailboxInfo.DraftsUri, strVersionPath);
                                         }
-                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26216), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(ResourceStrings.GetString(26239), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(replaceParent5 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                        else if (folderPath.IndexOf(ResourceStrings.GetString(26216), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(ResourceStrings.GetString(26239), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(sentItemsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                         {
-                                            if (folderPath.IndexOf(replaceParent5 + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
+                                            if (folderPath.IndexOf(sentItemsName + ResourceStrings.GetString(5627), StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                folderPath = Regex.Replace(folderPath, Regex.Escape(replaceParent5 + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
+                                                folderPath = Regex.Replace(folderPath, Regex.Escape(sentItemsName + ResourceStrings.GetString(5627)), "", RegexOptions.IgnoreCase);
                                             }
                                             folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26250)), "", RegexOptions.IgnoreCase);
                                             folderPath = Regex.Replace(folderPath, Regex.Escape(ResourceStrings.GetString(26239)), "", RegexOptions.IgnoreCase);
