@@ -221,8 +221,8 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					ScanProgressCallback sbg = new ScanProgressCallback(RunDuplicateScan);
-					this.Invoke(sbg, new object[] { iValue });
+					ScanProgressCallback callback = new ScanProgressCallback(RunDuplicateScan);
+					this.Invoke(callback, new object[] { iValue });
 				}
 			}
 			catch
@@ -242,8 +242,8 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					DisplayDataHandler sbg = new DisplayDataHandler(SetPathStatus);
-					this.Invoke(sbg, new object[] { strDataSetLabel, bShowFinal });
+					DisplayDataHandler callback = new DisplayDataHandler(SetPathStatus);
+					this.Invoke(callback, new object[] { strDataSetLabel, bShowFinal });
 				}
 			}
 			catch
@@ -254,8 +254,8 @@ namespace MSGDuplicatesRemover
 			{
 				if (PathLabel.InvokeRequired == true)
 				{
-					DisplayDataHandler sbg = new DisplayDataHandler(SetPathStatus);
-					this.Invoke(sbg, new object[] { strDataSetLabel, bShowFinal });
+					DisplayDataHandler callback = new DisplayDataHandler(SetPathStatus);
+					this.Invoke(callback, new object[] { strDataSetLabel, bShowFinal });
 				}
 				else
 				{
@@ -303,8 +303,8 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					ProgressValueCallback sbg = new ProgressValueCallback(UpdateProgress);
-					this.Invoke(sbg, new object[] { iValue });
+					ProgressValueCallback callback = new ProgressValueCallback(UpdateProgress);
+					this.Invoke(callback, new object[] { iValue });
 				}
 			}
 			catch
@@ -315,8 +315,8 @@ namespace MSGDuplicatesRemover
 			{
 				if (MessageLabel.InvokeRequired == true)
 				{
-					ProgressValueCallback sbg = new ProgressValueCallback(UpdateProgress);
-					this.Invoke(sbg, new object[] { iValue });
+					ProgressValueCallback callback = new ProgressValueCallback(UpdateProgress);
+					this.Invoke(callback, new object[] { iValue });
 				}
 				else
 				{
@@ -405,8 +405,8 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					StatusMessageCallback sbg = new StatusMessageCallback(UpdateStatusMessage);
-					this.Invoke(sbg, new object[] { iValue });
+					StatusMessageCallback callback = new StatusMessageCallback(UpdateStatusMessage);
+					this.Invoke(callback, new object[] { iValue });
 				}
 			}
 			catch
@@ -417,8 +417,8 @@ namespace MSGDuplicatesRemover
 			{
 				if (MessageLabel.InvokeRequired == true)
 				{
-					StatusMessageCallback sbg = new StatusMessageCallback(UpdateStatusMessage);
-					this.Invoke(sbg, new object[] { iValue });
+					StatusMessageCallback callback = new StatusMessageCallback(UpdateStatusMessage);
+					this.Invoke(callback, new object[] { iValue });
 				}
 				else
 				{
@@ -516,8 +516,8 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					LogTextCallback sbg = new LogTextCallback(SetLogText);
-					this.Invoke(sbg, new object[] { strText });
+					LogTextCallback callback = new LogTextCallback(SetLogText);
+					this.Invoke(callback, new object[] { strText });
 				}
 			}
 			catch
