@@ -302,15 +302,15 @@ namespace MSGDuplicatesRemover
                     DateTime dateFrom = fromDatePicker.Value;
                     DateTime dateTo = toDatePicker.Value;
 
-                    DateTime date1 = new DateTime(dateFrom.Year, dateFrom.Month, dateFrom.Day);
-                    DateTime date2 = new DateTime(deliveryDate.Year, deliveryDate.Month, deliveryDate.Day);
+                    DateTime fromDay = new DateTime(dateFrom.Year, dateFrom.Month, dateFrom.Day);
+                    DateTime deliveryDay = new DateTime(deliveryDate.Year, deliveryDate.Month, deliveryDate.Day);
 
-                    int dateCompare = DateTime.Compare(date2, date1);
+                    int dateCompare = DateTime.Compare(deliveryDay, fromDay);
 
                     if (dateCompare >= 0)
                     {
-                        DateTime date = new DateTime(dateTo.Year, dateTo.Month, dateTo.Day);
-                        dateCompare = DateTime.Compare(date2, date);
+                        DateTime toDay = new DateTime(dateTo.Year, dateTo.Month, dateTo.Day);
+                        dateCompare = DateTime.Compare(deliveryDay, toDay);
                         if (dateCompare <= 0)
                         {
                             checkCount++;
