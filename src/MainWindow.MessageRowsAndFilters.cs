@@ -118,7 +118,7 @@ namespace MSGDuplicatesRemover
                                 String attachmentsDirName = outDir + "\\Attachments";
                                 if (!Directory.Exists(attachmentsDirName))
                                 {
-                                    DirectoryInfo di = Directory.CreateDirectory(attachmentsDirName);
+                                    Directory.CreateDirectory(attachmentsDirName);
                                 }
 
                                 string fileName = Path.GetFileName(name.Replace('\\', '/'));
