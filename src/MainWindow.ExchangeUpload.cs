@@ -124,16 +124,16 @@ namespace MSGDuplicatesRemover
                             {
                                 try
                                 {
-                                    int indx3=-1;
-                                    int indx5=-1;
+                                    int slashIndex=-1;
+                                    int firstSlashIndex=-1;
                                     string rootpath=string.Empty;
                                     string trial=string.Empty;
                                     for(int j2=0;j2<srcMboxFiles.Count;j2++)
                                     {
-                                        indx3=srcMboxFiles[j2].ToString().IndexOf('\\',snippetStart);
-                                        if(indx3!=-1)
+                                        slashIndex=srcMboxFiles[j2].ToString().IndexOf('\\',snippetStart);
+                                        if(slashIndex!=-1)
                                         {
-                                            rootpath=srcMboxFiles[j2].ToString().Substring(indx3+1);
+                                            rootpath=srcMboxFiles[j2].ToString().Substring(slashIndex+1);
                                             if(j2>0)
                                             {
                                                 if(rootpath.IndexOf(trial,0)!=0)
@@ -145,10 +145,10 @@ namespace MSGDuplicatesRemover
                                             else
                                             {
                                                 trial=rootpath;
-                                                indx5=trial.IndexOf(@"\",0);
-                                                if(indx5!=-1)
+                                                firstSlashIndex=trial.IndexOf(@"\",0);
+                                                if(firstSlashIndex!=-1)
                                                 {
-                                                    trial=trial.Substring(0,indx5);
+                                                    trial=trial.Substring(0,firstSlashIndex);
                                                 }
                                             }
 
@@ -182,10 +182,10 @@ namespace MSGDuplicatesRemover
 
                             if(ExtensionFilter.Length==0)
                             {
-                                int indx3=this.srcMboxFiles[i].ToString().IndexOf(@"\",3);
-                                if(indx3!=-1)
+                                int slashIndex=this.srcMboxFiles[i].ToString().IndexOf(@"\",3);
+                                if(slashIndex!=-1)
                                 {
-                                    string rootpath=this.srcMboxFiles[i].ToString().Substring(0,indx3);
+                                    string rootpath=this.srcMboxFiles[i].ToString().Substring(0,slashIndex);
                                     strSourceDirectory=rootpath;
                                     snippetStart=strSourceDirectory.Length;
 
@@ -202,23 +202,23 @@ namespace MSGDuplicatesRemover
                         {
                         }
                         string srcfoldName=string.Empty;
-                        int indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
-                        if(indx4!=-1)
+                        int separatorIndex=strSourceDirectory.ToString().LastIndexOf(@"\");
+                        if(separatorIndex!=-1)
                         {
-                            srcfoldName=strSourceDirectory.ToString().Substring(indx4+1);
+                            srcfoldName=strSourceDirectory.ToString().Substring(separatorIndex+1);
                         }
                         currentSubfolder=string.Empty;
                         if((snippetStart+1) <this.srcMboxFiles[i].ToString().Length)
                         {
                             string trial=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
 
-                            int x23=trial.LastIndexOf(@"\");
-                            if(x23!=-1)
+                            int subfolderEnd=trial.LastIndexOf(@"\");
+                            if(subfolderEnd!=-1)
                             {
-                                trial=trial.Substring(0,x23);
+                                trial=trial.Substring(0,subfolderEnd);
                                 currentSubfolder=trial;
-                                int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                                ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                                int folderPathEnd=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                                ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,folderPathEnd);
                                 string foldnamec1=ShortFolderPath;
 
                                 if(foldnamec1.Length>40)
@@ -231,8 +231,8 @@ namespace MSGDuplicatesRemover
                         }
                         else
                         {
-                            int x21=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                            ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,x21);
+                            int folderPathEnd=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                            ShortFolderPath=this.srcMboxFiles[i].ToString().Substring(0,folderPathEnd);
                             string foldnamec1=ShortFolderPath;
                             if(foldnamec1.Length>40)
                             {
@@ -242,10 +242,10 @@ namespace MSGDuplicatesRemover
                             ShortFolderPath=foldnamec1;
                         }
                         string folderpattern=string.Empty;
-                        int indx2=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
-                        if(indx2!=-1)
+                        int lastSlashIndex=this.srcMboxFiles[i].ToString().LastIndexOf('\\');
+                        if(lastSlashIndex!=-1)
                         {
-                            folderpattern=this.srcMboxFiles[i].ToString().Substring(0,indx2);
+                            folderpattern=this.srcMboxFiles[i].ToString().Substring(0,lastSlashIndex);
                             if(folderpattern==strPrevSubFolderName||strPrevSubFolderName.Length==0)
                                 FolderLevel=FolderLevel+1;
                             else
@@ -259,24 +259,24 @@ namespace MSGDuplicatesRemover
                         {
                             string tempstr1=string.Empty;
                             tempstr1=this.srcMboxFiles[i].ToString().Substring(snippetStart+1);
-                            indx4=strSourceDirectory.ToString().LastIndexOf(@"\");
-                            if(indx4!=-1)
+                            separatorIndex=strSourceDirectory.ToString().LastIndexOf(@"\");
+                            if(separatorIndex!=-1)
                             {
                                 string parfold=string.Empty;
                                 while(true)
                                 {
-                                    indx4=tempstr1.IndexOf(@"\");
-                                    if(indx4!=-1)
+                                    separatorIndex=tempstr1.IndexOf(@"\");
+                                    if(separatorIndex!=-1)
                                     {
 
-                                        parfold=tempstr1.Substring(0,indx4);
+                                        parfold=tempstr1.Substring(0,separatorIndex);
                                         if(strFoldForPath.Length==0)
                                         {
                                             strFoldForPath=strFoldForPath+parfold;
                                         }
                                         else
                                             strFoldForPath=strFoldForPath+@"\"+parfold;
-                                        tempstr1=tempstr1.Remove(0,indx4+1);
+                                        tempstr1=tempstr1.Remove(0,separatorIndex+1);
                                     }
                                     else
                                     {
@@ -290,132 +290,132 @@ namespace MSGDuplicatesRemover
                         {
                         }
                         currentSubfolder=strFoldForPath;
-                        ExchangeFolderInfo ob1=new ExchangeFolderInfo();
+                        ExchangeFolderInfo targetFolderInfo=new ExchangeFolderInfo();
 
                         try
                         {
                             string destinationFolderC1=strFoldForPath;
                             if(SingleFolderCheckBox.Checked)
                             {
-                                string frchild=@"Deleted Items";
-                                string schild=@"Inbox";
-                                string tchild=@"Outbox";
-                                string fchild=@"Drafts";
-                                string sichild=@"Sent Items";
-                                string eichild=@"Calendar";
-                                string nichild=@"Contacts";
+                                string deletedItemsName=@"Deleted Items";
+                                string inboxName=@"Inbox";
+                                string outboxName=@"Outbox";
+                                string draftsName=@"Drafts";
+                                string sentItemsName=@"Sent Items";
+                                string calendarName=@"Calendar";
+                                string contactsName=@"Contacts";
                                 if(LocalizedFolderNamesCheckBox.Checked)
                                 {
-                                    LoadCaptions(ref frchild,ref schild,ref tchild,ref fchild,ref sichild,ref eichild,ref nichild);
+                                    LoadCaptions(ref deletedItemsName,ref inboxName,ref outboxName,ref draftsName,ref sentItemsName,ref calendarName,ref contactsName);
 
                                 }
                                 try
                                 {
                                     string tmpstr=destinationFolderC1;
                                     if(tmpstr.ToLower().EndsWith(@"\notes"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.NotesUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.NotesUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\tasks"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.TasksUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.TasksUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\contacts"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.InboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\deleted items"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.DeletedItemsUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.DeletedItemsUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\drafts"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.DraftsUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.DraftsUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\inbox")||tmpstr.ToLower().EndsWith(@"\calendar"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.InboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.InboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\outbox"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.OutboxUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.OutboxUri);
                                     else if(tmpstr.ToLower().EndsWith(@"\journal"))
-                                        ob1=Client.GetFolderInfo(mailboxInfo.JournalUri);
+                                        targetFolderInfo=Client.GetFolderInfo(mailboxInfo.JournalUri);
                                     else if(destinationFolderC1.IndexOf(@"\notes",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\notes"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.NotesUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.NotesUri,path2);
+                                        Client.FolderExists(mailboxInfo.NotesUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.NotesUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\tasks",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\tasks"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.TasksUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.TasksUri,path2);
+                                        Client.FolderExists(mailboxInfo.TasksUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.TasksUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\inbox",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\inbox",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(inboxName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(schild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(inboxName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(schild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(inboxName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\inbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.InboxUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.InboxUri,path2);
+                                        Client.FolderExists(mailboxInfo.InboxUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.InboxUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\deleted items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\deleted items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(deletedItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(frchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(deletedItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(frchild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(deletedItemsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\deleted items"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.DeletedItemsUri,path2);
+                                        Client.FolderExists(mailboxInfo.DeletedItemsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.DeletedItemsUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\drafts",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\drafts",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(draftsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(fchild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(draftsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(fchild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(draftsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\drafts"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.DraftsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.DraftsUri,path2);
+                                        Client.FolderExists(mailboxInfo.DraftsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.DraftsUri,path2);
                                     }
-                                    else if(destinationFolderC1.IndexOf(@"\sent items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(@"\sent",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                    else if(destinationFolderC1.IndexOf(@"\sent items",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(@"\sent",StringComparison.OrdinalIgnoreCase)!=-1||destinationFolderC1.IndexOf(sentItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
-                                        if(destinationFolderC1.IndexOf(sichild+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
+                                        if(destinationFolderC1.IndexOf(sentItemsName+@"\",StringComparison.OrdinalIgnoreCase)!=-1)
                                         {
-                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(sichild+@"\"),"",RegexOptions.IgnoreCase);
+                                            destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(sentItemsName+@"\"),"",RegexOptions.IgnoreCase);
                                         }
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent items"),"",RegexOptions.IgnoreCase);
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\sent"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.SentItemsUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.SentItemsUri,path2);
+                                        Client.FolderExists(mailboxInfo.SentItemsUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.SentItemsUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\outbox",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\outbox"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.OutboxUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.OutboxUri,path2);
+                                        Client.FolderExists(mailboxInfo.OutboxUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.OutboxUri,path2);
                                     }
                                     else if(destinationFolderC1.IndexOf(@"\journal",StringComparison.OrdinalIgnoreCase)!=-1)
                                     {
                                         destinationFolderC1=Regex.Replace(destinationFolderC1,Regex.Escape(@"\journal"),"",RegexOptions.IgnoreCase);
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
 
-                                        Client.FolderExists(mailboxInfo.JournalUri,path2,out ob1);
-                                        if(ob1==null)
-                                            ob1=Client.CreateFolder(mailboxInfo.JournalUri,path2);
+                                        Client.FolderExists(mailboxInfo.JournalUri,path2,out targetFolderInfo);
+                                        if(targetFolderInfo==null)
+                                            targetFolderInfo=Client.CreateFolder(mailboxInfo.JournalUri,path2);
                                     }
                                     else
                                     {
@@ -423,9 +423,9 @@ namespace MSGDuplicatesRemover
                                         string path2=destinationFolderC1.Replace(@"\",@"\\");
                                         try
                                         {
-                                            Client.FolderExists(mailboxInfo.RootUri,path2,out ob1);
-                                            if(ob1==null)
-                                                ob1=Client.CreateFolder(mailboxInfo.RootUri,path2);
+                                            Client.FolderExists(mailboxInfo.RootUri,path2,out targetFolderInfo);
+                                            if(targetFolderInfo==null)
+                                                targetFolderInfo=Client.CreateFolder(mailboxInfo.RootUri,path2);
                                         }
                                         catch(Exception ex)
                                         {
@@ -444,9 +444,9 @@ namespace MSGDuplicatesRemover
                             {
                                 string path2=destinationFolderC1.Replace(@"\",@"\\");
                                 destinationFolderC1=rootFolderName+@"\\"+path2;
-                                Client.FolderExists(mailboxInfo.RootUri,destinationFolderC1,out ob1);
-                                if(ob1==null)
-                                    ob1=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
+                                Client.FolderExists(mailboxInfo.RootUri,destinationFolderC1,out targetFolderInfo);
+                                if(targetFolderInfo==null)
+                                    targetFolderInfo=Client.CreateFolder(mailboxInfo.RootUri,destinationFolderC1);
                             }
 
                         }
@@ -455,7 +455,7 @@ namespace MSGDuplicatesRemover
                             AppendLogLine(srcMboxFiles[i].ToString()+": "+ex.Message);
                         }
 
-                        ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",ob1,null,null);
+                        ReadFolderStructure(FolderLevel,24,null,"",srcMboxFiles[i].ToString(),"",targetFolderInfo,null,null);
 
                     }
                     catch(Exception ex)
