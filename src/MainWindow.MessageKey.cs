@@ -21,12 +21,12 @@ namespace MSGDuplicatesRemover
     {
         private string ExtractAddresses(MapiMessage mapiMessage, MailMessage mailMessage, string context)
         {
-            string str = string.Empty;
+            string addresses = string.Empty;
             try
             {
                 if (this.EmailAddressesCheckBox.Checked)
                 {
-                    string str2 = ResourceStrings.GetString(31166);
+                    string separator = ResourceStrings.GetString(31166);
                     try
                     {
                         if (this.SenderCheckBox.Checked)
@@ -35,27 +35,27 @@ namespace MSGDuplicatesRemover
                             item = item.Replace(ResourceStrings.GetString(29030), "");
                             if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                             {
-                                string str4 = string.Empty;
+                                string firstWord = string.Empty;
                                 int index = item.IndexOf(' ');
                                 if (index != -1)
                                 {
-                                    str4 = item.Substring(0, index);
-                                    string str5 = ResourceStrings.GetString(31209) + str4 + ResourceStrings.GetString(29502);
-                                    if (item.IndexOf(str5, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    firstWord = item.Substring(0, index);
+                                    string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                    if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        item = item.Replace(str5, "");
+                                        item = item.Replace(wrappedFirstWord, "");
                                     }
                                 }
                                 bool flag = false;
                                 for (int i = 0; i < this.seenAddresses.Count; i++)
                                 {
-                                    string str6 = this.seenAddresses[i];
-                                    if (str6.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    string seenAddress = this.seenAddresses[i];
+                                    if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
                                         flag = true;
                                         break;
                                     }
-                                    if ((str4.Length > 0) && (str6.IndexOf(str4, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                    if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                     {
                                         flag = true;
                                         break;
@@ -64,7 +64,7 @@ namespace MSGDuplicatesRemover
                                 if (!flag)
                                 {
                                     this.seenAddresses.Add(item);
-                                    str = str + item + str2;
+                                    addresses = addresses + item + separator;
                                 }
                             }
                         }
@@ -85,27 +85,27 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str7 = string.Empty;
+                                        string firstWord = string.Empty;
                                         int num3 = item.IndexOf(' ');
                                         if (num3 != -1)
                                         {
-                                            str7 = item.Substring(0, num3);
-                                            string str8 = ResourceStrings.GetString(31209) + str7 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str8, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, num3);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str8, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         bool flag2 = false;
                                         for (int k = 0; k < this.seenAddresses.Count; k++)
                                         {
-                                            string str9 = this.seenAddresses[k];
-                                            if (str9.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[k];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 flag2 = true;
                                                 break;
                                             }
-                                            if ((str7.Length > 0) && (str9.IndexOf(str7, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
                                                 flag2 = true;
                                                 break;
@@ -114,7 +114,7 @@ namespace MSGDuplicatesRemover
                                         if (!flag2)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -140,27 +140,27 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str10 = string.Empty;
+                                        string firstWord = string.Empty;
                                         int num11 = item.IndexOf(' ');
                                         if (num11 != -1)
                                         {
-                                            str10 = item.Substring(0, num11);
-                                            string str11 = ResourceStrings.GetString(31209) + str10 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str11, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, num11);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str11, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         bool flag3 = false;
                                         for (int n = 0; n < this.seenAddresses.Count; n++)
                                         {
-                                            string str12 = this.seenAddresses[n];
-                                            if (str12.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[n];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 flag3 = true;
                                                 break;
                                             }
-                                            if ((str10.Length > 0) && (str12.IndexOf(str10, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
                                                 flag3 = true;
                                                 break;
@@ -169,7 +169,7 @@ namespace MSGDuplicatesRemover
                                         if (!flag3)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -195,27 +195,27 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str13 = string.Empty;
+                                        string firstWord = string.Empty;
                                         int num16 = item.IndexOf(' ');
                                         if (num16 != -1)
                                         {
-                                            str13 = item.Substring(0, num16);
-                                            string str14 = ResourceStrings.GetString(31209) + str13 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str14, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, num16);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str14, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
                                         bool flag4 = false;
                                         for (int num18 = 0; num18 < this.seenAddresses.Count; num18++)
                                         {
-                                            string str15 = this.seenAddresses[num18];
-                                            if (str15.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[num18];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 flag4 = true;
                                                 break;
                                             }
-                                            if ((str13.Length > 0) && (str15.IndexOf(str13, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
                                                 flag4 = true;
                                                 break;
@@ -224,7 +224,7 @@ namespace MSGDuplicatesRemover
                                         if (!flag4)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -254,27 +254,27 @@ namespace MSGDuplicatesRemover
                                         item = item.Replace(ResourceStrings.GetString(29030), "");
                                         if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                         {
-                                            string str16 = string.Empty;
+                                            string firstWord = string.Empty;
                                             int num20 = item.IndexOf(' ');
                                             if (num20 != -1)
                                             {
-                                                str16 = item.Substring(0, num20);
-                                                string str17 = ResourceStrings.GetString(31209) + str16 + ResourceStrings.GetString(29502);
-                                                if (item.IndexOf(str17, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                firstWord = item.Substring(0, num20);
+                                                string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                                if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
-                                                    item = item.Replace(str17, "");
+                                                    item = item.Replace(wrappedFirstWord, "");
                                                 }
                                             }
                                             bool flag5 = false;
                                             for (int num21 = 0; num21 < this.seenAddresses.Count; num21++)
                                             {
-                                                string str18 = this.seenAddresses[num21];
-                                                if (str18.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                string seenAddress = this.seenAddresses[num21];
+                                                if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
                                                     flag5 = true;
                                                     break;
                                                 }
-                                                if ((str16.Length > 0) && (str18.IndexOf(str16, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                                if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                                 {
                                                     flag5 = true;
                                                     break;
@@ -283,7 +283,7 @@ namespace MSGDuplicatesRemover
                                             if (!flag5)
                                             {
                                                 this.seenAddresses.Add(item);
-                                                str = str + item + str2;
+                                                addresses = addresses + item + separator;
                                             }
                                         }
                                     }
@@ -305,7 +305,7 @@ namespace MSGDuplicatesRemover
             catch
             {
             }
-            return str;
+            return addresses;
         }
         private string BuildMessageKey(MapiMessage message)
         {
