@@ -46,22 +46,22 @@ namespace MSGDuplicatesRemover
                                         item = item.Replace(wrappedFirstWord, "");
                                     }
                                 }
-                                bool flag = false;
+                                bool alreadySeen = false;
                                 for (int i = 0; i < this.seenAddresses.Count; i++)
                                 {
                                     string seenAddress = this.seenAddresses[i];
                                     if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        flag = true;
+                                        alreadySeen = true;
                                         break;
                                     }
                                     if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                     {
-                                        flag = true;
+                                        alreadySeen = true;
                                         break;
                                     }
                                 }
-                                if (!flag)
+                                if (!alreadySeen)
                                 {
                                     this.seenAddresses.Add(item);
                                     addresses = addresses + item + separator;
@@ -86,32 +86,32 @@ namespace MSGDuplicatesRemover
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
                                         string firstWord = string.Empty;
-                                        int num3 = item.IndexOf(' ');
-                                        if (num3 != -1)
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            firstWord = item.Substring(0, num3);
+                                            firstWord = item.Substring(0, spaceIndex);
                                             string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
                                             if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag2 = false;
+                                        bool alreadySeen = false;
                                         for (int k = 0; k < this.seenAddresses.Count; k++)
                                         {
                                             string seenAddress = this.seenAddresses[k];
                                             if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag2 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                             if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag2 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag2)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
                                             addresses = addresses + item + separator;
@@ -141,32 +141,32 @@ namespace MSGDuplicatesRemover
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
                                         string firstWord = string.Empty;
-                                        int num11 = item.IndexOf(' ');
-                                        if (num11 != -1)
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            firstWord = item.Substring(0, num11);
+                                            firstWord = item.Substring(0, spaceIndex);
                                             string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
                                             if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag3 = false;
+                                        bool alreadySeen = false;
                                         for (int n = 0; n < this.seenAddresses.Count; n++)
                                         {
                                             string seenAddress = this.seenAddresses[n];
                                             if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag3 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                             if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag3 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag3)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
                                             addresses = addresses + item + separator;
@@ -196,32 +196,32 @@ namespace MSGDuplicatesRemover
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
                                         string firstWord = string.Empty;
-                                        int num16 = item.IndexOf(' ');
-                                        if (num16 != -1)
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            firstWord = item.Substring(0, num16);
+                                            firstWord = item.Substring(0, spaceIndex);
                                             string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
                                             if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
                                                 item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag4 = false;
+                                        bool alreadySeen = false;
                                         for (int num18 = 0; num18 < this.seenAddresses.Count; num18++)
                                         {
                                             string seenAddress = this.seenAddresses[num18];
                                             if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag4 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                             if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag4 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag4)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
                                             addresses = addresses + item + separator;
@@ -255,32 +255,32 @@ namespace MSGDuplicatesRemover
                                         if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                         {
                                             string firstWord = string.Empty;
-                                            int num20 = item.IndexOf(' ');
-                                            if (num20 != -1)
+                                            int spaceIndex = item.IndexOf(' ');
+                                            if (spaceIndex != -1)
                                             {
-                                                firstWord = item.Substring(0, num20);
+                                                firstWord = item.Substring(0, spaceIndex);
                                                 string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
                                                 if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
                                                     item = item.Replace(wrappedFirstWord, "");
                                                 }
                                             }
-                                            bool flag5 = false;
+                                            bool alreadySeen = false;
                                             for (int num21 = 0; num21 < this.seenAddresses.Count; num21++)
                                             {
                                                 string seenAddress = this.seenAddresses[num21];
                                                 if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
-                                                    flag5 = true;
+                                                    alreadySeen = true;
                                                     break;
                                                 }
                                                 if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                                 {
-                                                    flag5 = true;
+                                                    alreadySeen = true;
                                                     break;
                                                 }
                                             }
-                                            if (!flag5)
+                                            if (!alreadySeen)
                                             {
                                                 this.seenAddresses.Add(item);
                                                 addresses = addresses + item + separator;
