@@ -311,8 +311,8 @@ namespace MSGDuplicatesRemover
         {
             try
             {
-                StringBuilder builder = new StringBuilder();
-                StringBuilder builder2 = new StringBuilder();
+                StringBuilder keyBuilder = new StringBuilder();
+                StringBuilder attachmentsBuilder = new StringBuilder();
                 if (this.AttachmentsCheckBox.Checked)
                 {
                     MapiAttachmentCollection attachments = message.Attachments;
@@ -323,7 +323,7 @@ namespace MSGDuplicatesRemover
                             string str = attachment.FileName.ToString().Trim();
                             if (str != string.Empty)
                             {
-                                builder2.Append(str.Trim());
+                                attachmentsBuilder.Append(str.Trim());
                             }
                         }
                         catch
@@ -334,7 +334,7 @@ namespace MSGDuplicatesRemover
                             string str2 = Convert.ToBase64String(attachment.Content);
                             if (str2 != string.Empty)
                             {
-                                builder2.Append(str2.Trim());
+                                attachmentsBuilder.Append(str2.Trim());
                             }
                         }
                         catch
@@ -342,7 +342,7 @@ namespace MSGDuplicatesRemover
                         }
                     }
                 }
-                StringBuilder builder3 = new StringBuilder();
+                StringBuilder recipientsBuilder = new StringBuilder();
                 if (this.ToCheckBox.Checked)
                 {
                     try
@@ -354,7 +354,7 @@ namespace MSGDuplicatesRemover
                             {
                                 try
                                 {
-                                    builder3.Append(address.Address.Trim());
+                                    recipientsBuilder.Append(address.Address.Trim());
                                 }
                                 catch
                                 {
@@ -378,7 +378,7 @@ namespace MSGDuplicatesRemover
                         {
                             try
                             {
-                                builder3.Append(address2.Address.Trim());
+                                recipientsBuilder.Append(address2.Address.Trim());
                             }
                             catch
                             {
@@ -395,7 +395,7 @@ namespace MSGDuplicatesRemover
                     {
                         if (message.Body.Trim() != string.Empty)
                         {
-                            builder.Append(message.Body.Trim());
+                            keyBuilder.Append(message.Body.Trim());
                         }
                     }
                     catch
@@ -408,7 +408,7 @@ namespace MSGDuplicatesRemover
                     {
                         if (message.Subject.Trim() != string.Empty)
                         {
-                            builder.Append(message.Subject.Trim());
+                            keyBuilder.Append(message.Subject.Trim());
                         }
                     }
                     catch
@@ -422,7 +422,7 @@ namespace MSGDuplicatesRemover
 
                         if (message.SenderName.Trim() != string.Empty)
                         {
-                            builder.Append(message.SenderName.Trim());
+                            keyBuilder.Append(message.SenderName.Trim());
                         }
 
                     }
@@ -435,7 +435,7 @@ namespace MSGDuplicatesRemover
                     try
                     {
                         DateTime deliveryTime = message.DeliveryTime;
-                        builder.Append(deliveryTime.ToString().Trim());
+                        keyBuilder.Append(deliveryTime.ToString().Trim());
                     }
                     catch
                     {
@@ -443,9 +443,9 @@ namespace MSGDuplicatesRemover
                 }
                 try
                 {
-                    if (builder3.ToString().Trim() != string.Empty)
+                    if (recipientsBuilder.ToString().Trim() != string.Empty)
                     {
-                        builder.Append(builder3.ToString().Trim());
+                        keyBuilder.Append(recipientsBuilder.ToString().Trim());
                     }
                 }
                 catch
@@ -453,15 +453,15 @@ namespace MSGDuplicatesRemover
                 }
                 try
                 {
-                    if (builder2.ToString().Trim() != string.Empty)
+                    if (attachmentsBuilder.ToString().Trim() != string.Empty)
                     {
-                        builder.Append(builder2.ToString().Trim());
+                        keyBuilder.Append(attachmentsBuilder.ToString().Trim());
                     }
                 }
                 catch
                 {
                 }
-                return ComputeMd5Hash(builder.ToString());
+                return ComputeMd5Hash(keyBuilder.ToString());
             }
             catch
             {
