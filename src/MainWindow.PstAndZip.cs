@@ -476,13 +476,13 @@ namespace MSGDuplicatesRemover
                 int i = 0;
 
                 // Local file headers followed by the file data
-                foreach (string k in files)
+                foreach (string entryPath in files)
                 {
                     Int64 ld_start = ofs.Position;
                     try
                     {
-                        FileInfo pFile = new System.IO.FileInfo(k);
-                        string name = k;                                //Name | ie complete path with name
+                        FileInfo pFile = new System.IO.FileInfo(entryPath);
+                        string name = entryPath;                                //Name | ie complete path with name
 
                         name = name.Remove(0, DirPath.Length + 1);       //Removing the absolute path of the seed directory
 
@@ -522,8 +522,7 @@ namespace MSGDuplicatesRemover
                             {
                                 // Convert File to byte 
 
-                                string filename = k;
-                                byte[] art = File.ReadAllBytes(filename);
+                                byte[] art = File.ReadAllBytes(entryPath);
 
                                 //crc32
 
@@ -553,10 +552,10 @@ namespace MSGDuplicatesRemover
 
                         string str1 = name;
                         ushort length = (ushort)Encoding.UTF8.GetByteCount(str1);
-                        byte num5 = (byte)length;
-                        ofs.WriteByte(num5);
-                        byte num6 = (byte)((uint)length >> 8);
-                        ofs.WriteByte(num6);
+                        byte nameLengthLow = (byte)length;
+                        ofs.WriteByte(nameLengthLow);
+                        byte nameLengthHigh = (byte)((uint)length >> 8);
+                        ofs.WriteByte(nameLengthHigh);
 
                         // extra field length
                         byte[] ld_achives = new byte[2] { 20, 0 };
@@ -594,8 +593,7 @@ namespace MSGDuplicatesRemover
                         // file data
                         if ((pFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                         {
-                            string filename = k;
-                            byte[] fileData = File.ReadAllBytes(filename);
+                            byte[] fileData = File.ReadAllBytes(entryPath);
                             ofs.Write(fileData, 0, fileData.Length);
                         }
                     }
@@ -604,8 +602,8 @@ namespace MSGDuplicatesRemover
                         // drop the partial entry; the central directory leaves the file out too
                         ofs.SetLength(ld_start);
                         pos.Remove(ld_start);
-                        skipped.Add(k);
-                        AppendLogLine(k + ": " + ex.Message);
+                        skipped.Add(entryPath);
+                        AppendLogLine(entryPath + ": " + ex.Message);
                     }
                 }
 
@@ -615,14 +613,14 @@ namespace MSGDuplicatesRemover
                 int nEntryIndex = 0;
                 i = 0;
 
-                foreach (string k in files)
+                foreach (string entryPath in files)
                 {
-                    if (skipped.Contains(k))
+                    if (skipped.Contains(entryPath))
                         continue;
                     try
                     {
-                        FileInfo pFile = new System.IO.FileInfo(k);
-                        string name = k;
+                        FileInfo pFile = new System.IO.FileInfo(entryPath);
+                        string name = entryPath;
 
                         name = name.Remove(0, DirPath.Length + 1);
 
@@ -652,8 +650,7 @@ namespace MSGDuplicatesRemover
                         {
                             if ((pFile.Attributes & FileAttributes.Directory) != FileAttributes.Directory)
                             {
-                                string filename = k;
-                                byte[] art = File.ReadAllBytes(filename);
+                                byte[] art = File.ReadAllBytes(entryPath);
 
                                 //crc32
 
@@ -681,10 +678,10 @@ namespace MSGDuplicatesRemover
 
                         string str1 = name;
                         ushort length = (ushort)Encoding.UTF8.GetByteCount(str1);
-                        byte num5 = (byte)length;
-                        ofs.WriteByte(num5);
-                        byte num6 = (byte)((uint)length >> 8);
-                        ofs.WriteByte(num6);
+                        byte nameLengthLow = (byte)length;
+                        ofs.WriteByte(nameLengthLow);
+                        byte nameLengthHigh = (byte)((uint)length >> 8);
+                        ofs.WriteByte(nameLengthHigh);
 
                         // extra field length
                         byte[] ld_achives = new byte[2] { 28, 0 };
