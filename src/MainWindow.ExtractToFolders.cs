@@ -113,17 +113,17 @@ namespace MSGDuplicatesRemover
                         //Also CREATE sub-folders structure within destination folder
                         if ((iSourceLen + 1) < srcMboxFiles[i].ToString().Length)
                         {
-                            String s1 = srcMboxFiles[i].ToString().Substring(iSourceLen + 1);
+                            String strRemainingPath = srcMboxFiles[i].ToString().Substring(iSourceLen + 1);
                             pos = strSourceDirectory.ToString().LastIndexOf("\\");
                             if (pos != -1)
                             {
 
                                 while (pos != -1)
                                 {
-                                    pos = s1.IndexOf("\\");
+                                    pos = strRemainingPath.IndexOf("\\");
                                     if (pos != (-1))
                                     {
-                                        string buckname = s1.Substring(0, pos);
+                                        string buckname = strRemainingPath.Substring(0, pos);
                                         if (Directory.Exists(strExportDestinationPath + "\\" + buckname))
                                             strExportDestinationPath = strExportDestinationPath + "\\" + buckname;
                                         else
@@ -131,7 +131,7 @@ namespace MSGDuplicatesRemover
                                             strExportDestinationPath = strExportDestinationPath + "\\" + buckname;
                                             DirectoryInfo info = Directory.CreateDirectory(strExportDestinationPath);
                                         }
-                                        s1 = s1.Remove(0, pos + 1);
+                                        strRemainingPath = strRemainingPath.Remove(0, pos + 1);
                                     }
                                 }
                             }
@@ -317,17 +317,17 @@ namespace MSGDuplicatesRemover
                         //Also CREATE sub-folders structure within destination folder
                         if ((iSourceLen + 1) < srcMboxFiles[i].ToString().Length)
                         {
-                            String s1 = srcMboxFiles[i].ToString().Substring(iSourceLen + 1);
+                            String strRemainingPath = srcMboxFiles[i].ToString().Substring(iSourceLen + 1);
                             pos = strSourceDirectory.ToString().LastIndexOf("\\");
                             if (pos != -1)
                             {
 
                                 while (pos != -1)
                                 {
-                                    pos = s1.IndexOf("\\");
+                                    pos = strRemainingPath.IndexOf("\\");
                                     if (pos != (-1))
                                     {
-                                        string buckname = s1.Substring(0, pos);
+                                        string buckname = strRemainingPath.Substring(0, pos);
                                         if (Directory.Exists(strExportDestinationPath + "\\" + buckname))
                                             strExportDestinationPath = strExportDestinationPath + "\\" + buckname;
                                         else
@@ -335,7 +335,7 @@ namespace MSGDuplicatesRemover
                                             strExportDestinationPath = strExportDestinationPath + "\\" + buckname;
                                             DirectoryInfo info = Directory.CreateDirectory(strExportDestinationPath);
                                         }
-                                        s1 = s1.Remove(0, pos + 1);
+                                        strRemainingPath = strRemainingPath.Remove(0, pos + 1);
                                     }
                                 }
                             }
