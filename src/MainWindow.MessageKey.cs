@@ -374,11 +374,11 @@ namespace MSGDuplicatesRemover
                     try
                     {
                         MailAddressCollection displayCc = message.DisplayCc;
-                        foreach (MailAddress address2 in displayCc)
+                        foreach (MailAddress address in displayCc)
                         {
                             try
                             {
-                                recipientsBuilder.Append(address2.Address.Trim());
+                                recipientsBuilder.Append(address.Address.Trim());
                             }
                             catch
                             {
