@@ -21,12 +21,12 @@ namespace MSGDuplicatesRemover
     {
         private string ExtractAddresses(MapiMessage mapiMessage, MailMessage mailMessage, string context)
         {
-            string str = string.Empty;
+            string addresses = string.Empty;
             try
             {
                 if (this.EmailAddressesCheckBox.Checked)
                 {
-                    string str2 = ResourceStrings.GetString(31166);
+                    string separator = ResourceStrings.GetString(31166);
                     try
                     {
                         if (this.SenderCheckBox.Checked)
@@ -35,36 +35,36 @@ namespace MSGDuplicatesRemover
                             item = item.Replace(ResourceStrings.GetString(29030), "");
                             if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                             {
-                                string str4 = string.Empty;
+                                string firstWord = string.Empty;
                                 int index = item.IndexOf(' ');
                                 if (index != -1)
                                 {
-                                    str4 = item.Substring(0, index);
-                                    string str5 = ResourceStrings.GetString(31209) + str4 + ResourceStrings.GetString(29502);
-                                    if (item.IndexOf(str5, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    firstWord = item.Substring(0, index);
+                                    string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                    if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        item = item.Replace(str5, "");
+                                        item = item.Replace(wrappedFirstWord, "");
                                     }
                                 }
-                                bool flag = false;
+                                bool alreadySeen = false;
                                 for (int i = 0; i < this.seenAddresses.Count; i++)
                                 {
-                                    string str6 = this.seenAddresses[i];
-                                    if (str6.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                    string seenAddress = this.seenAddresses[i];
+                                    if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                     {
-                                        flag = true;
+                                        alreadySeen = true;
                                         break;
                                     }
-                                    if ((str4.Length > 0) && (str6.IndexOf(str4, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                    if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                     {
-                                        flag = true;
+                                        alreadySeen = true;
                                         break;
                                     }
                                 }
-                                if (!flag)
+                                if (!alreadySeen)
                                 {
                                     this.seenAddresses.Add(item);
-                                    str = str + item + str2;
+                                    addresses = addresses + item + separator;
                                 }
                             }
                         }
@@ -85,36 +85,36 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str7 = string.Empty;
-                                        int num3 = item.IndexOf(' ');
-                                        if (num3 != -1)
+                                        string firstWord = string.Empty;
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            str7 = item.Substring(0, num3);
-                                            string str8 = ResourceStrings.GetString(31209) + str7 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str8, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, spaceIndex);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str8, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag2 = false;
+                                        bool alreadySeen = false;
                                         for (int k = 0; k < this.seenAddresses.Count; k++)
                                         {
-                                            string str9 = this.seenAddresses[k];
-                                            if (str9.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[k];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag2 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
-                                            if ((str7.Length > 0) && (str9.IndexOf(str7, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag2 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag2)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -140,36 +140,36 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str10 = string.Empty;
-                                        int num11 = item.IndexOf(' ');
-                                        if (num11 != -1)
+                                        string firstWord = string.Empty;
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            str10 = item.Substring(0, num11);
-                                            string str11 = ResourceStrings.GetString(31209) + str10 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str11, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, spaceIndex);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str11, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag3 = false;
+                                        bool alreadySeen = false;
                                         for (int n = 0; n < this.seenAddresses.Count; n++)
                                         {
-                                            string str12 = this.seenAddresses[n];
-                                            if (str12.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[n];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag3 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
-                                            if ((str10.Length > 0) && (str12.IndexOf(str10, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag3 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag3)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -195,36 +195,36 @@ namespace MSGDuplicatesRemover
                                     item = item.Replace(ResourceStrings.GetString(29030), "");
                                     if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                     {
-                                        string str13 = string.Empty;
-                                        int num16 = item.IndexOf(' ');
-                                        if (num16 != -1)
+                                        string firstWord = string.Empty;
+                                        int spaceIndex = item.IndexOf(' ');
+                                        if (spaceIndex != -1)
                                         {
-                                            str13 = item.Substring(0, num16);
-                                            string str14 = ResourceStrings.GetString(31209) + str13 + ResourceStrings.GetString(29502);
-                                            if (item.IndexOf(str14, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            firstWord = item.Substring(0, spaceIndex);
+                                            string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                            if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                item = item.Replace(str14, "");
+                                                item = item.Replace(wrappedFirstWord, "");
                                             }
                                         }
-                                        bool flag4 = false;
+                                        bool alreadySeen = false;
                                         for (int num18 = 0; num18 < this.seenAddresses.Count; num18++)
                                         {
-                                            string str15 = this.seenAddresses[num18];
-                                            if (str15.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                            string seenAddress = this.seenAddresses[num18];
+                                            if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                             {
-                                                flag4 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
-                                            if ((str13.Length > 0) && (str15.IndexOf(str13, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                            if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                             {
-                                                flag4 = true;
+                                                alreadySeen = true;
                                                 break;
                                             }
                                         }
-                                        if (!flag4)
+                                        if (!alreadySeen)
                                         {
                                             this.seenAddresses.Add(item);
-                                            str = str + item + str2;
+                                            addresses = addresses + item + separator;
                                         }
                                     }
                                 }
@@ -254,36 +254,36 @@ namespace MSGDuplicatesRemover
                                         item = item.Replace(ResourceStrings.GetString(29030), "");
                                         if ((item.Length > 0) && !((item.EndsWith(ResourceStrings.GetString(31171), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31180), StringComparison.OrdinalIgnoreCase)) || (item.EndsWith(ResourceStrings.GetString(31189), StringComparison.OrdinalIgnoreCase) || item.EndsWith(ResourceStrings.GetString(31198), StringComparison.OrdinalIgnoreCase))))
                                         {
-                                            string str16 = string.Empty;
-                                            int num20 = item.IndexOf(' ');
-                                            if (num20 != -1)
+                                            string firstWord = string.Empty;
+                                            int spaceIndex = item.IndexOf(' ');
+                                            if (spaceIndex != -1)
                                             {
-                                                str16 = item.Substring(0, num20);
-                                                string str17 = ResourceStrings.GetString(31209) + str16 + ResourceStrings.GetString(29502);
-                                                if (item.IndexOf(str17, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                firstWord = item.Substring(0, spaceIndex);
+                                                string wrappedFirstWord = ResourceStrings.GetString(31209) + firstWord + ResourceStrings.GetString(29502);
+                                                if (item.IndexOf(wrappedFirstWord, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
-                                                    item = item.Replace(str17, "");
+                                                    item = item.Replace(wrappedFirstWord, "");
                                                 }
                                             }
-                                            bool flag5 = false;
+                                            bool alreadySeen = false;
                                             for (int num21 = 0; num21 < this.seenAddresses.Count; num21++)
                                             {
-                                                string str18 = this.seenAddresses[num21];
-                                                if (str18.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                string seenAddress = this.seenAddresses[num21];
+                                                if (seenAddress.IndexOf(item, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                 {
-                                                    flag5 = true;
+                                                    alreadySeen = true;
                                                     break;
                                                 }
-                                                if ((str16.Length > 0) && (str18.IndexOf(str16, 0, StringComparison.OrdinalIgnoreCase) != -1))
+                                                if ((firstWord.Length > 0) && (seenAddress.IndexOf(firstWord, 0, StringComparison.OrdinalIgnoreCase) != -1))
                                                 {
-                                                    flag5 = true;
+                                                    alreadySeen = true;
                                                     break;
                                                 }
                                             }
-                                            if (!flag5)
+                                            if (!alreadySeen)
                                             {
                                                 this.seenAddresses.Add(item);
-                                                str = str + item + str2;
+                                                addresses = addresses + item + separator;
                                             }
                                         }
                                     }
@@ -305,14 +305,14 @@ namespace MSGDuplicatesRemover
             catch
             {
             }
-            return str;
+            return addresses;
         }
         private string BuildMessageKey(MapiMessage message)
         {
             try
             {
-                StringBuilder builder = new StringBuilder();
-                StringBuilder builder2 = new StringBuilder();
+                StringBuilder keyBuilder = new StringBuilder();
+                StringBuilder attachmentsBuilder = new StringBuilder();
                 if (this.AttachmentsCheckBox.Checked)
                 {
                     MapiAttachmentCollection attachments = message.Attachments;
@@ -323,7 +323,7 @@ namespace MSGDuplicatesRemover
                             string str = attachment.FileName.ToString().Trim();
                             if (str != string.Empty)
                             {
-                                builder2.Append(str.Trim());
+                                attachmentsBuilder.Append(str.Trim());
                             }
                         }
                         catch
@@ -334,7 +334,7 @@ namespace MSGDuplicatesRemover
                             string str2 = Convert.ToBase64String(attachment.Content);
                             if (str2 != string.Empty)
                             {
-                                builder2.Append(str2.Trim());
+                                attachmentsBuilder.Append(str2.Trim());
                             }
                         }
                         catch
@@ -342,7 +342,7 @@ namespace MSGDuplicatesRemover
                         }
                     }
                 }
-                StringBuilder builder3 = new StringBuilder();
+                StringBuilder recipientsBuilder = new StringBuilder();
                 if (this.ToCheckBox.Checked)
                 {
                     try
@@ -354,7 +354,7 @@ namespace MSGDuplicatesRemover
                             {
                                 try
                                 {
-                                    builder3.Append(address.Address.Trim());
+                                    recipientsBuilder.Append(address.Address.Trim());
                                 }
                                 catch
                                 {
@@ -374,11 +374,11 @@ namespace MSGDuplicatesRemover
                     try
                     {
                         MailAddressCollection displayCc = message.DisplayCc;
-                        foreach (MailAddress address2 in displayCc)
+                        foreach (MailAddress address in displayCc)
                         {
                             try
                             {
-                                builder3.Append(address2.Address.Trim());
+                                recipientsBuilder.Append(address.Address.Trim());
                             }
                             catch
                             {
@@ -395,7 +395,7 @@ namespace MSGDuplicatesRemover
                     {
                         if (message.Body.Trim() != string.Empty)
                         {
-                            builder.Append(message.Body.Trim());
+                            keyBuilder.Append(message.Body.Trim());
                         }
                     }
                     catch
@@ -408,7 +408,7 @@ namespace MSGDuplicatesRemover
                     {
                         if (message.Subject.Trim() != string.Empty)
                         {
-                            builder.Append(message.Subject.Trim());
+                            keyBuilder.Append(message.Subject.Trim());
                         }
                     }
                     catch
@@ -422,7 +422,7 @@ namespace MSGDuplicatesRemover
 
                         if (message.SenderName.Trim() != string.Empty)
                         {
-                            builder.Append(message.SenderName.Trim());
+                            keyBuilder.Append(message.SenderName.Trim());
                         }
 
                     }
@@ -435,7 +435,7 @@ namespace MSGDuplicatesRemover
                     try
                     {
                         DateTime deliveryTime = message.DeliveryTime;
-                        builder.Append(deliveryTime.ToString().Trim());
+                        keyBuilder.Append(deliveryTime.ToString().Trim());
                     }
                     catch
                     {
@@ -443,9 +443,9 @@ namespace MSGDuplicatesRemover
                 }
                 try
                 {
-                    if (builder3.ToString().Trim() != string.Empty)
+                    if (recipientsBuilder.ToString().Trim() != string.Empty)
                     {
-                        builder.Append(builder3.ToString().Trim());
+                        keyBuilder.Append(recipientsBuilder.ToString().Trim());
                     }
                 }
                 catch
@@ -453,15 +453,15 @@ namespace MSGDuplicatesRemover
                 }
                 try
                 {
-                    if (builder2.ToString().Trim() != string.Empty)
+                    if (attachmentsBuilder.ToString().Trim() != string.Empty)
                     {
-                        builder.Append(builder2.ToString().Trim());
+                        keyBuilder.Append(attachmentsBuilder.ToString().Trim());
                     }
                 }
                 catch
                 {
                 }
-                return ComputeMd5Hash(builder.ToString());
+                return ComputeMd5Hash(keyBuilder.ToString());
             }
             catch
             {
