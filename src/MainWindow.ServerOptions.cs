@@ -97,7 +97,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.CompleteHandler method = new MainWindow.CompleteHandler(ResetControls);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -142,7 +142,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.StartMailboxScanCallback method = new MainWindow.StartMailboxScanCallback(StartMailboxScan);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -247,7 +247,7 @@ namespace MSGDuplicatesRemover
                     {
                         text = Resources.ResourceStrings.GetString(22076);
                         messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult dialogResult = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                         ResetControls();
                         return;
                     }
@@ -258,7 +258,7 @@ namespace MSGDuplicatesRemover
             {
                 text = Resources.ResourceStrings.GetString(22193);
                 messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult dialogResult2 = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 ResetControls();
             }
         }
@@ -286,7 +286,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.StartHandler method = new MainWindow.StartHandler(StartImapScan);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -428,13 +428,13 @@ namespace MSGDuplicatesRemover
                                                 text2 = Resources.ResourceStrings.GetString(23155);
                                             }
                                             MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-                                            DialogResult dialogResult2 = MessageBox.Show(text2, messageCaption, buttons2, MessageBoxIcon.Exclamation);
+                                            MessageBox.Show(text2, messageCaption, buttons2, MessageBoxIcon.Exclamation);
                                             ResetControls();
                                             return false;
                                         }
                                         value = string.Empty;
                                         host = extraTextBox.Text;
-                                        bool flag2 = int.TryParse(portTextBox.Text, out port);
+                                        int.TryParse(portTextBox.Text, out port);
                                     }
                                 }
                             }
@@ -462,7 +462,7 @@ namespace MSGDuplicatesRemover
                         flag = flag3;
                         if (flag)
                         {
-                            bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                            imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                             FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                             flag = (folderCollection.Count == 0);
                             if (flag)
@@ -546,7 +546,7 @@ namespace MSGDuplicatesRemover
                             flag = flag3;
                             if (flag)
                             {
-                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                                 FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                                 flag = (folderCollection.Count == 0);
                                 if (flag)
@@ -574,7 +574,7 @@ namespace MSGDuplicatesRemover
                             {
                                 result = true;
                             }
-                            bool flag2 = imap.Disconnect();
+                            imap.Disconnect();
                         }
                         else result = true;
                     }
@@ -605,7 +605,7 @@ namespace MSGDuplicatesRemover
                             flag = flag3;
                             if (flag)
                             {
-                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                                 FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                                 flag = (folderCollection.Count == 0);
                                 if (flag)
@@ -633,7 +633,7 @@ namespace MSGDuplicatesRemover
                             {
                                 result = true;
                             }
-                            bool flag2 = imap.Disconnect();
+                            imap.Disconnect();
                         }
                         else result = true;
                     }
