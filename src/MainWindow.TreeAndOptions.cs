@@ -148,13 +148,13 @@ namespace MSGDuplicatesRemover
 					this.lastSearchText = this.resultTree.Nodes[0].FullPath;
 					this.resultTree.ExpandAll();
 					this.resultTree.SelectedNode = this.resultTree.Nodes[0];
-					bool bret = this.resultTree.Focus();
+					this.resultTree.Focus();
 				}
 				else
 				{
 					this.lastSearchText = this.strSourceDirectory;
 					this.resultTree.ExpandAll();
-					bool bret0 = this.resultTree.Focus();
+					this.resultTree.Focus();
 				}
 			}
 			catch
@@ -303,7 +303,7 @@ namespace MSGDuplicatesRemover
 			{
 				if ((advancedCheck.Checked == true && customSuffixCheckBox.Checked == true))
 				{
-					bool bret = InitializeDefaults();
+					InitializeDefaults();
 				}
 				actionButton.Text = ResourceStrings.GetString(34424);
 				if ((operationMode == 30 || operationMode == 31 || operationMode == 32))
@@ -405,7 +405,7 @@ namespace MSGDuplicatesRemover
 					if ((v2.IndexOf(ResourceStrings.GetString(34441), 0) == -1))
 					{
 						string strMsg = ResourceStrings.GetString(34470);
-						System.Windows.Forms.DialogResult messageBoxButtons = System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 
@@ -554,12 +554,12 @@ namespace MSGDuplicatesRemover
 					};
 
 					string strMsg0 = ResourceStrings.GetString(34534);
-					System.Windows.Forms.DialogResult messageBoxButtons0 = System.Windows.Forms.MessageBox.Show(strMsg0, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+					System.Windows.Forms.MessageBox.Show(strMsg0, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 				catch
 				{
 					string strMsg = ResourceStrings.GetString(34470);
-					DialogResult result2 = System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
