@@ -351,7 +351,7 @@ namespace MSGDuplicatesRemover
                         }
                         else
                         {
-                            DirectoryInfo di = Directory.CreateDirectory(destinationPath);
+                            Directory.CreateDirectory(destinationPath);
                             destinationTextBox.Text = destinationPath;
                         }
                         statusText2 = ResourceStrings.GetString(5633);

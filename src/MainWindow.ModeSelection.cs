@@ -367,7 +367,7 @@ namespace MSGDuplicatesRemover
                         {
                             string strMsg = ResourceStrings.GetString(17606);
                             MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                            DialogResult dialogResult = MessageBox.Show(strMsg, messageCaption, messageBoxButtons, MessageBoxIcon.Warning);
+                            MessageBox.Show(strMsg, messageCaption, messageBoxButtons, MessageBoxIcon.Warning);
                             return;
                         }
                         string strProfile = string.Empty;
@@ -411,7 +411,7 @@ namespace MSGDuplicatesRemover
                         {
                             string strMsg = ResourceStrings.GetString(17888);
                             MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                            DialogResult dialogResult = MessageBox.Show(strMsg, messageCaption, messageBoxButtons, MessageBoxIcon.Warning);
+                            MessageBox.Show(strMsg, messageCaption, messageBoxButtons, MessageBoxIcon.Warning);
                         }
                     }
                     else if (operationMode == 26)

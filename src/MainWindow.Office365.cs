@@ -48,7 +48,7 @@ namespace MSGDuplicatesRemover
                 {
                     string resource = ResourceStrings.GetString(39714);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
-                    DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
                     ResetControls();
                 }
                 else
@@ -168,7 +168,7 @@ namespace MSGDuplicatesRemover
                         {
                             string resource = ResourceStrings.GetString(40349);
                             MessageBoxButtons buttons = MessageBoxButtons.OK;
-                            DialogResult dialogResult = MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(resource, messageCaption, buttons, MessageBoxIcon.Exclamation);
                             ResetControls();
                             return;
                         }
@@ -181,7 +181,7 @@ namespace MSGDuplicatesRemover
             {
                 string resource2 = ResourceStrings.GetString(22193);
                 MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult dialogResult2 = MessageBox.Show(resource2, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(resource2, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 ResetControls();
             }
         }
