@@ -46,8 +46,8 @@ namespace MSGDuplicatesRemover
                         msgPickAccount = ResourceStrings.GetString(22658);
                     else if (operationMode == 36)
                         msgPickAccount = ResourceStrings.GetString(22773);
-                    System.Windows.Forms.MessageBoxButtons newbtn = MessageBoxButtons.OK;
-                    MessageBox.Show(msgPickAccount, messageCaption, newbtn, MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    MessageBox.Show(msgPickAccount, messageCaption, buttons, MessageBoxIcon.Warning);
                     ResetControls();
                     return;
                 }
