@@ -175,10 +175,10 @@ namespace MSGDuplicatesRemover
                             RunDuplicateScan(0);
                         }
                         else UpdateProgress(-1);
-                        int num = (int)ServicePointManager.SecurityProtocol;
+                        int securityProtocol = (int)ServicePointManager.SecurityProtocol;
                         try
                         {
-                            flag = num != 0;
+                            flag = securityProtocol != 0;
                             if (flag)
                             {
                                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -187,34 +187,34 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        string text2 = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
-                        int num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
-                        flag = num2 == -1;
+                        string serviceUrl = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
+                        int separatorIndex = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
+                        flag = separatorIndex == -1;
                         if (flag)
                         {
-                            num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(22073));
+                            separatorIndex = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(22073));
                         }
-                        string text3 = string.Empty;
-                        string text4 = string.Empty;
-                        flag = num2 != -1;
+                        string user = string.Empty;
+                        string domain = string.Empty;
+                        flag = separatorIndex != -1;
                         if (flag)
                         {
-                            text4 = userNameTextBox.Text.Substring(0, num2);
-                            text3 = userNameTextBox.Text.Substring(num2 + 1);
+                            domain = userNameTextBox.Text.Substring(0, separatorIndex);
+                            user = userNameTextBox.Text.Substring(separatorIndex + 1);
                         }
                         else
                         {
-                            text3 = userNameTextBox.Text;
+                            user = userNameTextBox.Text;
                         }
                         try
                         {
-                            text4 = text4.Trim();
-                            text3 = text3.Trim();
+                            domain = domain.Trim();
+                            user = user.Trim();
                         }
                         catch
                         {
                         }
-                        Client = EWSClient.GetEWSClient(text2, text3, passwordTextBox.Text, text4);
+                        Client = EWSClient.GetEWSClient(serviceUrl, user, passwordTextBox.Text, domain);
                         Client.UseSlashAsFolderSeparator = true;
                         mailboxInfo = Client.GetMailboxInfo();
                         flag = Client == null;
