@@ -374,11 +374,11 @@ namespace MSGDuplicatesRemover
                 try
                 {
                     UpdateProgress(-1);
-                    string value = string.Empty;
+                    string domainSuffix = string.Empty;
                     flag = (operationMode == 13 || operationMode == 33);
                     if (flag)
                     {
-                        value = Resources.ResourceStrings.GetString(22868);
+                        domainSuffix = Resources.ResourceStrings.GetString(22868);
                         host = Resources.ResourceStrings.GetString(22889);
                         port = 993;
                     }
@@ -387,7 +387,7 @@ namespace MSGDuplicatesRemover
                         flag = (operationMode == 14);
                         if (flag)
                         {
-                            value = Resources.ResourceStrings.GetString(22918);
+                            domainSuffix = Resources.ResourceStrings.GetString(22918);
                             host = Resources.ResourceStrings.GetString(22939);
                             port = 993;
                         }
@@ -396,7 +396,7 @@ namespace MSGDuplicatesRemover
                             flag = (operationMode == 34);
                             if (flag)
                             {
-                                value = Resources.ResourceStrings.GetString(3025);
+                                domainSuffix = Resources.ResourceStrings.GetString(3025);
                                 host = Resources.ResourceStrings.GetString(22978);
                                 port = 993;
                             }
@@ -405,7 +405,7 @@ namespace MSGDuplicatesRemover
                                 flag = (operationMode == 35);
                                 if (flag)
                                 {
-                                    value = userNameTextBox.Text.Trim().ToLower();
+                                    domainSuffix = userNameTextBox.Text.Trim().ToLower();
                                     host = Resources.ResourceStrings.GetString(23035);
                                     port = 993;
                                 }
@@ -432,7 +432,7 @@ namespace MSGDuplicatesRemover
                                             ResetControls();
                                             return false;
                                         }
-                                        value = string.Empty;
+                                        domainSuffix = string.Empty;
                                         host = extraTextBox.Text;
                                         int.TryParse(portTextBox.Text, out port);
                                     }
@@ -442,24 +442,24 @@ namespace MSGDuplicatesRemover
                     }
                     userName = userNameTextBox.Text;
                     password = passwordTextBox.Text;
-                    string text3 = userName;
+                    string loginName = userName;
                     imap = new MailBee.ImapMail.Imap();
                     flag = imap.Connect(host, port);
                     if (flag)
                     {
-                        bool flag3 = false;
-                        flag = userName.ToLower().Trim().Contains(value);
+                        bool loginSucceeded = false;
+                        flag = userName.ToLower().Trim().Contains(domainSuffix);
                         if (flag)
                         {
-                            flag3 = imap.Login(text3, password);
+                            loginSucceeded = imap.Login(loginName, password);
                         }
                         else
                         {
-                            flag3 = imap.Login(text3 + value, password);
-                            text3 += value;
-                            userName = text3;
+                            loginSucceeded = imap.Login(loginName + domainSuffix, password);
+                            loginName += domainSuffix;
+                            userName = loginName;
                         }
-                        flag = flag3;
+                        flag = loginSucceeded;
                         if (flag)
                         {
                             imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
@@ -488,7 +488,7 @@ namespace MSGDuplicatesRemover
                             flag = !result;
                             if (flag)
                             {
-                                userName = text3;
+                                userName = loginName;
                             }
                         }
                         else
@@ -542,8 +542,8 @@ namespace MSGDuplicatesRemover
                         flag = imap.Connect(host, port);
                         if (flag)
                         {
-                            bool flag3 = imap.Login(userName, password);
-                            flag = flag3;
+                            bool loginSucceeded = imap.Login(userName, password);
+                            flag = loginSucceeded;
                             if (flag)
                             {
                                 imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
@@ -601,8 +601,8 @@ namespace MSGDuplicatesRemover
                         flag = imap.Connect(host, port);
                         if (flag)
                         {
-                            bool flag3 = imap.Login(userName, password);
-                            flag = flag3;
+                            bool loginSucceeded = imap.Login(userName, password);
+                            flag = loginSucceeded;
                             if (flag)
                             {
                                 imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
