@@ -22,9 +22,9 @@ namespace MSGDuplicatesRemover
 			{
 				TreeNode treenodeParent;
 				string strText = string.Empty;
-				string p = string.Empty;
-				int i2, j;
-				int i3;
+				string strFilePath = string.Empty;
+				int iFile, j;
+				int iSlashIndex;
 				string szText;
 				int iLastIndex;
 				TreeNode treenodeChild;
@@ -72,7 +72,7 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					p = string.Empty;
+					strFilePath = string.Empty;
 					string[] strFileNames = Array.ConvertAll(fileDialog.FileNames, f => f.Replace(Path.DirectorySeparatorChar, '\\'));
 					j = strFileNames.Length;
 
@@ -95,24 +95,24 @@ namespace MSGDuplicatesRemover
 							{
 								j = 25;
 							}
-							for (i2 = 0; i2 < j; i2++)
+							for (iFile = 0; iFile < j; iFile++)
 							{
-								p = strFileNames[i2];
+								strFilePath = strFileNames[iFile];
 								szText = string.Empty;
-								i3 = p.ToString().LastIndexOf('\\');
-								if (i3 != -1)
+								iSlashIndex = strFilePath.ToString().LastIndexOf('\\');
+								if (iSlashIndex != -1)
 								{
-									szText = p.ToString().Substring(i3 + 1);
+									szText = strFilePath.ToString().Substring(iSlashIndex + 1);
 								}
 								if (szText.Length > 5)
 								{
-									string szText2 = szText.Substring(szText.Length - 5, 5);
-									if (szText2 == ResourceStrings.GetString(34116))
+									string szExtension = szText.Substring(szText.Length - 5, 5);
+									if (szExtension == ResourceStrings.GetString(34116))
 										szText = szText.Remove(szText.Length - 5);
 								}
 								this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, szText, 23, 23 });
 								treenodeChild = this.rootNode;
-								treenodeChild.Tag = p;
+								treenodeChild.Tag = strFilePath;
 							}
 						}
 						this.fileDialog.FileName = strFileNames[0];
