@@ -405,7 +405,7 @@ namespace MSGDuplicatesRemover
 					if ((v2.IndexOf(ResourceStrings.GetString(34441), 0) == -1))
 					{
 						string strMsg = ResourceStrings.GetString(34470);
-						System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+						System.Windows.Forms.DialogResult messageBoxButtons = System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 
@@ -554,12 +554,12 @@ namespace MSGDuplicatesRemover
 					};
 
 					string strMsg0 = ResourceStrings.GetString(34534);
-					System.Windows.Forms.MessageBox.Show(strMsg0, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+					System.Windows.Forms.DialogResult messageBoxButtons0 = System.Windows.Forms.MessageBox.Show(strMsg0, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
 				catch
 				{
 					string strMsg = ResourceStrings.GetString(34470);
-					System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					DialogResult result2 = System.Windows.Forms.MessageBox.Show(strMsg, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
