@@ -317,46 +317,46 @@ namespace MSGDuplicatesRemover
             bool result2;
             if (flag)
             {
-                string text2 = string.Empty;
+                string message = string.Empty;
                 flag = operationMode == 13;
                 if (flag)
                 {
-                    text2 = Resources.ResourceStrings.GetString(22266);
+                    message = Resources.ResourceStrings.GetString(22266);
                 }
                 else
                 {
                     flag = operationMode == 14;
                     if (flag)
                     {
-                        text2 = Resources.ResourceStrings.GetString(22361);
+                        message = Resources.ResourceStrings.GetString(22361);
                     }
                     else
                     {
                         flag = operationMode == 33;
                         if (flag)
                         {
-                            text2 = Resources.ResourceStrings.GetString(22456);
+                            message = Resources.ResourceStrings.GetString(22456);
                         }
                         else
                         {
                             flag = operationMode == 34;
                             if (flag)
                             {
-                                text2 = Resources.ResourceStrings.GetString(22555);
+                                message = Resources.ResourceStrings.GetString(22555);
                             }
                             else
                             {
                                 flag = operationMode == 35;
                                 if (flag)
                                 {
-                                    text2 = Resources.ResourceStrings.GetString(22658);
+                                    message = Resources.ResourceStrings.GetString(22658);
                                 }
                                 else
                                 {
                                     flag = operationMode == 36;
                                     if (flag)
                                     {
-                                        text2 = Resources.ResourceStrings.GetString(22773);
+                                        message = Resources.ResourceStrings.GetString(22773);
                                     }
                                 }
                             }
@@ -364,7 +364,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult dialogResult = MessageBox.Show(text2, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(message, messageCaption, buttons, MessageBoxIcon.Exclamation);
                 ResetControls();
                 result2 = false;
             }
@@ -417,18 +417,18 @@ namespace MSGDuplicatesRemover
                                         flag = (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port));
                                         if (flag)
                                         {
-                                            string text2 = string.Empty;
+                                            string message = string.Empty;
                                             flag = (extraTextBox.Text.Trim() == string.Empty);
                                             if (flag)
                                             {
-                                                text2 = Resources.ResourceStrings.GetString(23098);
+                                                message = Resources.ResourceStrings.GetString(23098);
                                             }
                                             else
                                             {
-                                                text2 = Resources.ResourceStrings.GetString(23155);
+                                                message = Resources.ResourceStrings.GetString(23155);
                                             }
                                             MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-                                            MessageBox.Show(text2, messageCaption, buttons2, MessageBoxIcon.Exclamation);
+                                            MessageBox.Show(message, messageCaption, buttons2, MessageBoxIcon.Exclamation);
                                             ResetControls();
                                             return false;
                                         }
