@@ -76,9 +76,8 @@ namespace MSGDuplicatesRemover
                             }
 
                             NetworkCredential networkCredential = null;
-                            SecurityProtocolType securityProtocol2 = ServicePointManager.SecurityProtocol;
-                            int num2 = (int)securityProtocol2;
-                            if (num2 != 0)
+                            int securityProtocol = (int)ServicePointManager.SecurityProtocol;
+                            if (securityProtocol != 0)
                             {
                                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                             }
@@ -102,27 +101,27 @@ namespace MSGDuplicatesRemover
                                 networkCredential = new NetworkCredential(userName, password, "");
                             }
 
-                            List<string> list = new List<string>();
-                            list.Add(ResourceStrings.GetString(34845));
-                            list.Add(ResourceStrings.GetString(39894));
-                            list.Add(ResourceStrings.GetString(39981));
-                            list.Add(ResourceStrings.GetString(40070));
-                            list.Add(ResourceStrings.GetString(40171));
-                            list.Add(ResourceStrings.GetString(40264));
-                            for (int j = 0; j < list.Count; j++)
+                            List<string> serviceUrls = new List<string>();
+                            serviceUrls.Add(ResourceStrings.GetString(34845));
+                            serviceUrls.Add(ResourceStrings.GetString(39894));
+                            serviceUrls.Add(ResourceStrings.GetString(39981));
+                            serviceUrls.Add(ResourceStrings.GetString(40070));
+                            serviceUrls.Add(ResourceStrings.GetString(40171));
+                            serviceUrls.Add(ResourceStrings.GetString(40264));
+                            for (int urlIndex = 0; urlIndex < serviceUrls.Count; urlIndex++)
                             {
                                 try
                                 {
                                     if (operationMode == 30)
                                     {
-                                        Client = EWSClient.GetEWSClient(list[j], oauthCredential);
+                                        Client = EWSClient.GetEWSClient(serviceUrls[urlIndex], oauthCredential);
                                     }
                                     else
                                     {
-                                        Client = EWSClient.GetEWSClient(list[j], networkCredential);
+                                        Client = EWSClient.GetEWSClient(serviceUrls[urlIndex], networkCredential);
                                     }
 
-                                    exchangeServiceUrl = list[j];
+                                    exchangeServiceUrl = serviceUrls[urlIndex];
                                     break;
                                 }
                                 catch
@@ -132,8 +131,8 @@ namespace MSGDuplicatesRemover
 
                             Client.UseSlashAsFolderSeparator = true;
                             mailboxInfo = Client.GetMailboxInfo(userNameTextBox.Text);
-                            bool flag2 = Client != null;
-                            if (!flag2)
+                            bool hasClient = Client != null;
+                            if (!hasClient)
                             {
                                 string resource = ResourceStrings.GetString(40349);
                                 MessageBoxButtons buttons = MessageBoxButtons.OK;
