@@ -41,14 +41,14 @@ namespace MSGDuplicatesRemover
 
 						string[] filePathsI = Directory.GetFiles(this.strSourceDirectory, ResourceStrings.GetString(6172),
 										 SearchOption.TopDirectoryOnly);
-						for (int xx = 0; xx < filePathsI.Length; xx++)
+						for (int iPath = 0; iPath < filePathsI.Length; iPath++)
 						{
 							if (cancelRequested)
 							{
 								break;
 							}
-							string curFileOI = filePathsI[xx];
-							if (curFileOI.ToLower().EndsWith(ResourceStrings.GetString(31244)))
+							string strPath = filePathsI[iPath];
+							if (strPath.ToLower().EndsWith(ResourceStrings.GetString(31244)))
 							{
 								iNumberContentonly += 1;
 							}
@@ -298,8 +298,8 @@ namespace MSGDuplicatesRemover
 		//  </summary>
 		private void OnTabChanged(object sender, EventArgs e)
 		{
-			string str = mainTabs.SelectedTab.Text.Trim();
-			if ((str == ResourceStrings.GetString(2777)))
+			string strTabText = mainTabs.SelectedTab.Text.Trim();
+			if ((strTabText == ResourceStrings.GetString(2777)))
 			{
 				if ((advancedCheck.Checked == true && customSuffixCheckBox.Checked == true))
 				{
