@@ -97,7 +97,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.CompleteHandler method = new MainWindow.CompleteHandler(ResetControls);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -142,7 +142,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.StartMailboxScanCallback method = new MainWindow.StartMailboxScanCallback(StartMailboxScan);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -175,10 +175,10 @@ namespace MSGDuplicatesRemover
                             RunDuplicateScan(0);
                         }
                         else UpdateProgress(-1);
-                        int num = (int)ServicePointManager.SecurityProtocol;
+                        int securityProtocol = (int)ServicePointManager.SecurityProtocol;
                         try
                         {
-                            flag = num != 0;
+                            flag = securityProtocol != 0;
                             if (flag)
                             {
                                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -187,34 +187,34 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        string text2 = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
-                        int num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
-                        flag = num2 == -1;
+                        string serviceUrl = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
+                        int separatorIndex = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
+                        flag = separatorIndex == -1;
                         if (flag)
                         {
-                            num2 = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(22073));
+                            separatorIndex = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(22073));
                         }
-                        string text3 = string.Empty;
-                        string text4 = string.Empty;
-                        flag = num2 != -1;
+                        string user = string.Empty;
+                        string domain = string.Empty;
+                        flag = separatorIndex != -1;
                         if (flag)
                         {
-                            text4 = userNameTextBox.Text.Substring(0, num2);
-                            text3 = userNameTextBox.Text.Substring(num2 + 1);
+                            domain = userNameTextBox.Text.Substring(0, separatorIndex);
+                            user = userNameTextBox.Text.Substring(separatorIndex + 1);
                         }
                         else
                         {
-                            text3 = userNameTextBox.Text;
+                            user = userNameTextBox.Text;
                         }
                         try
                         {
-                            text4 = text4.Trim();
-                            text3 = text3.Trim();
+                            domain = domain.Trim();
+                            user = user.Trim();
                         }
                         catch
                         {
                         }
-                        Client = EWSClient.GetEWSClient(text2, text3, passwordTextBox.Text, text4);
+                        Client = EWSClient.GetEWSClient(serviceUrl, user, passwordTextBox.Text, domain);
                         Client.UseSlashAsFolderSeparator = true;
                         mailboxInfo = Client.GetMailboxInfo();
                         flag = Client == null;
@@ -247,7 +247,7 @@ namespace MSGDuplicatesRemover
                     {
                         text = Resources.ResourceStrings.GetString(22076);
                         messageBoxButtons = MessageBoxButtons.OK;
-                        DialogResult dialogResult = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                         ResetControls();
                         return;
                     }
@@ -258,7 +258,7 @@ namespace MSGDuplicatesRemover
             {
                 text = Resources.ResourceStrings.GetString(22193);
                 messageBoxButtons = MessageBoxButtons.OK;
-                DialogResult dialogResult2 = MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(text, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                 ResetControls();
             }
         }
@@ -286,7 +286,7 @@ namespace MSGDuplicatesRemover
                 else
                 {
                     MainWindow.StartHandler method = new MainWindow.StartHandler(StartImapScan);
-                    object obj = base.Invoke(method);
+                    base.Invoke(method);
                 }
             }
             catch
@@ -317,46 +317,46 @@ namespace MSGDuplicatesRemover
             bool result2;
             if (flag)
             {
-                string text2 = string.Empty;
+                string message = string.Empty;
                 flag = operationMode == 13;
                 if (flag)
                 {
-                    text2 = Resources.ResourceStrings.GetString(22266);
+                    message = Resources.ResourceStrings.GetString(22266);
                 }
                 else
                 {
                     flag = operationMode == 14;
                     if (flag)
                     {
-                        text2 = Resources.ResourceStrings.GetString(22361);
+                        message = Resources.ResourceStrings.GetString(22361);
                     }
                     else
                     {
                         flag = operationMode == 33;
                         if (flag)
                         {
-                            text2 = Resources.ResourceStrings.GetString(22456);
+                            message = Resources.ResourceStrings.GetString(22456);
                         }
                         else
                         {
                             flag = operationMode == 34;
                             if (flag)
                             {
-                                text2 = Resources.ResourceStrings.GetString(22555);
+                                message = Resources.ResourceStrings.GetString(22555);
                             }
                             else
                             {
                                 flag = operationMode == 35;
                                 if (flag)
                                 {
-                                    text2 = Resources.ResourceStrings.GetString(22658);
+                                    message = Resources.ResourceStrings.GetString(22658);
                                 }
                                 else
                                 {
                                     flag = operationMode == 36;
                                     if (flag)
                                     {
-                                        text2 = Resources.ResourceStrings.GetString(22773);
+                                        message = Resources.ResourceStrings.GetString(22773);
                                     }
                                 }
                             }
@@ -364,7 +364,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                DialogResult dialogResult = MessageBox.Show(text2, messageCaption, buttons, MessageBoxIcon.Exclamation);
+                MessageBox.Show(message, messageCaption, buttons, MessageBoxIcon.Exclamation);
                 ResetControls();
                 result2 = false;
             }
@@ -374,11 +374,11 @@ namespace MSGDuplicatesRemover
                 try
                 {
                     UpdateProgress(-1);
-                    string value = string.Empty;
+                    string domainSuffix = string.Empty;
                     flag = (operationMode == 13 || operationMode == 33);
                     if (flag)
                     {
-                        value = Resources.ResourceStrings.GetString(22868);
+                        domainSuffix = Resources.ResourceStrings.GetString(22868);
                         host = Resources.ResourceStrings.GetString(22889);
                         port = 993;
                     }
@@ -387,7 +387,7 @@ namespace MSGDuplicatesRemover
                         flag = (operationMode == 14);
                         if (flag)
                         {
-                            value = Resources.ResourceStrings.GetString(22918);
+                            domainSuffix = Resources.ResourceStrings.GetString(22918);
                             host = Resources.ResourceStrings.GetString(22939);
                             port = 993;
                         }
@@ -396,7 +396,7 @@ namespace MSGDuplicatesRemover
                             flag = (operationMode == 34);
                             if (flag)
                             {
-                                value = Resources.ResourceStrings.GetString(3025);
+                                domainSuffix = Resources.ResourceStrings.GetString(3025);
                                 host = Resources.ResourceStrings.GetString(22978);
                                 port = 993;
                             }
@@ -405,7 +405,7 @@ namespace MSGDuplicatesRemover
                                 flag = (operationMode == 35);
                                 if (flag)
                                 {
-                                    value = userNameTextBox.Text.Trim().ToLower();
+                                    domainSuffix = userNameTextBox.Text.Trim().ToLower();
                                     host = Resources.ResourceStrings.GetString(23035);
                                     port = 993;
                                 }
@@ -417,24 +417,24 @@ namespace MSGDuplicatesRemover
                                         flag = (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port));
                                         if (flag)
                                         {
-                                            string text2 = string.Empty;
+                                            string message = string.Empty;
                                             flag = (extraTextBox.Text.Trim() == string.Empty);
                                             if (flag)
                                             {
-                                                text2 = Resources.ResourceStrings.GetString(23098);
+                                                message = Resources.ResourceStrings.GetString(23098);
                                             }
                                             else
                                             {
-                                                text2 = Resources.ResourceStrings.GetString(23155);
+                                                message = Resources.ResourceStrings.GetString(23155);
                                             }
                                             MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-                                            DialogResult dialogResult2 = MessageBox.Show(text2, messageCaption, buttons2, MessageBoxIcon.Exclamation);
+                                            MessageBox.Show(message, messageCaption, buttons2, MessageBoxIcon.Exclamation);
                                             ResetControls();
                                             return false;
                                         }
-                                        value = string.Empty;
+                                        domainSuffix = string.Empty;
                                         host = extraTextBox.Text;
-                                        bool flag2 = int.TryParse(portTextBox.Text, out port);
+                                        int.TryParse(portTextBox.Text, out port);
                                     }
                                 }
                             }
@@ -442,27 +442,27 @@ namespace MSGDuplicatesRemover
                     }
                     userName = userNameTextBox.Text;
                     password = passwordTextBox.Text;
-                    string text3 = userName;
+                    string loginName = userName;
                     imap = new MailBee.ImapMail.Imap();
                     flag = imap.Connect(host, port);
                     if (flag)
                     {
-                        bool flag3 = false;
-                        flag = userName.ToLower().Trim().Contains(value);
+                        bool loginSucceeded = false;
+                        flag = userName.ToLower().Trim().Contains(domainSuffix);
                         if (flag)
                         {
-                            flag3 = imap.Login(text3, password);
+                            loginSucceeded = imap.Login(loginName, password);
                         }
                         else
                         {
-                            flag3 = imap.Login(text3 + value, password);
-                            text3 += value;
-                            userName = text3;
+                            loginSucceeded = imap.Login(loginName + domainSuffix, password);
+                            loginName += domainSuffix;
+                            userName = loginName;
                         }
-                        flag = flag3;
+                        flag = loginSucceeded;
                         if (flag)
                         {
-                            bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                            imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                             FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                             flag = (folderCollection.Count == 0);
                             if (flag)
@@ -488,7 +488,7 @@ namespace MSGDuplicatesRemover
                             flag = !result;
                             if (flag)
                             {
-                                userName = text3;
+                                userName = loginName;
                             }
                         }
                         else
@@ -542,11 +542,11 @@ namespace MSGDuplicatesRemover
                         flag = imap.Connect(host, port);
                         if (flag)
                         {
-                            bool flag3 = imap.Login(userName, password);
-                            flag = flag3;
+                            bool loginSucceeded = imap.Login(userName, password);
+                            flag = loginSucceeded;
                             if (flag)
                             {
-                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                                 FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                                 flag = (folderCollection.Count == 0);
                                 if (flag)
@@ -574,7 +574,7 @@ namespace MSGDuplicatesRemover
                             {
                                 result = true;
                             }
-                            bool flag2 = imap.Disconnect();
+                            imap.Disconnect();
                         }
                         else result = true;
                     }
@@ -601,11 +601,11 @@ namespace MSGDuplicatesRemover
                         flag = imap.Connect(host, port);
                         if (flag)
                         {
-                            bool flag3 = imap.Login(userName, password);
-                            flag = flag3;
+                            bool loginSucceeded = imap.Login(userName, password);
+                            flag = loginSucceeded;
                             if (flag)
                             {
-                                bool flag4 = imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
+                                imap.SelectFolder(Resources.ResourceStrings.GetString(23220));
                                 FolderCollection folderCollection = imap.DownloadFolders(false, null, originalFolderName);
                                 flag = (folderCollection.Count == 0);
                                 if (flag)
@@ -633,7 +633,7 @@ namespace MSGDuplicatesRemover
                             {
                                 result = true;
                             }
-                            bool flag2 = imap.Disconnect();
+                            imap.Disconnect();
                         }
                         else result = true;
                     }

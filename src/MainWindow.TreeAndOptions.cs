@@ -22,9 +22,9 @@ namespace MSGDuplicatesRemover
 			{
 				TreeNode treenodeParent;
 				string strText = string.Empty;
-				string p = string.Empty;
-				int i2, j;
-				int i3;
+				string strFilePath = string.Empty;
+				int iFile, j;
+				int iSlashIndex;
 				string szText;
 				int iLastIndex;
 				TreeNode treenodeChild;
@@ -41,14 +41,14 @@ namespace MSGDuplicatesRemover
 
 						string[] filePathsI = Directory.GetFiles(this.strSourceDirectory, ResourceStrings.GetString(6172),
 										 SearchOption.TopDirectoryOnly);
-						for (int xx = 0; xx < filePathsI.Length; xx++)
+						for (int iPath = 0; iPath < filePathsI.Length; iPath++)
 						{
 							if (cancelRequested)
 							{
 								break;
 							}
-							string curFileOI = filePathsI[xx];
-							if (curFileOI.ToLower().EndsWith(ResourceStrings.GetString(31244)))
+							string strPath = filePathsI[iPath];
+							if (strPath.ToLower().EndsWith(ResourceStrings.GetString(31244)))
 							{
 								iNumberContentonly += 1;
 							}
@@ -72,7 +72,7 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					p = string.Empty;
+					strFilePath = string.Empty;
 					string[] strFileNames = Array.ConvertAll(fileDialog.FileNames, f => f.Replace(Path.DirectorySeparatorChar, '\\'));
 					j = strFileNames.Length;
 
@@ -95,24 +95,24 @@ namespace MSGDuplicatesRemover
 							{
 								j = 25;
 							}
-							for (i2 = 0; i2 < j; i2++)
+							for (iFile = 0; iFile < j; iFile++)
 							{
-								p = strFileNames[i2];
+								strFilePath = strFileNames[iFile];
 								szText = string.Empty;
-								i3 = p.ToString().LastIndexOf('\\');
-								if (i3 != -1)
+								iSlashIndex = strFilePath.ToString().LastIndexOf('\\');
+								if (iSlashIndex != -1)
 								{
-									szText = p.ToString().Substring(i3 + 1);
+									szText = strFilePath.ToString().Substring(iSlashIndex + 1);
 								}
 								if (szText.Length > 5)
 								{
-									string szText2 = szText.Substring(szText.Length - 5, 5);
-									if (szText2 == ResourceStrings.GetString(34116))
+									string szExtension = szText.Substring(szText.Length - 5, 5);
+									if (szExtension == ResourceStrings.GetString(34116))
 										szText = szText.Remove(szText.Length - 5);
 								}
 								this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, szText, 23, 23 });
 								treenodeChild = this.rootNode;
-								treenodeChild.Tag = p;
+								treenodeChild.Tag = strFilePath;
 							}
 						}
 						this.fileDialog.FileName = strFileNames[0];
@@ -148,13 +148,13 @@ namespace MSGDuplicatesRemover
 					this.lastSearchText = this.resultTree.Nodes[0].FullPath;
 					this.resultTree.ExpandAll();
 					this.resultTree.SelectedNode = this.resultTree.Nodes[0];
-					bool bret = this.resultTree.Focus();
+					this.resultTree.Focus();
 				}
 				else
 				{
 					this.lastSearchText = this.strSourceDirectory;
 					this.resultTree.ExpandAll();
-					bool bret0 = this.resultTree.Focus();
+					this.resultTree.Focus();
 				}
 			}
 			catch
@@ -298,12 +298,12 @@ namespace MSGDuplicatesRemover
 		//  </summary>
 		private void OnTabChanged(object sender, EventArgs e)
 		{
-			string str = mainTabs.SelectedTab.Text.Trim();
-			if ((str == ResourceStrings.GetString(2777)))
+			string strTabText = mainTabs.SelectedTab.Text.Trim();
+			if ((strTabText == ResourceStrings.GetString(2777)))
 			{
 				if ((advancedCheck.Checked == true && customSuffixCheckBox.Checked == true))
 				{
-					bool bret = InitializeDefaults();
+					InitializeDefaults();
 				}
 				actionButton.Text = ResourceStrings.GetString(34424);
 				if ((operationMode == 30 || operationMode == 31 || operationMode == 32))
