@@ -15,7 +15,7 @@ namespace MSGDuplicatesRemover {
                 for (int iFiles = 0; iFiles < srcMboxFiles.Count; iFiles++) {
                     try {
                         
-                        if (IsCombinedOutput == true) {
+                        if (stopRequested == true) {
                             break;
                         }
                         try
@@ -127,7 +127,7 @@ namespace MSGDuplicatesRemover {
                 }
 			string strMessage;
 
-                if (IsCombinedOutput == false) {
+                if (stopRequested == false) {
                     strMessage = "created";
                 } else {
                     strMessage = "deleted";
@@ -138,7 +138,7 @@ namespace MSGDuplicatesRemover {
                 try {
                     String sSourceFilePath = "c:\\temp\\" + destinationTextBox.Text.Trim();
                     AppendLogLine(sSourceFilePath);
-                    if (IsCombinedOutput == false) {
+                    if (stopRequested == false) {
                         AppendLogLine("Folder structures for the selected files are created.");
                     } else {
                         AppendLogLine("Folder structures for the selected files are deleted.");
@@ -190,7 +190,7 @@ namespace MSGDuplicatesRemover {
                 for (int iFiles = 0; iFiles < srcMboxFiles.Count; iFiles++) {
                     try {
                         
-                        if (IsCombinedOutput == true) {
+                        if (stopRequested == true) {
                             break;
                         }
                         try {
@@ -298,7 +298,7 @@ namespace MSGDuplicatesRemover {
 			string strMessage;
 				
 
-                if (IsCombinedOutput == false) {
+                if (stopRequested == false) {
                     strMessage = "created";
                 } else {
                     strMessage = "deleted";
@@ -309,7 +309,7 @@ namespace MSGDuplicatesRemover {
 				try {
 					String sSourceFilePath = "c:\\temp\\" + destinationTextBox.Text.Trim();
 					AppendLogLine(sSourceFilePath);
-					if (IsCombinedOutput == false) {
+					if (stopRequested == false) {
 						AppendLogLine("Folder structures for the selected files are created.");
 					} else {
 						AppendLogLine("Folder structures for the selected files are deleted.");
@@ -352,7 +352,7 @@ namespace MSGDuplicatesRemover {
                 for (int iFiles = 0; iFiles < srcMboxFiles.Count; iFiles++) {
                     try {
                        
-                        if (IsCombinedOutput == true) {
+                        if (stopRequested == true) {
                             break;
                         }
                         try {
@@ -457,7 +457,7 @@ namespace MSGDuplicatesRemover {
 			string strMessage;
 				
 
-                if (IsCombinedOutput == false) {
+                if (stopRequested == false) {
                     strMessage = "created";
                 } else {
                     strMessage = "deleted";
@@ -468,7 +468,7 @@ namespace MSGDuplicatesRemover {
 				try {
 					String sSourceFilePath = "c:\\temp\\" + destinationTextBox.Text.Trim();
 					AppendLogLine(sSourceFilePath);
-					if (IsCombinedOutput == false) {
+					if (stopRequested == false) {
 						AppendLogLine("Folder structures for the selected files are created.");
 					} else {
 						AppendLogLine("Folder structures for the selected files are deleted.");
@@ -511,7 +511,7 @@ namespace MSGDuplicatesRemover {
                 for (int iFiles = 0; iFiles < srcMboxFiles.Count; iFiles++) {
                     try {
                        
-                        if (IsCombinedOutput == true) {
+                        if (stopRequested == true) {
                             break;
                         }
                         try {
@@ -638,7 +638,7 @@ namespace MSGDuplicatesRemover {
             catch { 
             }
 
-            if (IsCombinedOutput == false) {
+            if (stopRequested == false) {
                     strMessage = "created";
                 } else {
                     strMessage = "deleted";
@@ -649,7 +649,7 @@ namespace MSGDuplicatesRemover {
 				try {
 					String sSourceFilePath = "c:\\temp\\" + destinationTextBox.Text.Trim();
 					AppendLogLine(sSourceFilePath);
-					if (IsCombinedOutput == false) {
+					if (stopRequested == false) {
 						AppendLogLine("Folder structures for the selected files are created.");
 					} else {
 						AppendLogLine("Folder structures for the selected files are deleted.");

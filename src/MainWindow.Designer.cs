@@ -1415,7 +1415,7 @@ namespace MSGDuplicatesRemover
             // Events: wired last, once every control exists and has its properties.
             //
             this.actionButton.Click += new System.EventHandler(this.RunDuplicateRemoval);
-            this.dateCombo.SelectedIndexChanged += new System.EventHandler(this.HandleFormLoad);
+            this.dateCombo.SelectedIndexChanged += new System.EventHandler(this.OnOperationModeChanged);
             this.SourceComboBox.SelectedIndexChanged += new System.EventHandler(this.OnSourceIndexChanged);
             this.actionCombo.SelectedIndexChanged += new System.EventHandler(this.OnSortComboChanged);
             this.LocalizedFolderNamesCheckBox.CheckedChanged += new System.EventHandler(this.OnSortCheckChanged);

@@ -15,7 +15,7 @@ namespace MSGDuplicatesRemover
 {
     public partial class MainWindow : Form
     {
-        private void ImportMboxFiles()
+        private void UploadToExchangeServer()
         {
             try
             {
@@ -175,7 +175,7 @@ namespace MSGDuplicatesRemover
                     }
                     try
                     {
-                        if(IsCombinedOutput)
+                        if(stopRequested)
                             break;
                         try
                         {
@@ -466,7 +466,7 @@ namespace MSGDuplicatesRemover
 
                 string strMessage=string.Empty;
 
-                if(IsCombinedOutput)
+                if(stopRequested)
                     strMessage=@"Duplicate emails have been removed from the PST.";
                 else
                     strMessage=@"Duplicate emails have been removed from the PST and saved/imported under destination folder.";
@@ -482,7 +482,7 @@ namespace MSGDuplicatesRemover
                     string logmsg=@" . For more details on the process check log file located in Log_Files folder at "+ strLogfolderName;
                     AppendLogLine(logmsg);
 
-                    if(IsCombinedOutput)
+                    if(stopRequested)
                     {
                         AppendLogLine(@"Duplicate emails have been removed from the PST.");
                     }

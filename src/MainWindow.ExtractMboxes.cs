@@ -19,7 +19,7 @@ namespace MSGDuplicatesRemover
                 int iSubfolderIndex = 0;
                 for (int srcMboxIndex = 0; srcMboxIndex < srcMboxFiles.Count; srcMboxIndex++) {
                     try {
-                        if (!IsCombinedOutput) {
+                        if (!stopRequested) {
                             try {
                                 if (ExtensionFilter.Length == 0) {
                                     int val = srcMboxFiles[srcMboxIndex].ToString().IndexOf(":\\", 3);
@@ -110,7 +110,7 @@ namespace MSGDuplicatesRemover
                     catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (IsCombinedOutput)
+                if (stopRequested)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -118,7 +118,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (IsCombinedOutput) {
+                    if (stopRequested) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -157,7 +157,7 @@ namespace MSGDuplicatesRemover
                 int iSubfolderIndex = 0;
                 for (int srcMboxIndex = 0; srcMboxIndex < srcMboxFiles.Count; srcMboxIndex++) {
                     try {
-                        if (!IsCombinedOutput) {
+                        if (!stopRequested) {
                             try {
                                 if (ExtensionFilter.Length == 0) {
                                     int val = srcMboxFiles[srcMboxIndex].ToString().IndexOf(":\\", 3);
@@ -247,7 +247,7 @@ namespace MSGDuplicatesRemover
                     catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (IsCombinedOutput)
+                if (stopRequested)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -255,7 +255,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (IsCombinedOutput) {
+                    if (stopRequested) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -294,7 +294,7 @@ namespace MSGDuplicatesRemover
                 int iSubfolderIndex = 0;
                 for (int srcMboxIndex = 0; srcMboxIndex < srcMboxFiles.Count; srcMboxIndex++) {
                     try {
-                        if (!IsCombinedOutput) {
+                        if (!stopRequested) {
                             try {
                                 if (ExtensionFilter.Length == 0) {
                                     int val = srcMboxFiles[srcMboxIndex].ToString().IndexOf(":\\", 3);
@@ -384,7 +384,7 @@ namespace MSGDuplicatesRemover
                     catch (System.Exception ex) { AppendLogLine(srcMboxFiles[srcMboxIndex] + ": " + ex.Message); }
                 }
                 string status = string.Empty;
-                if (IsCombinedOutput)
+                if (stopRequested)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -392,7 +392,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (IsCombinedOutput) {
+                    if (stopRequested) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }
@@ -431,7 +431,7 @@ namespace MSGDuplicatesRemover
                 int iSubfolderIndex = 0;
                 for (int srcMboxIndex = 0; srcMboxIndex < srcMboxFiles.Count; srcMboxIndex++) {
                     try {
-                        if (!IsCombinedOutput) {
+                        if (!stopRequested) {
                             try {
                                 if (ExtensionFilter.Length == 0) {
                                     int val = srcMboxFiles[srcMboxIndex].ToString().IndexOf(":\\", 3);
@@ -542,7 +542,7 @@ namespace MSGDuplicatesRemover
                     mboxWriter = null;
                 }
                 string status = string.Empty;
-                if (IsCombinedOutput)
+                if (stopRequested)
                     status = "Data file has no duplicates to remove!" + Environment.NewLine;
                 else
                     status = "Remove Duplicates successfully Completed!" + Environment.NewLine;
@@ -554,7 +554,7 @@ namespace MSGDuplicatesRemover
                 try {
                     string msg = "File Path  : " + destinationTextBox.Text.Trim();
                     AppendLogLine(msg);
-                    if (IsCombinedOutput) {
+                    if (stopRequested) {
                         string finishLogMsg = "Files exists in destination location.";
                         AppendLogLine(finishLogMsg);
                     }

@@ -34,7 +34,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (IsCombinedOutput == true)
+                        if (stopRequested == true)
                             break;
 
                         try
@@ -170,7 +170,7 @@ namespace MSGDuplicatesRemover
 
                 string strLogfileTextBox;
 
-                if (IsCombinedOutput == true)
+                if (stopRequested == true)
                     strLogfileTextBox = ResourceStrings.GetString(25059);
                 else
                     strLogfileTextBox = ResourceStrings.GetString(25098);
@@ -182,7 +182,7 @@ namespace MSGDuplicatesRemover
                     String strLogLine = ResourceStrings.GetString(25234) + destinationTextBox.Text.Trim();
                     AppendLogLine(strLogLine);
 
-                    if (IsCombinedOutput == true)
+                    if (stopRequested == true)
                         AppendLogLine(ResourceStrings.GetString(25273));
                     else
                         AppendLogLine(ResourceStrings.GetString(25328));
@@ -238,7 +238,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (IsCombinedOutput == true)
+                        if (stopRequested == true)
                             break;
 
                         try
@@ -369,7 +369,7 @@ namespace MSGDuplicatesRemover
 
                 string strLogfileTextBox;
 
-                if (IsCombinedOutput == true)
+                if (stopRequested == true)
                     strLogfileTextBox = ResourceStrings.GetString(25059);
                 else
                     strLogfileTextBox = ResourceStrings.GetString(25098);
@@ -381,7 +381,7 @@ namespace MSGDuplicatesRemover
                     String strLogLine = ResourceStrings.GetString(25234) + destinationTextBox.Text.Trim();
                     AppendLogLine(strLogLine);
 
-                    if (IsCombinedOutput == true)
+                    if (stopRequested == true)
                         AppendLogLine(ResourceStrings.GetString(25273));
                     else
                         AppendLogLine(ResourceStrings.GetString(25328));
@@ -626,7 +626,7 @@ namespace MSGDuplicatesRemover
                 cancelRequested = false;
         }
 
-        public void Add1(System.Windows.Forms.TreeNode treeNodes,string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes,string strSource, int iImage, int yImage)
         {
             loginLabel.Text = strSource + ResourceStrings.GetString(34071);
 
@@ -713,7 +713,7 @@ namespace MSGDuplicatesRemover
 
                                 string strSource = subdir + ResourceStrings.GetString(18167) + iCount + ResourceStrings.GetString(18172);
 
-                                resultTree.Invoke(new Add(Add1), node, strSource,2,2);
+                                resultTree.Invoke(new Add(AddTreeNode), node, strSource,2,2);
 
                                 TreeNode newNode;
                                 newNode = rootNode;

@@ -252,7 +252,7 @@ namespace MSGDuplicatesRemover
                 if (!mainPanel.InvokeRequired)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(OnFormShown));
+                    workerThread = new Thread(new ThreadStart(UploadToImapServer));
                     actionButton.Text = ResourceStrings.GetString(3083);
                     browseButton.Enabled = false;
                     userNameTextBox.Enabled = false;
@@ -278,7 +278,7 @@ namespace MSGDuplicatesRemover
                 if (!mainPanel.InvokeRequired)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(new ThreadStart(OnFormShown));
+                    workerThread = new Thread(new ThreadStart(UploadToImapServer));
                     actionButton.Text = ResourceStrings.GetString(3083);
                     browseButton.Enabled = false;
                     userNameTextBox.Enabled = false;

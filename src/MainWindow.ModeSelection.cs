@@ -14,7 +14,7 @@ namespace MSGDuplicatesRemover
 {
     public partial class MainWindow : Form
     {
-        private void HandleFormLoad(object sender, EventArgs e)
+        private void OnOperationModeChanged(object sender, EventArgs e)
         {
             actionButton.Text = ResourceStrings.GetString(2806);
             passwordLabel2.Visible = false;

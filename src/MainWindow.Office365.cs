@@ -68,7 +68,7 @@ namespace MSGDuplicatesRemover
                             bool flag = SkipFolderCreationCheckBox.Checked;
                             if (flag)
                             {
-                                RunDuplicateScan(0);
+                                FillMailboxMapping(0);
                             }
                             else
                             {
@@ -150,7 +150,7 @@ namespace MSGDuplicatesRemover
                                     {
                                         Contacts = Client.GetMailboxes();
                                         isLoggedIn = true;
-                                        RunDuplicateScan(1);
+                                        FillMailboxMapping(1);
                                         return;
                                     }
                                     catch

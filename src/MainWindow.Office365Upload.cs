@@ -19,7 +19,7 @@ namespace MSGDuplicatesRemover
     {
 
 
-        private void ImportMboxFiles2()
+        private void UploadToOffice365()
         {
             try
             {
@@ -170,7 +170,7 @@ namespace MSGDuplicatesRemover
 
                     try
                     {
-                        if (IsCombinedOutput)
+                        if (stopRequested)
                             break;
 
                         //Get source directory for getting Structure
@@ -442,7 +442,7 @@ namespace MSGDuplicatesRemover
 
                 ProgressMessage = string.Empty;
 
-                if (IsCombinedOutput)
+                if (stopRequested)
                     ProgressMessage = ResourceStrings.GetString(25059);
                 else
                     ProgressMessage = ResourceStrings.GetString(25098);
@@ -457,7 +457,7 @@ namespace MSGDuplicatesRemover
                     variableText = ResourceStrings.GetString(26479) + strDestFolder;
                     AppendLogLine(variableText);
 
-                    if (IsCombinedOutput)
+                    if (stopRequested)
                     {
                         AppendLogLine(ResourceStrings.GetString(25273));
                     }

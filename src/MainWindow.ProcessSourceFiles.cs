@@ -133,7 +133,7 @@ namespace MSGDuplicatesRemover
 				{
 					try
 					{
-						if (IsCombinedOutput)
+						if (stopRequested)
 							break;
 						try
 						{
@@ -238,7 +238,7 @@ namespace MSGDuplicatesRemover
 					i++;
 				}
 				string finalMessage;
-				if (IsCombinedOutput == true)
+				if (stopRequested == true)
 					finalMessage = Properties.Resources.ProcessFinishedSaveText;
 				else
 					finalMessage = Properties.Resources.ProcessFinishedNoSaveText;
@@ -249,7 +249,7 @@ namespace MSGDuplicatesRemover
 				{
 					string logLine = Resources.ResourceStrings.GetString(25234) + destinationTextBox.Text.Trim();
 					AppendLogLine(logLine);
-					if (IsCombinedOutput == true)
+					if (stopRequested == true)
 					{
 						AppendLogLine(Properties.Resources.ReExtractAllTextInfo2);
 					}
@@ -285,7 +285,7 @@ namespace MSGDuplicatesRemover
 			}
 		}
 
-		private void OnFormLoad()
+		private void ConvertToDatedPst()
 		{
 			// Mode 23: the messages go into the PST prepared at exportFolder (dest\<date>.pst); the temporary box folder goes
 			Directory.Delete(destinationTextBox.Text, true);
@@ -293,7 +293,7 @@ namespace MSGDuplicatesRemover
 			ConvertMboxFiles();
 		}
 
-		private void OnFormShown()
+		private void UploadToImapServer()
 		{
 			try
 			{
@@ -311,7 +311,7 @@ namespace MSGDuplicatesRemover
 				}
 				for (int i = 0; i < srcMboxFiles.Count; i++)
 				{
-					if (IsCombinedOutput)
+					if (stopRequested)
 						break;
 					string folderName = targetFolder + srcMboxFiles[i].ToString().Substring(strSourceDirectory.Length).Replace('\\', '/').TrimEnd('/');
 					clientImap.CreateFolder(folderName);
@@ -321,9 +321,9 @@ namespace MSGDuplicatesRemover
 				if (clientImapX != null)
 					clientImapX.Disconnect();
 
-				string finalMessage = Resources.ResourceStrings.GetString(IsCombinedOutput ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
+				string finalMessage = Resources.ResourceStrings.GetString(stopRequested ? 25059 : 25098) + Resources.ResourceStrings.GetString(26337) + targetFolder;
 				AppendLogLine(Resources.ResourceStrings.GetString(26479) + targetFolder);
-				AppendLogLine(Resources.ResourceStrings.GetString(IsCombinedOutput ? 25273 : 25328));
+				AppendLogLine(Resources.ResourceStrings.GetString(stopRequested ? 25273 : 25328));
 				ResetControls();
 				TopMostMessageBox.Show(finalMessage, messageCaption);
 				if (ShowFinalDialog == true)

@@ -17,7 +17,7 @@ namespace MSGDuplicatesRemover
 			SelectedSourceIndex = SourceComboBox.SelectedIndex;
 		}
 
-		private void RunDuplicateScan(int iValue)
+		private void FillMailboxMapping(int iValue)
 		{
 			try
 			{
@@ -221,7 +221,7 @@ namespace MSGDuplicatesRemover
 				}
 				else
 				{
-					ScanProgressCallback callback = new ScanProgressCallback(RunDuplicateScan);
+					ScanProgressCallback callback = new ScanProgressCallback(FillMailboxMapping);
 					this.Invoke(callback, new object[] { iValue });
 				}
 			}

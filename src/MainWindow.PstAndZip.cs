@@ -58,7 +58,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (IsCombinedOutput)
+                        if (stopRequested)
                             break;
 
                         try
@@ -377,7 +377,7 @@ namespace MSGDuplicatesRemover
 
                 //Display message of Message
                 string strMsg;
-                if (IsCombinedOutput)
+                if (stopRequested)
                     strMsg = ResourceStrings.GetString(25059);
                 else
                     strMsg = ResourceStrings.GetString(25098);
@@ -400,7 +400,7 @@ namespace MSGDuplicatesRemover
                     string strLogLine = ResourceStrings.GetString(25234) + destinationTextBox.Text.Trim();
                     AppendLogLine(strLogLine);
 
-                    if (IsCombinedOutput)
+                    if (stopRequested)
                         AppendLogLine(ResourceStrings.GetString(25273));
                     else
                         AppendLogLine(ResourceStrings.GetString(25328));

@@ -162,7 +162,7 @@ namespace MSGDuplicatesRemover
                                         if (num >= 25) break;
                                     }
 
-                                    if (IsCombinedOutput == true) break;
+                                    if (stopRequested == true) break;
 
                                     UpdateProgress(num); num++;
 
@@ -1692,7 +1692,7 @@ namespace MSGDuplicatesRemover
 
                                                         if (res == DialogResult.Abort)
                                                         {
-                                                            IsCombinedOutput = true;
+                                                            stopRequested = true;
 
                                                             break;
                                                         }
@@ -1807,7 +1807,7 @@ namespace MSGDuplicatesRemover
 
                                                         if (res == DialogResult.Abort)
                                                         {
-                                                            IsCombinedOutput = true;
+                                                            stopRequested = true;
 
                                                             break;
                                                         }

@@ -20,7 +20,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (this.IsCombinedOutput)
+                        if (this.stopRequested)
                         {
                             break;
                         }
@@ -132,7 +132,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 string str8;
-                if (this.IsCombinedOutput)
+                if (this.stopRequested)
                 {
                     str8 = Resources.ResourceStrings.GetString(25059);
                 }
@@ -145,7 +145,7 @@ namespace MSGDuplicatesRemover
                 {
                     string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
                     this.AppendLogLine(strLogCaptureFileName);
-                    if (this.IsCombinedOutput)
+                    if (this.stopRequested)
                     {
                         this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
                     }
@@ -193,7 +193,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (this.IsCombinedOutput)
+                        if (this.stopRequested)
                         {
                             break;
                         }
@@ -312,7 +312,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 string str8;
-                if (this.IsCombinedOutput)
+                if (this.stopRequested)
                 {
                     str8 = Resources.ResourceStrings.GetString(32862);
                 }
@@ -325,7 +325,7 @@ namespace MSGDuplicatesRemover
                 {
                     string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
                     this.AppendLogLine(strLogCaptureFileName);
-                    if (this.IsCombinedOutput)
+                    if (this.stopRequested)
                     {
                         this.AppendLogLine(Resources.ResourceStrings.GetString(33062));
                     }
@@ -372,7 +372,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (this.IsCombinedOutput)
+                        if (this.stopRequested)
                         {
                             break;
                         }
@@ -484,7 +484,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 string str8;
-                if (this.IsCombinedOutput)
+                if (this.stopRequested)
                 {
                     str8 = Resources.ResourceStrings.GetString(25059);
                 }
@@ -497,7 +497,7 @@ namespace MSGDuplicatesRemover
                 {
                     string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
                     this.AppendLogLine(strLogCaptureFileName);
-                    if (this.IsCombinedOutput)
+                    if (this.stopRequested)
                     {
                         this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
                     }
@@ -544,7 +544,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        if (this.IsCombinedOutput)
+                        if (this.stopRequested)
                         {
                             break;
                         }
@@ -656,7 +656,7 @@ namespace MSGDuplicatesRemover
                     }
                 }
                 string mstrOpenDestinationDirectory;
-                if (this.IsCombinedOutput)
+                if (this.stopRequested)
                 {
                     mstrOpenDestinationDirectory = Resources.ResourceStrings.GetString(25059);
                 }
@@ -669,7 +669,7 @@ namespace MSGDuplicatesRemover
                 {
                     string strLogCaptureFileName = Resources.ResourceStrings.GetString(25234) + this.destinationTextBox.Text.Trim();
                     this.AppendLogLine(strLogCaptureFileName);
-                    if (this.IsCombinedOutput)
+                    if (this.stopRequested)
                     {
                         this.AppendLogLine(Resources.ResourceStrings.GetString(25273));
                     }

@@ -78,8 +78,8 @@ namespace MSGDuplicatesRemover
                         string warningString = "Are you sure you want to stop the process?";
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.YesNo;
                         DialogResult result = MessageBox.Show(warningString, messageCaption, messageBoxButtons, MessageBoxIcon.Question);
-                        if (result == DialogResult.Yes) IsCombinedOutput = true;
-                        else IsCombinedOutput = false;
+                        if (result == DialogResult.Yes) stopRequested = true;
+                        else stopRequested = false;
                         if (workerThread != null) workerThread.Resume();
                     }
                     else
@@ -347,7 +347,7 @@ namespace MSGDuplicatesRemover
                                         exportFolder = exportFolder + @"\" + completeDateTime + @".pst";
                                         destinationTextBox.Text = destinationTextBox.Text + @"\tempBoxfiles";
                                         Directory.CreateDirectory(destinationTextBox.Text);
-                                        workerThread = new Thread(new ThreadStart(OnFormLoad));
+                                        workerThread = new Thread(new ThreadStart(ConvertToDatedPst));
                                     }
                                     else if (operationMode == 24)
                                     {

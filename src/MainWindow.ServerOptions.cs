@@ -29,7 +29,7 @@ namespace MSGDuplicatesRemover
                     progressBar.Visible = false;
                     MessageLabel.Visible = false;
                     actionButton.Text = Resources.ResourceStrings.GetString(2806);
-                    IsCombinedOutput = false;
+                    stopRequested = false;
                     dateCombo.Enabled = true;
                     flag = operationMode == 30 || operationMode == 31 || operationMode == 32;
                     if (flag)
@@ -128,7 +128,7 @@ namespace MSGDuplicatesRemover
                 if (!flag)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(ImportMboxFiles2);
+                    workerThread = new Thread(UploadToOffice365);
                     flag = workerThread != null;
                     if (flag)
                     {
@@ -172,7 +172,7 @@ namespace MSGDuplicatesRemover
                         flag = SkipFolderCreationCheckBox.Checked;
                         if (flag)
                         {
-                            RunDuplicateScan(0);
+                            FillMailboxMapping(0);
                         }
                         else UpdateProgress(-1);
                         int securityProtocol = (int)ServicePointManager.SecurityProtocol;
@@ -234,7 +234,7 @@ namespace MSGDuplicatesRemover
                             {
                                 Contacts = Client.GetMailboxes();
                                 isLoggedIn = true;
-                                RunDuplicateScan(1);
+                                FillMailboxMapping(1);
                                 return;
                             }
                             catch
@@ -271,7 +271,7 @@ namespace MSGDuplicatesRemover
                 if (!flag)
                 {
                     actionButton.Enabled = true;
-                    workerThread = new Thread(ImportMboxFiles);
+                    workerThread = new Thread(UploadToExchangeServer);
                     flag = workerThread != null;
                     if (flag)
                     {

@@ -30,7 +30,7 @@ namespace MSGDuplicatesRemover
 				TreeNode treenodeChild;
 				if (!filesSelected)
 				{
-					this.resultTree.Invoke(new Add(Add1), new object[] { null, System.Environment.MachineName, 0, 0 });
+					this.resultTree.Invoke(new Add(AddTreeNode), new object[] { null, System.Environment.MachineName, 0, 0 });
 					treenodeParent = this.rootNode;
 
 					strText = string.Empty;
@@ -63,7 +63,7 @@ namespace MSGDuplicatesRemover
 						strText = this.strSourceDirectory;
 					}
 
-					this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, strText, 2, 2 });
+					this.resultTree.Invoke(new Add(AddTreeNode), new object[] { treenodeParent, strText, 2, 2 });
 					treenodeParent = this.rootNode;
 
 					treenodeParent.Tag = this.strSourceDirectory;
@@ -84,10 +84,10 @@ namespace MSGDuplicatesRemover
 						if (iLastIndex != -1)
 						{
 							this.strSourceDirectory = strFileNames[0].ToString().Substring(0, iLastIndex);
-							this.resultTree.Invoke(new Add(Add1), new object[] { null, System.Environment.MachineName, 0, 0 });
+							this.resultTree.Invoke(new Add(AddTreeNode), new object[] { null, System.Environment.MachineName, 0, 0 });
 							treenodeParent = this.rootNode;
 
-							this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, this.strSourceDirectory, 2, 2 });
+							this.resultTree.Invoke(new Add(AddTreeNode), new object[] { treenodeParent, this.strSourceDirectory, 2, 2 });
 							treenodeParent = this.rootNode;
 
 							treenodeParent.Tag = this.strSourceDirectory;
@@ -110,7 +110,7 @@ namespace MSGDuplicatesRemover
 									if (szExtension == ResourceStrings.GetString(34116))
 										szText = szText.Remove(szText.Length - 5);
 								}
-								this.resultTree.Invoke(new Add(Add1), new object[] { treenodeParent, szText, 23, 23 });
+								this.resultTree.Invoke(new Add(AddTreeNode), new object[] { treenodeParent, szText, 23, 23 });
 								treenodeChild = this.rootNode;
 								treenodeChild.Tag = strFilePath;
 							}

@@ -59,7 +59,7 @@ namespace MSGDuplicatesRemover
         private int operationMode;
         public string strSourceDirectory;
 
-        private bool IsCombinedOutput;
+        private bool stopRequested;
 
         private Thread workerThread;
 
