@@ -67,8 +67,8 @@ namespace MSGDuplicatesRemover
             this.openDialog = new System.Windows.Forms.OpenFileDialog();
             this.scanWorker = new System.ComponentModel.BackgroundWorker();
             this.mainPanel = new System.Windows.Forms.Panel();
-            this.SourceComboBox = new System.Windows.Forms.ComboBox();
-            this.filterLabel2 = new System.Windows.Forms.Label();
+            this.FileNamePatternComboBox = new System.Windows.Forms.ComboBox();
+            this.fileNamePatternLabel = new System.Windows.Forms.Label();
             this.dateFilterLabel = new System.Windows.Forms.Label();
             this.userNameTextBox = new System.Windows.Forms.TextBox();
             this.passwordLabel = new System.Windows.Forms.Label();
@@ -76,7 +76,7 @@ namespace MSGDuplicatesRemover
             this.browseButton = new System.Windows.Forms.Button();
             this.filterLabel = new System.Windows.Forms.Label();
             this.toLabel = new System.Windows.Forms.Label();
-            this.dateCombo = new System.Windows.Forms.ComboBox();
+            this.operationModeCombo = new System.Windows.Forms.ComboBox();
             this.destinationTextBox = new System.Windows.Forms.TextBox();
             this.MessageLabel = new System.Windows.Forms.Label();
             this.progressBar = new System.Windows.Forms.ProgressBar();
@@ -103,9 +103,9 @@ namespace MSGDuplicatesRemover
             this.treeIconList = new System.Windows.Forms.ImageList(this.components);
             this.portTextBox = new System.Windows.Forms.TextBox();
             this.userNameLabel = new System.Windows.Forms.Label();
-            this.extraTextBox = new System.Windows.Forms.TextBox();
-            this.passwordLabel2 = new System.Windows.Forms.Label();
-            this.gmailCheckBox = new System.Windows.Forms.CheckBox();
+            this.serverTextBox = new System.Windows.Forms.TextBox();
+            this.serverLabel = new System.Windows.Forms.Label();
+            this.plainImapCheckBox = new System.Windows.Forms.CheckBox();
             this.ResultsTabPage = new System.Windows.Forms.TabPage();
             this.subjectColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dateColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -120,7 +120,7 @@ namespace MSGDuplicatesRemover
             this.SingleFolderCheckBox = new System.Windows.Forms.CheckBox();
             this.gridLabel = new System.Windows.Forms.Label();
             this.SkipFolderCreationCheckBox = new System.Windows.Forms.CheckBox();
-            this.actionCombo = new System.Windows.Forms.ComboBox();
+            this.folderLanguageCombo = new System.Windows.Forms.ComboBox();
             this.LocalizedFolderNamesCheckBox = new System.Windows.Forms.CheckBox();
             this.settingsTab = new System.Windows.Forms.TabPage();
             this.advancedCheck = new System.Windows.Forms.CheckBox();
@@ -153,7 +153,7 @@ namespace MSGDuplicatesRemover
             this.flagOnlyCheck = new System.Windows.Forms.CheckBox();
             this.logSaveDialog = new System.Windows.Forms.SaveFileDialog();
             this.loadDialog = new System.Windows.Forms.OpenFileDialog();
-            this.dryRunCheck = new System.Windows.Forms.CheckBox();
+            this.pstPerFolderCheck = new System.Windows.Forms.CheckBox();
             this.PathLabel = new System.Windows.Forms.Label();
             this.batchLabel = new System.Windows.Forms.Label();
             this.maxSizeLabel = new System.Windows.Forms.Label();
@@ -374,14 +374,14 @@ namespace MSGDuplicatesRemover
             // mainPanel  (page 4: job and options; covers folderPanel)
             //
             this.mainPanel.Controls.Add(this.optionsLabel);
-            this.mainPanel.Controls.Add(this.dateCombo);
+            this.mainPanel.Controls.Add(this.operationModeCombo);
             this.mainPanel.Controls.Add(this.filterLabel);
             this.mainPanel.Controls.Add(this.destinationTextBox);
             this.mainPanel.Controls.Add(this.browseButton);
             this.mainPanel.Controls.Add(this.desktopCheckBox);
-            this.mainPanel.Controls.Add(this.dryRunCheck);
-            this.mainPanel.Controls.Add(this.filterLabel2);
-            this.mainPanel.Controls.Add(this.SourceComboBox);
+            this.mainPanel.Controls.Add(this.pstPerFolderCheck);
+            this.mainPanel.Controls.Add(this.fileNamePatternLabel);
+            this.mainPanel.Controls.Add(this.FileNamePatternComboBox);
             this.mainPanel.Controls.Add(this.EmailAddressesCheckBox);
             this.mainPanel.Controls.Add(this.SenderCheckBox);
             this.mainPanel.Controls.Add(this.ToCheckBox);
@@ -394,14 +394,14 @@ namespace MSGDuplicatesRemover
             this.mainPanel.Controls.Add(this.userNameTextBox);
             this.mainPanel.Controls.Add(this.passwordLabel);
             this.mainPanel.Controls.Add(this.passwordTextBox);
-            this.mainPanel.Controls.Add(this.passwordLabel2);
-            this.mainPanel.Controls.Add(this.extraTextBox);
+            this.mainPanel.Controls.Add(this.serverLabel);
+            this.mainPanel.Controls.Add(this.serverTextBox);
             this.mainPanel.Controls.Add(this.userNameLabel);
             this.mainPanel.Controls.Add(this.portTextBox);
-            this.mainPanel.Controls.Add(this.gmailCheckBox);
+            this.mainPanel.Controls.Add(this.plainImapCheckBox);
             this.mainPanel.Controls.Add(this.SingleFolderCheckBox);
             this.mainPanel.Controls.Add(this.LocalizedFolderNamesCheckBox);
-            this.mainPanel.Controls.Add(this.actionCombo);
+            this.mainPanel.Controls.Add(this.folderLanguageCombo);
             this.mainPanel.Controls.Add(this.SkipFolderCreationCheckBox);
             this.mainPanel.Controls.Add(this.gridLabel);
             this.mainPanel.Controls.Add(this.batchLabel);
@@ -427,11 +427,11 @@ namespace MSGDuplicatesRemover
             this.optionsLabel.TabIndex = 0;
             this.optionsLabel.Text = "Action:";
             //
-            // dateCombo  (job = operationMode; SelectedIndex is set by InitializeDefaults)
+            // operationModeCombo  (job = operationMode; SelectedIndex is set by InitializeDefaults)
             //
-            this.dateCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.dateCombo.FormattingEnabled = true;
-            this.dateCombo.Items.AddRange(new object[] {
+            this.operationModeCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.operationModeCombo.FormattingEnabled = true;
+            this.operationModeCombo.Items.AddRange(new object[] {
             "Save as PST file",
             "Save as MSG files",
             "Save as EML files",
@@ -469,11 +469,11 @@ namespace MSGDuplicatesRemover
             "Upload to IMAP provider 3",
             "Upload to IMAP provider 4",
             "Upload to IMAP server (custom)"});
-            this.dateCombo.Location = new System.Drawing.Point(150, 15);
-            this.dateCombo.MaxDropDownItems = 20;
-            this.dateCombo.Name = "dateCombo";
-            this.dateCombo.Size = new System.Drawing.Size(440, 21);
-            this.dateCombo.TabIndex = 1;
+            this.operationModeCombo.Location = new System.Drawing.Point(150, 15);
+            this.operationModeCombo.MaxDropDownItems = 20;
+            this.operationModeCombo.Name = "operationModeCombo";
+            this.operationModeCombo.Size = new System.Drawing.Size(440, 21);
+            this.operationModeCombo.TabIndex = 1;
             //
             // filterLabel
             //
@@ -510,31 +510,31 @@ namespace MSGDuplicatesRemover
             this.desktopCheckBox.Text = "Save next to the source folder";
             this.desktopCheckBox.UseVisualStyleBackColor = true;
             //
-            // dryRunCheck  (PST job: one PST file per folder)
+            // pstPerFolderCheck  (PST job: one PST file per folder)
             //
-            this.dryRunCheck.AutoSize = true;
-            this.dryRunCheck.Location = new System.Drawing.Point(150, 80);
-            this.dryRunCheck.Name = "dryRunCheck";
-            this.dryRunCheck.Size = new System.Drawing.Size(260, 17);
-            this.dryRunCheck.TabIndex = 6;
-            this.dryRunCheck.Text = "Create a separate PST file for each folder";
-            this.dryRunCheck.UseVisualStyleBackColor = true;
-            this.dryRunCheck.Visible = false;
+            this.pstPerFolderCheck.AutoSize = true;
+            this.pstPerFolderCheck.Location = new System.Drawing.Point(150, 80);
+            this.pstPerFolderCheck.Name = "pstPerFolderCheck";
+            this.pstPerFolderCheck.Size = new System.Drawing.Size(260, 17);
+            this.pstPerFolderCheck.TabIndex = 6;
+            this.pstPerFolderCheck.Text = "Create a separate PST file for each folder";
+            this.pstPerFolderCheck.UseVisualStyleBackColor = true;
+            this.pstPerFolderCheck.Visible = false;
             //
-            // filterLabel2
+            // fileNamePatternLabel
             //
-            this.filterLabel2.AutoSize = true;
-            this.filterLabel2.Location = new System.Drawing.Point(12, 113);
-            this.filterLabel2.Name = "filterLabel2";
-            this.filterLabel2.Size = new System.Drawing.Size(95, 13);
-            this.filterLabel2.TabIndex = 7;
-            this.filterLabel2.Text = "File name pattern:";
+            this.fileNamePatternLabel.AutoSize = true;
+            this.fileNamePatternLabel.Location = new System.Drawing.Point(12, 113);
+            this.fileNamePatternLabel.Name = "fileNamePatternLabel";
+            this.fileNamePatternLabel.Size = new System.Drawing.Size(95, 13);
+            this.fileNamePatternLabel.TabIndex = 7;
+            this.fileNamePatternLabel.Text = "File name pattern:";
             //
-            // SourceComboBox  (file-name pattern, see BuildFileName)
+            // FileNamePatternComboBox  (file-name pattern, see BuildFileName)
             //
-            this.SourceComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.SourceComboBox.FormattingEnabled = true;
-            this.SourceComboBox.Items.AddRange(new object[] {
+            this.FileNamePatternComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.FileNamePatternComboBox.FormattingEnabled = true;
+            this.FileNamePatternComboBox.Items.AddRange(new object[] {
             "Original file name",
             "Subject_DD_MM_YYYY",
             "From_Subject_YYYY_MM_DD",
@@ -546,10 +546,10 @@ namespace MSGDuplicatesRemover
             "MM_DD_YYYY_Subject_From",
             "YYYY_MM_DD_From_Subject",
             "Counter (1, 2, 3, ...)"});
-            this.SourceComboBox.Location = new System.Drawing.Point(150, 110);
-            this.SourceComboBox.Name = "SourceComboBox";
-            this.SourceComboBox.Size = new System.Drawing.Size(440, 21);
-            this.SourceComboBox.TabIndex = 8;
+            this.FileNamePatternComboBox.Location = new System.Drawing.Point(150, 110);
+            this.FileNamePatternComboBox.Name = "FileNamePatternComboBox";
+            this.FileNamePatternComboBox.Size = new System.Drawing.Size(440, 21);
+            this.FileNamePatternComboBox.TabIndex = 8;
             //
             // EmailAddressesCheckBox .. DeliveryTimeCheckBox  (duplicate key, "Remove duplicates" job)
             //
@@ -668,23 +668,23 @@ namespace MSGDuplicatesRemover
             this.passwordTextBox.TabIndex = 20;
             this.passwordTextBox.Visible = false;
             //
-            // passwordLabel2  (server label; text set per job)
+            // serverLabel  (server label; text set per job)
             //
-            this.passwordLabel2.AutoSize = true;
-            this.passwordLabel2.Location = new System.Drawing.Point(12, 113);
-            this.passwordLabel2.Name = "passwordLabel2";
-            this.passwordLabel2.Size = new System.Drawing.Size(41, 13);
-            this.passwordLabel2.TabIndex = 21;
-            this.passwordLabel2.Text = "Server:";
-            this.passwordLabel2.Visible = false;
+            this.serverLabel.AutoSize = true;
+            this.serverLabel.Location = new System.Drawing.Point(12, 113);
+            this.serverLabel.Name = "serverLabel";
+            this.serverLabel.Size = new System.Drawing.Size(41, 13);
+            this.serverLabel.TabIndex = 21;
+            this.serverLabel.Text = "Server:";
+            this.serverLabel.Visible = false;
             //
-            // extraTextBox  (server host / EWS URL)
+            // serverTextBox  (server host / EWS URL)
             //
-            this.extraTextBox.Location = new System.Drawing.Point(150, 110);
-            this.extraTextBox.Name = "extraTextBox";
-            this.extraTextBox.Size = new System.Drawing.Size(300, 20);
-            this.extraTextBox.TabIndex = 22;
-            this.extraTextBox.Visible = false;
+            this.serverTextBox.Location = new System.Drawing.Point(150, 110);
+            this.serverTextBox.Name = "serverTextBox";
+            this.serverTextBox.Size = new System.Drawing.Size(300, 20);
+            this.serverTextBox.TabIndex = 22;
+            this.serverTextBox.Visible = false;
             //
             // userNameLabel  (port label)
             //
@@ -705,16 +705,16 @@ namespace MSGDuplicatesRemover
             this.portTextBox.Text = "993";
             this.portTextBox.Visible = false;
             //
-            // gmailCheckBox
+            // plainImapCheckBox
             //
-            this.gmailCheckBox.AutoSize = true;
-            this.gmailCheckBox.Location = new System.Drawing.Point(150, 140);
-            this.gmailCheckBox.Name = "gmailCheckBox";
-            this.gmailCheckBox.Size = new System.Drawing.Size(200, 17);
-            this.gmailCheckBox.TabIndex = 25;
-            this.gmailCheckBox.Text = "Use plain IMAP upload";
-            this.gmailCheckBox.UseVisualStyleBackColor = true;
-            this.gmailCheckBox.Visible = false;
+            this.plainImapCheckBox.AutoSize = true;
+            this.plainImapCheckBox.Location = new System.Drawing.Point(150, 140);
+            this.plainImapCheckBox.Name = "plainImapCheckBox";
+            this.plainImapCheckBox.Size = new System.Drawing.Size(200, 17);
+            this.plainImapCheckBox.TabIndex = 25;
+            this.plainImapCheckBox.Text = "Use plain IMAP upload";
+            this.plainImapCheckBox.UseVisualStyleBackColor = true;
+            this.plainImapCheckBox.Visible = false;
             //
             // SingleFolderCheckBox
             //
@@ -739,12 +739,12 @@ namespace MSGDuplicatesRemover
             this.LocalizedFolderNamesCheckBox.UseVisualStyleBackColor = true;
             this.LocalizedFolderNamesCheckBox.Visible = false;
             //
-            // actionCombo  (folder-name language, see LoadCaptions)
+            // folderLanguageCombo  (folder-name language, see LoadCaptions)
             //
-            this.actionCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.actionCombo.Enabled = false;
-            this.actionCombo.FormattingEnabled = true;
-            this.actionCombo.Items.AddRange(new object[] {
+            this.folderLanguageCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.folderLanguageCombo.Enabled = false;
+            this.folderLanguageCombo.FormattingEnabled = true;
+            this.folderLanguageCombo.Items.AddRange(new object[] {
             "Default folder names",
             "Dutch",
             "French",
@@ -754,11 +754,11 @@ namespace MSGDuplicatesRemover
             "Norwegian",
             "Italian",
             "Finnish"});
-            this.actionCombo.Location = new System.Drawing.Point(400, 189);
-            this.actionCombo.Name = "actionCombo";
-            this.actionCombo.Size = new System.Drawing.Size(190, 21);
-            this.actionCombo.TabIndex = 28;
-            this.actionCombo.Visible = false;
+            this.folderLanguageCombo.Location = new System.Drawing.Point(400, 189);
+            this.folderLanguageCombo.Name = "folderLanguageCombo";
+            this.folderLanguageCombo.Size = new System.Drawing.Size(190, 21);
+            this.folderLanguageCombo.TabIndex = 28;
+            this.folderLanguageCombo.Visible = false;
             //
             // SkipFolderCreationCheckBox  (map source folders to existing mailboxes)
             //
@@ -1415,9 +1415,9 @@ namespace MSGDuplicatesRemover
             // Events: wired last, once every control exists and has its properties.
             //
             this.actionButton.Click += new System.EventHandler(this.RunDuplicateRemoval);
-            this.dateCombo.SelectedIndexChanged += new System.EventHandler(this.OnOperationModeChanged);
-            this.SourceComboBox.SelectedIndexChanged += new System.EventHandler(this.OnSourceIndexChanged);
-            this.actionCombo.SelectedIndexChanged += new System.EventHandler(this.OnSortComboChanged);
+            this.operationModeCombo.SelectedIndexChanged += new System.EventHandler(this.OnOperationModeChanged);
+            this.FileNamePatternComboBox.SelectedIndexChanged += new System.EventHandler(this.OnFileNamePatternChanged);
+            this.folderLanguageCombo.SelectedIndexChanged += new System.EventHandler(this.OnSortComboChanged);
             this.LocalizedFolderNamesCheckBox.CheckedChanged += new System.EventHandler(this.OnSortCheckChanged);
             this.SkipFolderCreationCheckBox.CheckedChanged += new System.EventHandler(this.OnOverwriteCheckChanged);
             this.advancedCheck.CheckedChanged += new System.EventHandler(this.OnAdvancedCheckChanged);

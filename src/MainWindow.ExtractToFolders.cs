@@ -470,7 +470,7 @@ namespace MSGDuplicatesRemover
                 {
                     try
                     {
-                        Directory.Delete(lastError, true);
+                        Directory.Delete(imapScratchFolder, true);
                     }
                     catch { }
 
@@ -523,7 +523,7 @@ namespace MSGDuplicatesRemover
                     else
                         destinationTextBox.Text = strSourceDirectory;
 
-                    statusText2 = ResourceStrings.GetString(5633);
+                    destinationKind = ResourceStrings.GetString(5633);
                     browseButton.Enabled = false;
                 }
                 else
@@ -541,7 +541,7 @@ namespace MSGDuplicatesRemover
                     destinationTextBox.Text = strDesktopFolder;
 
 
-                    statusText2 = ResourceStrings.GetString(5633);
+                    destinationKind = ResourceStrings.GetString(5633);
                     browseButton.Enabled = true;
 
 

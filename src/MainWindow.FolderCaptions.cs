@@ -6,7 +6,7 @@ namespace MSGDuplicatesRemover
   {
     private void LoadCaptions(ref string title, ref string description, ref string date, ref string heading, ref string section, ref string version, ref string note)
     {
-       if(currentStep == 1)
+       if(folderLanguage == 1)
        {
           title = Resources.ResourceStrings.GetString(27087);
           description = Resources.ResourceStrings.GetString(27122);
@@ -16,7 +16,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27216);
           note = Resources.ResourceStrings.GetString(27229);
        }
-       else if(currentStep == 2)
+       else if(folderLanguage == 2)
        {
           title = Resources.ResourceStrings.GetString(27260);
           description = Resources.ResourceStrings.GetString(27297);
@@ -25,7 +25,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27382);
           note = Resources.ResourceStrings.GetString(12792);
        }
-       else if(currentStep == 3)
+       else if(folderLanguage == 3)
        {
           title = Resources.ResourceStrings.GetString(27403);
           description = Resources.ResourceStrings.GetString(27438);
@@ -34,7 +34,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27501);
           note = Resources.ResourceStrings.GetString(27518);
        }
-       else if(currentStep == 4)
+       else if(folderLanguage == 4)
        {
           title = Resources.ResourceStrings.GetString(27535);
           description = Resources.ResourceStrings.GetString(27576);
@@ -43,7 +43,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27665);
           note = Resources.ResourceStrings.GetString(27686);
        }
-       else if(currentStep == 5)
+       else if(folderLanguage == 5)
        {
           title = Resources.ResourceStrings.GetString(27705);
           description = Resources.ResourceStrings.GetString(27728);
@@ -52,7 +52,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27501);
           note = Resources.ResourceStrings.GetString(27767);
        }
-       else if(currentStep == 6)
+       else if(folderLanguage == 6)
        {
           title = Resources.ResourceStrings.GetString(27786);
           description = Resources.ResourceStrings.GetString(27823);
@@ -61,7 +61,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27501);
           note = Resources.ResourceStrings.GetString(27767);
        }
-       else if(currentStep == 7)
+       else if(folderLanguage == 7)
        {
           title = Resources.ResourceStrings.GetString(27862);
           description = Resources.ResourceStrings.GetString(27877);
@@ -70,7 +70,7 @@ namespace MSGDuplicatesRemover
           version = Resources.ResourceStrings.GetString(27665);
           note = Resources.ResourceStrings.GetString(27950);
        }
-       else if(currentStep == 8)
+       else if(folderLanguage == 8)
        {
           title = Resources.ResourceStrings.GetString(27967);
           description = Resources.ResourceStrings.GetString(27986);

@@ -82,10 +82,10 @@ namespace MSGDuplicatesRemover
                     }
                     else if (operationMode == 36)
                     {
-                        if (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port))
+                        if (serverTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port))
                         {
                             string msgServer = string.Empty;
-                            if (extraTextBox.Text.Trim() == string.Empty)
+                            if (serverTextBox.Text.Trim() == string.Empty)
                                 msgServer = ResourceStrings.GetString(23098);
                             else
                                 msgServer = ResourceStrings.GetString(23155);
@@ -94,7 +94,7 @@ namespace MSGDuplicatesRemover
                             return;
                         }
                         domainSuffix = "";
-                        host = extraTextBox.Text;
+                        host = serverTextBox.Text;
                         int.TryParse(portTextBox.Text, out port);
                     }
 
@@ -257,7 +257,7 @@ namespace MSGDuplicatesRemover
                     browseButton.Enabled = false;
                     userNameTextBox.Enabled = false;
                     passwordTextBox.Enabled = false;
-                    extraTextBox.Enabled = false;
+                    serverTextBox.Enabled = false;
                     portTextBox.Enabled = false;
                     workerThread.Start();
                 }
@@ -283,7 +283,7 @@ namespace MSGDuplicatesRemover
                     browseButton.Enabled = false;
                     userNameTextBox.Enabled = false;
                     passwordTextBox.Enabled = false;
-                    extraTextBox.Enabled = false;
+                    serverTextBox.Enabled = false;
                     portTextBox.Enabled = false;
                     workerThread.Start();
                 }
@@ -305,7 +305,7 @@ namespace MSGDuplicatesRemover
                     || operationMode == 33 || operationMode == 34
                     || operationMode == 35 || operationMode == 36)
                 {
-                    if (gmailCheckBox.Checked == false)
+                    if (plainImapCheckBox.Checked == false)
                         GmailOption();
                     else
                         IMAPOption();
@@ -354,7 +354,7 @@ namespace MSGDuplicatesRemover
                             Directory.CreateDirectory(destinationPath);
                             destinationTextBox.Text = destinationPath;
                         }
-                        statusText2 = ResourceStrings.GetString(5633);
+                        destinationKind = ResourceStrings.GetString(5633);
                     }
                 }
                 else
@@ -372,7 +372,7 @@ namespace MSGDuplicatesRemover
                         if (saveDialog.ShowDialog() == DialogResult.OK)
                         {
                             destinationTextBox.Text = saveDialog.FileName;
-                            statusText2 = ResourceStrings.GetString(5723);
+                            destinationKind = ResourceStrings.GetString(5723);
                             saveDialog.FileName = destinationPath;
                         }
                     }
@@ -395,7 +395,7 @@ namespace MSGDuplicatesRemover
                         if (saveDialog.ShowDialog() == DialogResult.OK)
                         {
                             destinationTextBox.Text = saveDialog.FileName;
-                            statusText2 = ResourceStrings.GetString(5723);
+                            destinationKind = ResourceStrings.GetString(5723);
                         }
                     }
                 }
@@ -418,12 +418,12 @@ namespace MSGDuplicatesRemover
                         }
                     }
                 }
-                actionCombo.SelectedIndex = 0;
-                SelectedSourceIndex = 0;
-                SourceComboBox.SelectedIndex = 0;
-                dateCombo.SelectedIndex = 20;
+                folderLanguageCombo.SelectedIndex = 0;
+                SelectedFileNamePattern = 0;
+                FileNamePatternComboBox.SelectedIndex = 0;
+                operationModeCombo.SelectedIndex = 20;
                 operationMode = 20;
-                SourceComboBox.Enabled = false;
+                FileNamePatternComboBox.Enabled = false;
                 destinationTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveDialog.InitialDirectory = destinationTextBox.Text;
                 string timeFrame = DateTime.Now.ToString(ResourceStrings.GetString(3720));
@@ -432,7 +432,7 @@ namespace MSGDuplicatesRemover
                 destinationPath += string.Concat(ResourceStrings.GetString(5627), defaultTitle, ResourceStrings.GetString(5630), timeFrame);
 
                 destinationTextBox.Text = destinationPath;
-                statusText2 = ResourceStrings.GetString(5633);
+                destinationKind = ResourceStrings.GetString(5633);
             }
             catch
             {

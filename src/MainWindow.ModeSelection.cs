@@ -17,8 +17,8 @@ namespace MSGDuplicatesRemover
         private void OnOperationModeChanged(object sender, EventArgs e)
         {
             actionButton.Text = ResourceStrings.GetString(2806);
-            passwordLabel2.Visible = false;
-            extraTextBox.Visible = false;
+            serverLabel.Visible = false;
+            serverTextBox.Visible = false;
             userNameLabel.Visible = false;
             portTextBox.Visible = false;
             gridLabel.Visible = false;
@@ -42,18 +42,18 @@ namespace MSGDuplicatesRemover
             AttachmentsCheckBox.Checked = false;
             DeliveryTimeCheckBox.Checked = false;
             desktopCheckBox.Checked = false;
-            gmailCheckBox.Visible = false;
+            plainImapCheckBox.Visible = false;
             SingleFolderCheckBox.Visible = false;
             LocalizedFolderNamesCheckBox.Visible = false;
-            actionCombo.Visible = false;
+            folderLanguageCombo.Visible = false;
             LocalizedFolderNamesCheckBox.Enabled = false;
-            actionCombo.Enabled = false;
+            folderLanguageCombo.Enabled = false;
             batchLabel.Visible = false;
             maxSizeLabel.Visible = false;
             maxSizeLabel.Text = ResourceStrings.GetString(7083);
             batchLabel.Text = ResourceStrings.GetString(6762);
             mainTabs.TabPages.Remove(ResultsTabPage);
-            operationMode = dateCombo.SelectedIndex;
+            operationMode = operationModeCombo.SelectedIndex;
             if (operationMode == 0)
             {
                 filterLabel.Visible = true;
@@ -63,18 +63,18 @@ namespace MSGDuplicatesRemover
                 userNameTextBox.Visible = false;
                 passwordLabel.Visible = false;
                 passwordTextBox.Visible = false;
-                passwordLabel2.Visible = false;
+                serverLabel.Visible = false;
                 userNameLabel.Visible = false;
-                extraTextBox.Visible = false;
+                serverTextBox.Visible = false;
                 portTextBox.Visible = false;
-                dryRunCheck.Visible = true;
+                pstPerFolderCheck.Visible = true;
                 desktopCheckBox.Visible = false;
-                SourceComboBox.Enabled = false;
-                SourceComboBox.Visible = false;
-                filterLabel2.Visible = false;
+                FileNamePatternComboBox.Enabled = false;
+                FileNamePatternComboBox.Visible = false;
+                fileNamePatternLabel.Visible = false;
                 destinationTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 saveDialog.InitialDirectory = destinationTextBox.Text;
-                statusText2 = ResourceStrings.GetString(5723);
+                destinationKind = ResourceStrings.GetString(5723);
                 DateTime dtdefaultDatetime = System.DateTime.Now;
                 string strCurrentTime = dtdefaultDatetime.ToString(ResourceStrings.GetString(3720));
                 string strDefaultFileName = string.Empty;
@@ -88,11 +88,11 @@ namespace MSGDuplicatesRemover
             }
             else
             {
-                dryRunCheck.Visible = false;
+                pstPerFolderCheck.Visible = false;
                 LocalizedFolderNamesCheckBox.Visible = false;
-                actionCombo.Visible = false;
+                folderLanguageCombo.Visible = false;
                 LocalizedFolderNamesCheckBox.Enabled = false;
-                actionCombo.Enabled = false;
+                folderLanguageCombo.Enabled = false;
                 if ((operationMode == 13) || (operationMode == 14)
                    || (operationMode == 29) || (operationMode == 30)
                    || (operationMode == 31) || (operationMode == 32)
@@ -103,11 +103,11 @@ namespace MSGDuplicatesRemover
                     {
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         batchLabel.Visible = true;
                         maxSizeLabel.Visible = true;
                         dateFilterLabel.Text = ResourceStrings.GetString(16055);
@@ -119,11 +119,11 @@ namespace MSGDuplicatesRemover
                     {
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         batchLabel.Visible = true;
                         maxSizeLabel.Visible = true;
                         maxSizeLabel.Text = ResourceStrings.GetString(16681);
@@ -139,11 +139,11 @@ namespace MSGDuplicatesRemover
                         dateFilterLabel.Text = ResourceStrings.GetString(16913);
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         SkipFolderCreationCheckBox.Visible = true;
                         gridLabel.Visible = true;
                         gridLabel.Text = ResourceStrings.GetString(16958);
@@ -157,11 +157,11 @@ namespace MSGDuplicatesRemover
                         dateFilterLabel.Text = ResourceStrings.GetString(17092);
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         SkipFolderCreationCheckBox.Visible = true;
                         gridLabel.Visible = true;
                         gridLabel.Text = ResourceStrings.GetString(7482);
@@ -175,11 +175,11 @@ namespace MSGDuplicatesRemover
                         dateFilterLabel.Text = ResourceStrings.GetString(17129);
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         SkipFolderCreationCheckBox.Visible = true;
                         gridLabel.Visible = true;
                         gridLabel.Text = ResourceStrings.GetString(7482);
@@ -190,11 +190,11 @@ namespace MSGDuplicatesRemover
                     {
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
                         batchLabel.Visible = true;
                         maxSizeLabel.Visible = true;
                         dateFilterLabel.Text = ResourceStrings.GetString(17176);
@@ -209,15 +209,15 @@ namespace MSGDuplicatesRemover
                     else if (operationMode == 36)
                         dateFilterLabel.Text = ResourceStrings.GetString(17422);
 
-                    statusText2 = ResourceStrings.GetString(5633);
+                    destinationKind = ResourceStrings.GetString(5633);
                     desktopCheckBox.Visible = false;
-                    SourceComboBox.Enabled = false;
-                    SourceComboBox.Visible = false;
-                    filterLabel2.Visible = false;
+                    FileNamePatternComboBox.Enabled = false;
+                    FileNamePatternComboBox.Visible = false;
+                    fileNamePatternLabel.Visible = false;
                     if (operationMode != 29 && operationMode != 30 && operationMode != 31 && operationMode != 32)
-                        gmailCheckBox.Visible = true;
+                        plainImapCheckBox.Visible = true;
                     else
-                        gmailCheckBox.Visible = false;
+                        plainImapCheckBox.Visible = false;
                     filterLabel.Visible = false;
                     destinationTextBox.Visible = false;
                     browseButton.Visible = false;
@@ -242,9 +242,9 @@ namespace MSGDuplicatesRemover
                     }
                     else if (operationMode == 31 || operationMode == 32)
                     {
-                        passwordLabel2.Visible = true;
-                        passwordLabel2.Text = ResourceStrings.GetString(17465);
-                        extraTextBox.Visible = true;
+                        serverLabel.Visible = true;
+                        serverLabel.Text = ResourceStrings.GetString(17465);
+                        serverTextBox.Visible = true;
                         userNameLabel.Visible = false;
                         portTextBox.Visible = false;
                         SkipFolderCreationCheckBox.Enabled = true;
@@ -253,22 +253,22 @@ namespace MSGDuplicatesRemover
                     {
                         SingleFolderCheckBox.Visible = true;
                         LocalizedFolderNamesCheckBox.Visible = true;
-                        actionCombo.Visible = true;
+                        folderLanguageCombo.Visible = true;
                         LocalizedFolderNamesCheckBox.Enabled = true;
                         if (LocalizedFolderNamesCheckBox.Checked == true)
-                            actionCombo.Enabled = true;
-                        else actionCombo.Enabled = false;
-                        passwordLabel2.Visible = true;
-                        passwordLabel2.Text = ResourceStrings.GetString(17492);
+                            folderLanguageCombo.Enabled = true;
+                        else folderLanguageCombo.Enabled = false;
+                        serverLabel.Visible = true;
+                        serverLabel.Text = ResourceStrings.GetString(17492);
                         userNameLabel.Visible = true;
-                        extraTextBox.Visible = true;
+                        serverTextBox.Visible = true;
                         portTextBox.Visible = true;
                     }
                     else
                     {
-                        passwordLabel2.Visible = false;
+                        serverLabel.Visible = false;
                         userNameLabel.Visible = false;
-                        extraTextBox.Visible = false;
+                        serverTextBox.Visible = false;
                         portTextBox.Visible = false;
                     }
                 }
@@ -281,17 +281,17 @@ namespace MSGDuplicatesRemover
                     userNameTextBox.Visible = false;
                     passwordLabel.Visible = false;
                     passwordTextBox.Visible = false;
-                    passwordLabel2.Visible = false;
+                    serverLabel.Visible = false;
                     userNameLabel.Visible = false;
-                    extraTextBox.Visible = false;
+                    serverTextBox.Visible = false;
                     portTextBox.Visible = false;
                     desktopCheckBox.Visible = false;
-                    SourceComboBox.Enabled = false;
-                    SourceComboBox.Visible = false;
-                    filterLabel2.Visible = false;
+                    FileNamePatternComboBox.Enabled = false;
+                    FileNamePatternComboBox.Visible = false;
+                    fileNamePatternLabel.Visible = false;
                     destinationTextBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                     saveDialog.InitialDirectory = destinationTextBox.Text;
-                    statusText2 = ResourceStrings.GetString(5723);
+                    destinationKind = ResourceStrings.GetString(5723);
                     DateTime dtdefaultDatetime = System.DateTime.Now;
                     string strCurrentTime = dtdefaultDatetime.ToString(ResourceStrings.GetString(3720));
                     string strDefaultFileName = string.Empty;
@@ -305,9 +305,9 @@ namespace MSGDuplicatesRemover
                 }
                 else
                 {
-                    SourceComboBox.Enabled = true;
-                    SourceComboBox.Visible = true;
-                    filterLabel2.Visible = true;
+                    FileNamePatternComboBox.Enabled = true;
+                    FileNamePatternComboBox.Visible = true;
+                    fileNamePatternLabel.Visible = true;
                     filterLabel.Visible = true;
                     destinationTextBox.Visible = true;
                     browseButton.Visible = true;
@@ -315,9 +315,9 @@ namespace MSGDuplicatesRemover
                     userNameTextBox.Visible = false;
                     passwordLabel.Visible = false;
                     passwordTextBox.Visible = false;
-                    passwordLabel2.Visible = false;
+                    serverLabel.Visible = false;
                     userNameLabel.Visible = false;
-                    extraTextBox.Visible = false;
+                    serverTextBox.Visible = false;
                     portTextBox.Visible = false;
                     if (operationMode == 20 || operationMode == 27)
                     {
@@ -340,10 +340,10 @@ namespace MSGDuplicatesRemover
                         DeliveryTimeCheckBox.Visible = true;
                         AttachmentsCheckBox.Checked = true;
                         DeliveryTimeCheckBox.Checked = true;
-                        SourceComboBox.Enabled = false;
+                        FileNamePatternComboBox.Enabled = false;
                         desktopCheckBox.Visible = false;
-                        filterLabel2.Visible = false;
-                        SourceComboBox.Visible = false;
+                        fileNamePatternLabel.Visible = false;
+                        FileNamePatternComboBox.Visible = false;
                         DateTime dtdefaultDatetime = System.DateTime.Now;
                         string strCurrentTime = dtdefaultDatetime.ToString(ResourceStrings.GetString(3720));
                         string strPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -352,15 +352,15 @@ namespace MSGDuplicatesRemover
                         else
                             strPath = strPath + ResourceStrings.GetString(5627) + defaultTitle + ResourceStrings.GetString(5630) + strCurrentTime;
                         destinationTextBox.Text = strPath;
-                        statusText2 = ResourceStrings.GetString(5633);
+                        destinationKind = ResourceStrings.GetString(5633);
                     }
                     else if (operationMode == 25)
                     {
                         desktopCheckBox.Visible = false;
                         isExporting = false;
-                        SourceComboBox.Enabled = false;
-                        SourceComboBox.Visible = false;
-                        filterLabel2.Visible = false;
+                        FileNamePatternComboBox.Enabled = false;
+                        FileNamePatternComboBox.Visible = false;
+                        fileNamePatternLabel.Visible = false;
                         string strDesktopPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                         strDesktopPath = strDesktopPath + ResourceStrings.GetString(17563);
                         if (System.IO.Directory.Exists(strDesktopPath) == false)
@@ -382,7 +382,7 @@ namespace MSGDuplicatesRemover
                             }
                         }
                         catch { }
-                        statusText2 = ResourceStrings.GetString(5633);
+                        destinationKind = ResourceStrings.GetString(5633);
                         DirectoryInfo directory = new DirectoryInfo(strDesktopPath);
                         string DirectoryPath = string.Empty;
                         if (strProfile != null && System.IO.Directory.Exists(strDesktopPath + ResourceStrings.GetString(5627) + strProfile) && strProfile.Length > 0)
@@ -418,14 +418,14 @@ namespace MSGDuplicatesRemover
                     {
                         desktopCheckBox.Visible = false;
                         isExporting = false;
-                        SourceComboBox.Enabled = false;
-                        SourceComboBox.Visible = false;
-                        filterLabel2.Visible = false;
+                        FileNamePatternComboBox.Enabled = false;
+                        FileNamePatternComboBox.Visible = false;
+                        fileNamePatternLabel.Visible = false;
                         string strDesktopPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
                         strDesktopPath = strDesktopPath + ResourceStrings.GetString(18056);
                         if (System.IO.Directory.Exists(strDesktopPath))
                         {
-                            statusText2 = ResourceStrings.GetString(5633);
+                            destinationKind = ResourceStrings.GetString(5633);
                             strDesktopPath = strDesktopPath + ResourceStrings.GetString(17849);
                             if (System.IO.Directory.Exists(strDesktopPath))
                             {
@@ -439,12 +439,12 @@ namespace MSGDuplicatesRemover
                     {
                         if (operationMode == 5 || operationMode == 12 || operationMode == 23 || operationMode == 25 || operationMode == 26)
                         {
-                            SourceComboBox.Enabled = false;
+                            FileNamePatternComboBox.Enabled = false;
                             desktopCheckBox.Visible = false;
                         }
                         else
                         {
-                            SourceComboBox.Enabled = true;
+                            FileNamePatternComboBox.Enabled = true;
                             desktopCheckBox.Visible = true;
                         }
                         if (operationMode == 24)
@@ -456,7 +456,7 @@ namespace MSGDuplicatesRemover
                                 destinationTextBox.Text = strSourceDirectory.Substring(0, nIndex);
                             else
                                 destinationTextBox.Text = strSourceDirectory;
-                            statusText2 = ResourceStrings.GetString(5633);
+                            destinationKind = ResourceStrings.GetString(5633);
                             browseButton.Enabled = false;
                         }
                         else
@@ -479,7 +479,7 @@ namespace MSGDuplicatesRemover
                                     strPath = strPath + ResourceStrings.GetString(5627) + defaultTitle + ResourceStrings.GetString(5630) + strCurrentTime;
                             }
                             destinationTextBox.Text = strPath;
-                            statusText2 = ResourceStrings.GetString(5633);
+                            destinationKind = ResourceStrings.GetString(5633);
                         }
                     }
                 }

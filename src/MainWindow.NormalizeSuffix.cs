@@ -19,7 +19,7 @@ namespace MSGDuplicatesRemover
   private string NormalizeSuffix(ref string value)
   {
    string result = string.Empty;
-   if (currentStep == 1)
+   if (folderLanguage == 1)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27087)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -59,7 +59,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28098);
    }
-   else if (currentStep == 2)
+   else if (folderLanguage == 2)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27260)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -99,7 +99,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28161);
    }
-   else if (currentStep == 3)
+   else if (folderLanguage == 3)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(28172)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -139,7 +139,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28263);
    }
-   else if (currentStep == 4)
+   else if (folderLanguage == 4)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27535)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -179,7 +179,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28328);
    }
-   else if (currentStep == 5)
+   else if (folderLanguage == 5)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27705)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -219,7 +219,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28373);
    }
-   else if (currentStep == 6)
+   else if (folderLanguage == 6)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27786)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -259,7 +259,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28448);
    }
-   else if (currentStep == 7)
+   else if (folderLanguage == 7)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27862)))
      value = Resources.ResourceStrings.GetString(25896);
@@ -299,7 +299,7 @@ namespace MSGDuplicatesRemover
     else if (value.ToLower().EndsWith(Resources.ResourceStrings.GetString(26004)))
      result = Resources.ResourceStrings.GetString(28507);
    }
-   else if (currentStep == 8)
+   else if (folderLanguage == 8)
    {
     if (value.EndsWith(Resources.ResourceStrings.GetString(27967)))
      value = Resources.ResourceStrings.GetString(25896);

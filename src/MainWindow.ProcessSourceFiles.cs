@@ -85,7 +85,7 @@ namespace MSGDuplicatesRemover
 				msgMinutes = msg.Date.Minute.ToString();
 				msgSeconds = msg.Date.Second.ToString();
 			}
-			if (SelectedSourceIndex == 0)
+			if (SelectedFileNamePattern == 0)
 			{
 				string noExtFileName = "";
 				int dotPos = fileName.LastIndexOf('\\');
@@ -98,25 +98,25 @@ namespace MSGDuplicatesRemover
 				}
 				finalFilename = noExtFileName;
 			}
-			else if (SelectedSourceIndex == 1)
+			else if (SelectedFileNamePattern == 1)
 				finalFilename = msgSubject + "_" + msgDay + "_" + msgMonth + "_" + msgYear;
-			else if (SelectedSourceIndex == 2)
+			else if (SelectedFileNamePattern == 2)
 				finalFilename = msgSenderName + "_" + msgSubject + "_" + msgYear + "_" + msgMonth + "_" + msgDay;
-			else if (SelectedSourceIndex == 3)
+			else if (SelectedFileNamePattern == 3)
 				finalFilename = msgSenderName + "_" + msgSubject + "_" + msgDay + "_" + msgMonth + "_" + msgYear;
-			else if (SelectedSourceIndex == 4)
+			else if (SelectedFileNamePattern == 4)
 				finalFilename = msgDay + "_" + msgMonth + "_" + msgYear + "_" + msgSenderName + "_" + msgSubject;
-			else if (SelectedSourceIndex == 5)
+			else if (SelectedFileNamePattern == 5)
 				finalFilename = msgYear + "_" + msgMonth + "_" + msgDay + "_" + msgHours + "_" + msgMinutes + "_" + msgSeconds + "_" + msgSenderName + "_" + msgSubject;
-			else if (SelectedSourceIndex == 6)
+			else if (SelectedFileNamePattern == 6)
 				finalFilename = msgYear + "_" + msgMonth + "_" + msgDay + "_" + msgHours + msgMinutes;
-			else if (SelectedSourceIndex == 7)
+			else if (SelectedFileNamePattern == 7)
 				finalFilename = msgSenderName + "_" + msgYear + "_" + msgMonth + "_" + msgDay + "_" + msgHours + msgMinutes;
-			else if (SelectedSourceIndex == 8)
+			else if (SelectedFileNamePattern == 8)
 				finalFilename = msgMonth + "_" + msgDay + "_" + msgYear + "_" + msgSubject + "_" + msgSenderName;
-			else if (SelectedSourceIndex == 9)
+			else if (SelectedFileNamePattern == 9)
 				finalFilename = msgYear + "_" + msgMonth + "_" + msgDay + "_" + msgSenderName + "_" + msgSubject;
-			else if (SelectedSourceIndex == 10)
+			else if (SelectedFileNamePattern == 10)
 				finalFilename = iCounter.ToString();
 			return finalFilename;
 		}
@@ -300,7 +300,7 @@ namespace MSGDuplicatesRemover
 				// Each checked folder goes into the IMAP folder of its relative path under the target folder GmailOption/IMAPOption made
 				// (ImapClient makes it, any missing level too); ReadFolderStructure appends through MailBee's Imap when retryCount is 1:
 				string targetFolder = destinationTextBox.Text;
-				lastError = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName; // its scratch files; deleted on close
+				imapScratchFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName; // its scratch files; deleted on close
 				Aspose.Email.Clients.Imap.ImapClient clientImap = new Aspose.Email.Clients.Imap.ImapClient(host, port, userName, password);
 				MailBee.ImapMail.Imap clientImapX = null;
 				if (retryCount == 1)

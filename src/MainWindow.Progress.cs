@@ -12,9 +12,9 @@ namespace MSGDuplicatesRemover
 {
 	public partial class MainWindow : Form
 	{
-		private void OnSourceIndexChanged(object sender, EventArgs e)
+		private void OnFileNamePatternChanged(object sender, EventArgs e)
 		{
-			SelectedSourceIndex = SourceComboBox.SelectedIndex;
+			SelectedFileNamePattern = FileNamePatternComboBox.SelectedIndex;
 		}
 
 		private void FillMailboxMapping(int iValue)

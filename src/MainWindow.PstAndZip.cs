@@ -37,7 +37,7 @@ namespace MSGDuplicatesRemover
                 System.IO.DirectoryInfo outMBox;
 
                 // Create Single pst file if the folder option is not checked
-                if (!dryRunCheck.Checked)
+                if (!pstPerFolderCheck.Checked)
                 {
                     outPst = PersonalStorage.Create(destinationTextBox.Text.Trim(), FileFormatVersion.Unicode);
                     outPst.Store.ChangeDisplayName(saveDialog.FileName);
@@ -90,7 +90,7 @@ namespace MSGDuplicatesRemover
                         string strDisplayName = String.Empty;
 
                         // If the folder option is checked, a pst file is created for each named folder
-                        if (dryRunCheck.Checked == true && blnIsSearchFolder == false)
+                        if (pstPerFolderCheck.Checked == true && blnIsSearchFolder == false)
                         {
                             nLastIndexOfSourceDirectory = strSourceDirectory.Length;
 
@@ -384,7 +384,7 @@ namespace MSGDuplicatesRemover
 
                 string strOutputSource = destinationTextBox.Text.Trim();
 
-                if (dryRunCheck.Checked == true)
+                if (pstPerFolderCheck.Checked == true)
                 {
                     strOutputSource = strOutputSource.Substring(0, strOutputSource.Length);
                     strOutputSource = strOutputSource + ResourceStrings.GetString(28620);
@@ -415,7 +415,7 @@ namespace MSGDuplicatesRemover
 
                 if (nOutputLastSlash != -1)
                 {
-                    if (dryRunCheck.Checked == true)
+                    if (pstPerFolderCheck.Checked == true)
                     {
                         strOutputDirectory = destinationTextBox.Text.Substring(0);
                     }

@@ -1355,7 +1355,7 @@ namespace MSGDuplicatesRemover
 
                                         else if (iSavingType == 16)
                                         {
-                                            string strTempPath = lastError;
+                                            string strTempPath = imapScratchFolder;
 
                                             strTempPath = strTempPath + num + @"_" + "image_exported.eml";
 
@@ -1659,7 +1659,7 @@ namespace MSGDuplicatesRemover
                                                 bool bFoundSmall = false;
                                                 try
                                                 {
-                                                    string strResultPath = lastError + @"\mmmmm_newTest_" + num.ToString() + ".msg";
+                                                    string strResultPath = imapScratchFolder + @"\mmmmm_newTest_" + num.ToString() + ".msg";
                                                     eml.Save(strResultPath, SaveOptions.DefaultMsgUnicode);
 
                                                     FileInfo info = new FileInfo(strResultPath);
@@ -1725,7 +1725,7 @@ namespace MSGDuplicatesRemover
                                             else
                                             {
                                                 bool bFoundSmall = false;
-                                                string strResultPath = lastError;
+                                                string strResultPath = imapScratchFolder;
                                                 try
                                                 {
                                                     strResultPath = strResultPath + @"\mmmmm_newTest_" + num.ToString() + ".eml";
@@ -1898,7 +1898,7 @@ namespace MSGDuplicatesRemover
                                                     strFileName = folderPath.Substring(index + 1);
                                                 }
 
-                                                string strSource = lastError;
+                                                string strSource = imapScratchFolder;
                                                 strSource = strSource + Resources.ResourceStrings.GetString(32531) + num + ".txt";
 
                                                 mboxWriter = new MboxrdStorageWriter(strSource, false);

@@ -169,7 +169,7 @@ namespace MSGDuplicatesRemover
                             }
                             // Add the start date and time.
                             string currentDateTime = DateTime.Now.ToString("MM-dd-yyyy-hh-mm-tt");
-                            outputFolder2 = currentDateTime;
+                            runStartTime = currentDateTime;
                             string fileDateTitle = "Start Date: " + currentDateTime;
                             AppendLogLine(Resources.ResourceStrings.GetString(3794));
                             AppendLogLine(fileDateTitle);
@@ -284,7 +284,7 @@ namespace MSGDuplicatesRemover
                         {
                             if (destinationTextBox.Text.Trim() != String.Empty)
                             {
-                                if (statusText2 == Resources.ResourceStrings.GetString(5633))
+                                if (destinationKind == Resources.ResourceStrings.GetString(5633))
                                 {
                                     if (!Directory.Exists(destinationTextBox.Text) && operationMode != 25)
                                     {
@@ -355,7 +355,7 @@ namespace MSGDuplicatesRemover
                                     }
                                     else if (operationMode == 25 || operationMode == 26)
                                     {
-                                        SourceComboBox.Enabled = false;
+                                        FileNamePatternComboBox.Enabled = false;
                                         if (Directory.Exists(exportFileName) == false)
                                         {
                                             try
@@ -364,7 +364,7 @@ namespace MSGDuplicatesRemover
                                             }
                                             catch { }
                                         }
-                                        string currentDateTime = outputFolder2;
+                                        string currentDateTime = runStartTime;
                                         CurrentOutputFile = exportFileName + @"\" + Resources.ResourceStrings.GetString(5695) + currentDateTime;
                                         FileStream fs = File.Create(CurrentOutputFile);
                                         fs.Close();
@@ -385,12 +385,12 @@ namespace MSGDuplicatesRemover
                                     {
                                         actionButton.Text = Resources.ResourceStrings.GetString(3083);
                                         browseButton.Enabled = false;
-                                        SourceComboBox.Enabled = false;
-                                        dateCombo.Enabled = false;
+                                        FileNamePatternComboBox.Enabled = false;
+                                        operationModeCombo.Enabled = false;
                                     }
                                     workerThread.Start();
                                 }
-                                else if (statusText2 == Resources.ResourceStrings.GetString(5723))
+                                else if (destinationKind == Resources.ResourceStrings.GetString(5723))
                                 {
                                     if (operationMode == 0)
                                         workerThread = new Thread(new ThreadStart(ConvertMboxFiles));
@@ -399,8 +399,8 @@ namespace MSGDuplicatesRemover
                                     if (workerThread != null)
                                     {
                                         actionButton.Text = Resources.ResourceStrings.GetString(3083);
-                                        SourceComboBox.Enabled = false;
-                                        dateCombo.Enabled = false;
+                                        FileNamePatternComboBox.Enabled = false;
+                                        operationModeCombo.Enabled = false;
                                     }
                                     workerThread.Start();
                                 }

@@ -30,7 +30,7 @@ namespace MSGDuplicatesRemover
                     MessageLabel.Visible = false;
                     actionButton.Text = Resources.ResourceStrings.GetString(2806);
                     stopRequested = false;
-                    dateCombo.Enabled = true;
+                    operationModeCombo.Enabled = true;
                     flag = operationMode == 30 || operationMode == 31 || operationMode == 32;
                     if (flag)
                     {
@@ -43,15 +43,15 @@ namespace MSGDuplicatesRemover
                     flag = operationMode == 0 || operationMode == 5 || operationMode == 12 || operationMode == 20 || operationMode == 22 || operationMode == 23 || operationMode == 25 || operationMode == 26 || operationMode == 27 || operationMode == 28;
                     if (flag)
                     {
-                        SourceComboBox.Enabled = false;
-                        SourceComboBox.Visible = false;
-                        filterLabel2.Visible = false;
+                        FileNamePatternComboBox.Enabled = false;
+                        FileNamePatternComboBox.Visible = false;
+                        fileNamePatternLabel.Visible = false;
                     }
                     else
                     {
-                        SourceComboBox.Visible = true;
-                        filterLabel2.Visible = true;
-                        SourceComboBox.Enabled = true;
+                        FileNamePatternComboBox.Visible = true;
+                        fileNamePatternLabel.Visible = true;
+                        FileNamePatternComboBox.Enabled = true;
                     }
                     flag = operationMode == 13 || operationMode == 14 || operationMode == 29 || operationMode == 30 || operationMode == 31 || operationMode == 32 || operationMode == 33 || operationMode == 34 || operationMode == 35 || operationMode == 36;
                     if (flag)
@@ -64,10 +64,10 @@ namespace MSGDuplicatesRemover
                         {
                         }
                         Client = null;
-                        statusText2 = Resources.ResourceStrings.GetString(5633);
-                        SourceComboBox.Enabled = false;
-                        SourceComboBox.Visible = false;
-                        filterLabel2.Visible = false;
+                        destinationKind = Resources.ResourceStrings.GetString(5633);
+                        FileNamePatternComboBox.Enabled = false;
+                        FileNamePatternComboBox.Visible = false;
+                        fileNamePatternLabel.Visible = false;
                         filterLabel.Visible = false;
                         destinationTextBox.Visible = false;
                         browseButton.Visible = false;
@@ -86,7 +86,7 @@ namespace MSGDuplicatesRemover
                         }
                         userNameTextBox.Enabled = true;
                         passwordTextBox.Enabled = true;
-                        extraTextBox.Enabled = true;
+                        serverTextBox.Enabled = true;
                         portTextBox.Enabled = true;
                     }
                     destinationTextBox.Enabled = true;
@@ -157,7 +157,7 @@ namespace MSGDuplicatesRemover
             MessageBoxButtons messageBoxButtons;
             try
             {
-                bool flag = userNameTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty || extraTextBox.Text.Trim() == string.Empty;
+                bool flag = userNameTextBox.Text.Trim() == string.Empty || passwordTextBox.Text.Trim() == string.Empty || serverTextBox.Text.Trim() == string.Empty;
                 if (flag)
                 {
                     text = Resources.ResourceStrings.GetString(21881);
@@ -187,7 +187,7 @@ namespace MSGDuplicatesRemover
                         catch
                         {
                         }
-                        string serviceUrl = Resources.ResourceStrings.GetString(22019) + extraTextBox.Text + Resources.ResourceStrings.GetString(22036);
+                        string serviceUrl = Resources.ResourceStrings.GetString(22019) + serverTextBox.Text + Resources.ResourceStrings.GetString(22036);
                         int separatorIndex = userNameTextBox.Text.IndexOf(Resources.ResourceStrings.GetString(5627));
                         flag = separatorIndex == -1;
                         if (flag)
@@ -279,7 +279,7 @@ namespace MSGDuplicatesRemover
                         browseButton.Enabled = false;
                         userNameTextBox.Enabled = false;
                         passwordTextBox.Enabled = false;
-                        extraTextBox.Enabled = false;
+                        serverTextBox.Enabled = false;
                     }
                     workerThread.Start();
                 }
@@ -414,11 +414,11 @@ namespace MSGDuplicatesRemover
                                     flag = (operationMode == 36);
                                     if (flag)
                                     {
-                                        flag = (extraTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port));
+                                        flag = (serverTextBox.Text.Trim() == string.Empty || !int.TryParse(portTextBox.Text, out port));
                                         if (flag)
                                         {
                                             string message = string.Empty;
-                                            flag = (extraTextBox.Text.Trim() == string.Empty);
+                                            flag = (serverTextBox.Text.Trim() == string.Empty);
                                             if (flag)
                                             {
                                                 message = Resources.ResourceStrings.GetString(23098);
@@ -433,7 +433,7 @@ namespace MSGDuplicatesRemover
                                             return false;
                                         }
                                         domainSuffix = string.Empty;
-                                        host = extraTextBox.Text;
+                                        host = serverTextBox.Text;
                                         int.TryParse(portTextBox.Text, out port);
                                     }
                                 }

@@ -266,10 +266,10 @@ namespace MSGDuplicatesRemover
 			progressBar.Visible = false;
 			MessageLabel.Visible = false;
 			MessageLabel.Text = "";
-			statusText2 = ResourceStrings.GetString(5633);
-			SourceComboBox.Enabled = false;
-			SourceComboBox.Visible = false;
-			filterLabel2.Visible = false;
+			destinationKind = ResourceStrings.GetString(5633);
+			FileNamePatternComboBox.Enabled = false;
+			FileNamePatternComboBox.Visible = false;
+			fileNamePatternLabel.Visible = false;
 			filterLabel.Visible = false;
 			destinationTextBox.Visible = false;
 			browseButton.Visible = false;
@@ -287,7 +287,7 @@ namespace MSGDuplicatesRemover
 			}
 			userNameTextBox.Enabled = true;
 			passwordTextBox.Enabled = true;
-			extraTextBox.Enabled = true;
+			serverTextBox.Enabled = true;
 			portTextBox.Enabled = true;
 			actionButton.Text = ResourceStrings.GetString(2823);
 		}
@@ -331,14 +331,14 @@ namespace MSGDuplicatesRemover
 		private void OnSortCheckChanged(object sender, EventArgs e)
 		{
 			if (LocalizedFolderNamesCheckBox.Checked)
-				actionCombo.Enabled = true;
+				folderLanguageCombo.Enabled = true;
 			else
-				actionCombo.Enabled = false;
+				folderLanguageCombo.Enabled = false;
 		}
 
 		private void OnSortComboChanged(object sender, EventArgs e)
 		{
-			currentStep = actionCombo.SelectedIndex;
+			folderLanguage = folderLanguageCombo.SelectedIndex;
 		}
 
 		//  <summary> <b>OnAdvancedCheckChanged(object sender, EventArgs e)</b>

@@ -40,7 +40,7 @@ namespace MSGDuplicatesRemover
 
     public partial class MainWindow : Form
     {
-        private int currentStep;
+        private int folderLanguage;
         private TreeNode rootNode;
 
         private Contact[] Contacts;
@@ -55,7 +55,7 @@ namespace MSGDuplicatesRemover
         private ExchangeFolderInfo exchangeFolder;
 
         public List<string> ListSelectedPath;
-        private int SelectedSourceIndex;
+        private int SelectedFileNamePattern;
         private int operationMode;
         public string strSourceDirectory;
 
@@ -114,8 +114,8 @@ namespace MSGDuplicatesRemover
         private OpenFileDialog openDialog;
         private BackgroundWorker scanWorker;
         private Panel mainPanel;
-        private ComboBox SourceComboBox;
-        private Label filterLabel2;
+        private ComboBox FileNamePatternComboBox;
+        private Label fileNamePatternLabel;
         private Label dateFilterLabel;
         private TextBox userNameTextBox;
         private Label passwordLabel;
@@ -123,7 +123,7 @@ namespace MSGDuplicatesRemover
         private Button browseButton;
         private Label filterLabel;
         private Label toLabel;
-        private ComboBox dateCombo;
+        private ComboBox operationModeCombo;
         private TextBox destinationTextBox;
         private Label MessageLabel;
         private ProgressBar progressBar;
@@ -150,9 +150,9 @@ namespace MSGDuplicatesRemover
         private ImageList treeIconList;
         private TextBox portTextBox;
         private Label userNameLabel;
-        private TextBox extraTextBox;
-        private Label passwordLabel2;
-        private CheckBox gmailCheckBox;
+        private TextBox serverTextBox;
+        private Label serverLabel;
+        private CheckBox plainImapCheckBox;
         private TabPage ResultsTabPage;
         private DataGridViewTextBoxColumn subjectColumn;
         private DataGridViewTextBoxColumn dateColumn;
@@ -167,7 +167,7 @@ namespace MSGDuplicatesRemover
         private CheckBox SingleFolderCheckBox;
         private Label gridLabel;
         private CheckBox SkipFolderCreationCheckBox;
-        private ComboBox actionCombo;
+        private ComboBox folderLanguageCombo;
         private CheckBox LocalizedFolderNamesCheckBox;
         private TabPage settingsTab;
         private CheckBox advancedCheck;
@@ -200,7 +200,7 @@ namespace MSGDuplicatesRemover
         private CheckBox flagOnlyCheck;
         private SaveFileDialog logSaveDialog;
         private OpenFileDialog loadDialog;
-        private CheckBox dryRunCheck;
+        private CheckBox pstPerFolderCheck;
         private Label PathLabel;
         private Label batchLabel;
         private Label maxSizeLabel;
@@ -225,11 +225,11 @@ namespace MSGDuplicatesRemover
 
         private static RemoteCertificateValidationCallback certificateValidationCallback;
 
-        private string lastError = string.Empty;
+        private string imapScratchFolder = string.Empty;
         private string defaultTitle = ResourceStrings.GetString(3192);
         private int retryCount = 0;
         private string lastOpenedFolder = string.Empty;
-        private string outputFolder2 = string.Empty;
+        private string runStartTime = string.Empty;
         private string outputFolder = string.Empty;
 
         private bool showWarnings = true;
@@ -269,7 +269,7 @@ namespace MSGDuplicatesRemover
         private string exportFolder = string.Empty;
         private string ExtensionFilter = string.Empty;
         private MboxrdStorageWriter mboxWriter = null;
-        private string statusText2 = string.Empty;
+        private string destinationKind = string.Empty;
 
         private bool keepNewest = false;
         private bool cancelRequested = false;

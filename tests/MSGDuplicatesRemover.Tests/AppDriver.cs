@@ -78,7 +78,7 @@ namespace MSGDuplicatesRemover.Tests
         /// <summary>Chooses the job, points the destination at Destination (or the given path) and presses Start; waits for the end.</summary>
         public void RunJob(int mode, Action prepare = null, string destination = null)
         {
-            Get<ComboBox>("dateCombo").SelectedIndex = mode;
+            Get<ComboBox>("operationModeCombo").SelectedIndex = mode;
             Get<TextBox>("destinationTextBox").Text = destination ?? Destination;
             prepare?.Invoke();
             Click("actionButton");

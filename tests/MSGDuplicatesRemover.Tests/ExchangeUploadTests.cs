@@ -34,7 +34,7 @@ namespace MSGDuplicatesRemover.Tests
         }
 
         // SingleFolderCheckBox: well-known folders go into the mailbox's own ones; with LocalizedFolderNamesCheckBox and
-        // Dutch in actionCombo, "Postvak IN\..." (Inbox) and "Verzonden items\..." (Sent Items) too.
+        // Dutch in folderLanguageCombo, "Postvak IN\..." (Inbox) and "Verzonden items\..." (Sent Items) too.
         [Theory]
         [InlineData(30)]
         [InlineData(31)]
@@ -54,7 +54,7 @@ namespace MSGDuplicatesRemover.Tests
                     SignIn(app, "ann@example.com", "secret", "mail.example.com");
                     app.Get<CheckBox>("SingleFolderCheckBox").Checked = true;
                     app.Get<CheckBox>("LocalizedFolderNamesCheckBox").Checked = true;
-                    app.Get<ComboBox>("actionCombo").SelectedIndex = 1;
+                    app.Get<ComboBox>("folderLanguageCombo").SelectedIndex = 1;
                 });
 
                 Assert.Equal(new[] { "In inbox", "Old inbox" }, Subjects(Path.Combine(ann, "Inbox")));
@@ -217,13 +217,13 @@ namespace MSGDuplicatesRemover.Tests
         {
             app.Get<TextBox>("userNameTextBox").Text = user;
             app.Get<TextBox>("passwordTextBox").Text = password;
-            app.Get<TextBox>("extraTextBox").Text = server;
+            app.Get<TextBox>("serverTextBox").Text = server;
         }
 
         // Start with SkipFolderCreationCheckBox: signs in and fills the Results grid.
         private static DataGridView Connect(AppDriver app, int mode)
         {
-            app.Get<ComboBox>("dateCombo").SelectedIndex = mode;
+            app.Get<ComboBox>("operationModeCombo").SelectedIndex = mode;
             SignIn(app, "ann@example.com", "secret", "mail.example.com");
             app.Get<CheckBox>("SkipFolderCreationCheckBox").Checked = true;
             app.Click("actionButton");

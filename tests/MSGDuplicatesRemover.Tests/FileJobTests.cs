@@ -54,14 +54,14 @@ namespace MSGDuplicatesRemover.Tests
                 Directory.CreateDirectory(app.Destination);
                 app.OpenOptionsPage(app.Root + "\\source");
                 string pst = Path.Combine(app.Destination, "Mail.pst");
-                app.RunJob(0, () => Assert.Equal(AppDriver.S(5723), app.Get<string>("statusText2")), pst);
+                app.RunJob(0, () => Assert.Equal(AppDriver.S(5723), app.Get<string>("destinationKind")), pst);
 
                 Assert.Equal("PK", Head(pst, 2));
                 Assert.Contains(AppDriver.S(25098) + AppDriver.S(25167) + pst, app.Messages);
                 Assert.Contains("Messages saved / total:" + Environment.NewLine + "3/3", Log(app));
 
                 string folder = Path.Combine(app.Root, "pst");
-                app.RunJob(0, () => app.Get<CheckBox>("dryRunCheck").Checked = true, folder);
+                app.RunJob(0, () => app.Get<CheckBox>("pstPerFolderCheck").Checked = true, folder);
                 string[] psts = app.Files(folder, "*.pst");
                 Assert.NotEmpty(psts);
                 Assert.All(psts, p => Assert.Equal("PK", Head(p, 2)));
@@ -284,7 +284,7 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
-        // BuildFileName: the SourceComboBox pattern names the files (mode 2).
+        // BuildFileName: the FileNamePatternComboBox pattern names the files (mode 2).
         [Theory]
         [InlineData(0, "m.eml")]
         [InlineData(1, "Plan_ Q1_7_12_2026.eml")]
@@ -292,7 +292,7 @@ namespace MSGDuplicatesRemover.Tests
         [InlineData(10, "1.eml")]
         public void FileNamePatternNamesTheCopies(int pattern, string name)
         {
-            using (AppDriver app = Run(2, a => a.Get<ComboBox>("SourceComboBox").SelectedIndex = pattern, a => a.WriteEml(@"Inbox/m.eml", "Plan: Q1")))
+            using (AppDriver app = Run(2, a => a.Get<ComboBox>("FileNamePatternComboBox").SelectedIndex = pattern, a => a.WriteEml(@"Inbox/m.eml", "Plan: Q1")))
             {
                 Assert.Equal(InInbox("", name), Names(app));
             }

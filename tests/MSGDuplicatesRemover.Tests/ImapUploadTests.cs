@@ -41,7 +41,7 @@ namespace MSGDuplicatesRemover.Tests
             }
         }
 
-        // Empty fields are refused before any connection (by GmailOption, or IMAPOption with gmailCheckBox ticked);
+        // Empty fields are refused before any connection (by GmailOption, or IMAPOption with plainImapCheckBox ticked);
         // a refused login is reported; either way nothing reaches the server and Start is back.
         [Theory]
         [InlineData("", "PASSWORD", "127.0.0.1", "PORT", false, 22773)]
@@ -71,9 +71,9 @@ namespace MSGDuplicatesRemover.Tests
         {
             app.Get<TextBox>("userNameTextBox").Text = user;
             app.Get<TextBox>("passwordTextBox").Text = password;
-            app.Get<TextBox>("extraTextBox").Text = server;
+            app.Get<TextBox>("serverTextBox").Text = server;
             app.Get<TextBox>("portTextBox").Text = port;
-            app.Get<CheckBox>("gmailCheckBox").Checked = plainImap;
+            app.Get<CheckBox>("plainImapCheckBox").Checked = plainImap;
         }
 
         private static MailKit.Net.Imap.ImapClient Connect()

@@ -38,7 +38,7 @@ namespace MSGDuplicatesRemover.Tests
         {
             using (AppDriver app = Open())
             {
-                app.RunJob(17, () => app.Get<ComboBox>("SourceComboBox").SelectedIndex = 1);
+                app.RunJob(17, () => app.Get<ComboBox>("FileNamePatternComboBox").SelectedIndex = 1);
                 string[] names = app.Files(Path.Combine(app.Destination, "source", "Inbox"), "*.eml")
                     .Where(f => !f.Contains("Archive")).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray();
                 Assert.Equal(3, names.Length);
@@ -87,7 +87,7 @@ namespace MSGDuplicatesRemover.Tests
             {
                 using (AppDriver app = Open())
                 {
-                    app.Get<ComboBox>("dateCombo").SelectedIndex = mode;
+                    app.Get<ComboBox>("operationModeCombo").SelectedIndex = mode;
                     app.RunJob(mode, null, app.Get<TextBox>("destinationTextBox").Text);
                     string imported = Directory.GetDirectories(folder, "Imported_*.sbd").Single();
                     Assert.True(File.Exists(imported.Substring(0, imported.Length - 4)));

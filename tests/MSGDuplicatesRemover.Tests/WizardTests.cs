@@ -21,7 +21,7 @@ namespace MSGDuplicatesRemover.Tests
 
                 app.OpenOptionsPage(app.Source);
                 Assert.True(app.Get<Panel>("mainPanel").Visible);
-                Assert.Equal(20, app.Get<ComboBox>("dateCombo").SelectedIndex);
+                Assert.Equal(20, app.Get<ComboBox>("operationModeCombo").SelectedIndex);
                 Assert.Equal(3, app.Get<System.Collections.ArrayList>("srcMboxFiles").Count);
                 Assert.True(app.Get<CheckBox>("SubjectCheckBox").Visible);
             }
