@@ -134,23 +134,23 @@ namespace MSGDuplicatesRemover
             this.customNameTextBox = new System.Windows.Forms.TextBox();
             this.customSuffixCheckBox = new System.Windows.Forms.CheckBox();
             this.targetLabel = new System.Windows.Forms.Label();
-            this.retentionBox = new System.Windows.Forms.TextBox();
-            this.retentionCheck = new System.Windows.Forms.CheckBox();
+            this.excludeSenderDomainTextBox = new System.Windows.Forms.TextBox();
+            this.excludeSenderDomainCheck = new System.Windows.Forms.CheckBox();
             this.retentionLabel = new System.Windows.Forms.Label();
             this.resetButton = new System.Windows.Forms.Button();
-            this.hashFilterTextBox = new System.Windows.Forms.TextBox();
-            this.hashFilterCheck = new System.Windows.Forms.CheckBox();
+            this.excludeSenderAddressTextBox = new System.Windows.Forms.TextBox();
+            this.excludeSenderAddressCheck = new System.Windows.Forms.CheckBox();
             this.proxyLabel = new System.Windows.Forms.Label();
-            this.nameFilterCheck = new System.Windows.Forms.CheckBox();
+            this.fromFilterCheck = new System.Windows.Forms.CheckBox();
             this.advancedLabel = new System.Windows.Forms.Label();
-            this.nameFilterTextBox = new System.Windows.Forms.TextBox();
+            this.fromFilterTextBox = new System.Windows.Forms.TextBox();
             this.dateCheckBox = new System.Windows.Forms.CheckBox();
-            this.batchSizeBox = new System.Windows.Forms.TextBox();
+            this.toFilterTextBox = new System.Windows.Forms.TextBox();
             this.toDatePicker = new System.Windows.Forms.DateTimePicker();
-            this.maxSizeBox = new System.Windows.Forms.TextBox();
+            this.subjectFilterTextBox = new System.Windows.Forms.TextBox();
             this.fromDatePicker = new System.Windows.Forms.DateTimePicker();
-            this.attachmentsOnlyCheck = new System.Windows.Forms.CheckBox();
-            this.flagOnlyCheck = new System.Windows.Forms.CheckBox();
+            this.subjectFilterCheck = new System.Windows.Forms.CheckBox();
+            this.toFilterCheck = new System.Windows.Forms.CheckBox();
             this.logSaveDialog = new System.Windows.Forms.SaveFileDialog();
             this.loadDialog = new System.Windows.Forms.OpenFileDialog();
             this.pstPerFolderCheck = new System.Windows.Forms.CheckBox();
@@ -983,16 +983,16 @@ namespace MSGDuplicatesRemover
             this.advancedPanel.Controls.Add(this.fromDatePicker);
             this.advancedPanel.Controls.Add(this.toLabel);
             this.advancedPanel.Controls.Add(this.toDatePicker);
-            this.advancedPanel.Controls.Add(this.nameFilterCheck);
-            this.advancedPanel.Controls.Add(this.nameFilterTextBox);
-            this.advancedPanel.Controls.Add(this.flagOnlyCheck);
-            this.advancedPanel.Controls.Add(this.batchSizeBox);
-            this.advancedPanel.Controls.Add(this.attachmentsOnlyCheck);
-            this.advancedPanel.Controls.Add(this.maxSizeBox);
-            this.advancedPanel.Controls.Add(this.hashFilterCheck);
-            this.advancedPanel.Controls.Add(this.hashFilterTextBox);
-            this.advancedPanel.Controls.Add(this.retentionCheck);
-            this.advancedPanel.Controls.Add(this.retentionBox);
+            this.advancedPanel.Controls.Add(this.fromFilterCheck);
+            this.advancedPanel.Controls.Add(this.fromFilterTextBox);
+            this.advancedPanel.Controls.Add(this.toFilterCheck);
+            this.advancedPanel.Controls.Add(this.toFilterTextBox);
+            this.advancedPanel.Controls.Add(this.subjectFilterCheck);
+            this.advancedPanel.Controls.Add(this.subjectFilterTextBox);
+            this.advancedPanel.Controls.Add(this.excludeSenderAddressCheck);
+            this.advancedPanel.Controls.Add(this.excludeSenderAddressTextBox);
+            this.advancedPanel.Controls.Add(this.excludeSenderDomainCheck);
+            this.advancedPanel.Controls.Add(this.excludeSenderDomainTextBox);
             this.advancedPanel.Controls.Add(this.customSuffixCheckBox);
             this.advancedPanel.Controls.Add(this.customNameTextBox);
             this.advancedPanel.Controls.Add(this.compareHeadersCheck);
@@ -1056,90 +1056,90 @@ namespace MSGDuplicatesRemover
             this.toDatePicker.Size = new System.Drawing.Size(130, 20);
             this.toDatePicker.TabIndex = 5;
             //
-            // nameFilterCheck  (From contains)
+            // fromFilterCheck  (From contains)
             //
-            this.nameFilterCheck.AutoSize = true;
-            this.nameFilterCheck.Location = new System.Drawing.Point(10, 77);
-            this.nameFilterCheck.Name = "nameFilterCheck";
-            this.nameFilterCheck.Size = new System.Drawing.Size(95, 17);
-            this.nameFilterCheck.TabIndex = 6;
-            this.nameFilterCheck.Text = "From contains:";
-            this.nameFilterCheck.UseVisualStyleBackColor = true;
+            this.fromFilterCheck.AutoSize = true;
+            this.fromFilterCheck.Location = new System.Drawing.Point(10, 77);
+            this.fromFilterCheck.Name = "fromFilterCheck";
+            this.fromFilterCheck.Size = new System.Drawing.Size(95, 17);
+            this.fromFilterCheck.TabIndex = 6;
+            this.fromFilterCheck.Text = "From contains:";
+            this.fromFilterCheck.UseVisualStyleBackColor = true;
             //
-            // nameFilterTextBox
+            // fromFilterTextBox
             //
-            this.nameFilterTextBox.Location = new System.Drawing.Point(220, 75);
-            this.nameFilterTextBox.Name = "nameFilterTextBox";
-            this.nameFilterTextBox.Size = new System.Drawing.Size(400, 20);
-            this.nameFilterTextBox.TabIndex = 7;
+            this.fromFilterTextBox.Location = new System.Drawing.Point(220, 75);
+            this.fromFilterTextBox.Name = "fromFilterTextBox";
+            this.fromFilterTextBox.Size = new System.Drawing.Size(400, 20);
+            this.fromFilterTextBox.TabIndex = 7;
             //
-            // flagOnlyCheck  (To contains)
+            // toFilterCheck  (To contains)
             //
-            this.flagOnlyCheck.AutoSize = true;
-            this.flagOnlyCheck.Location = new System.Drawing.Point(10, 107);
-            this.flagOnlyCheck.Name = "flagOnlyCheck";
-            this.flagOnlyCheck.Size = new System.Drawing.Size(85, 17);
-            this.flagOnlyCheck.TabIndex = 8;
-            this.flagOnlyCheck.Text = "To contains:";
-            this.flagOnlyCheck.UseVisualStyleBackColor = true;
+            this.toFilterCheck.AutoSize = true;
+            this.toFilterCheck.Location = new System.Drawing.Point(10, 107);
+            this.toFilterCheck.Name = "toFilterCheck";
+            this.toFilterCheck.Size = new System.Drawing.Size(85, 17);
+            this.toFilterCheck.TabIndex = 8;
+            this.toFilterCheck.Text = "To contains:";
+            this.toFilterCheck.UseVisualStyleBackColor = true;
             //
-            // batchSizeBox
+            // toFilterTextBox
             //
-            this.batchSizeBox.Location = new System.Drawing.Point(220, 105);
-            this.batchSizeBox.Name = "batchSizeBox";
-            this.batchSizeBox.Size = new System.Drawing.Size(400, 20);
-            this.batchSizeBox.TabIndex = 9;
+            this.toFilterTextBox.Location = new System.Drawing.Point(220, 105);
+            this.toFilterTextBox.Name = "toFilterTextBox";
+            this.toFilterTextBox.Size = new System.Drawing.Size(400, 20);
+            this.toFilterTextBox.TabIndex = 9;
             //
-            // attachmentsOnlyCheck  (Subject contains)
+            // subjectFilterCheck  (Subject contains)
             //
-            this.attachmentsOnlyCheck.AutoSize = true;
-            this.attachmentsOnlyCheck.Location = new System.Drawing.Point(10, 137);
-            this.attachmentsOnlyCheck.Name = "attachmentsOnlyCheck";
-            this.attachmentsOnlyCheck.Size = new System.Drawing.Size(110, 17);
-            this.attachmentsOnlyCheck.TabIndex = 10;
-            this.attachmentsOnlyCheck.Text = "Subject contains:";
-            this.attachmentsOnlyCheck.UseVisualStyleBackColor = true;
+            this.subjectFilterCheck.AutoSize = true;
+            this.subjectFilterCheck.Location = new System.Drawing.Point(10, 137);
+            this.subjectFilterCheck.Name = "subjectFilterCheck";
+            this.subjectFilterCheck.Size = new System.Drawing.Size(110, 17);
+            this.subjectFilterCheck.TabIndex = 10;
+            this.subjectFilterCheck.Text = "Subject contains:";
+            this.subjectFilterCheck.UseVisualStyleBackColor = true;
             //
-            // maxSizeBox
+            // subjectFilterTextBox
             //
-            this.maxSizeBox.Location = new System.Drawing.Point(220, 135);
-            this.maxSizeBox.Name = "maxSizeBox";
-            this.maxSizeBox.Size = new System.Drawing.Size(400, 20);
-            this.maxSizeBox.TabIndex = 11;
+            this.subjectFilterTextBox.Location = new System.Drawing.Point(220, 135);
+            this.subjectFilterTextBox.Name = "subjectFilterTextBox";
+            this.subjectFilterTextBox.Size = new System.Drawing.Size(400, 20);
+            this.subjectFilterTextBox.TabIndex = 11;
             //
-            // hashFilterCheck  (exclude sender address)
+            // excludeSenderAddressCheck  (exclude sender address)
             //
-            this.hashFilterCheck.AutoSize = true;
-            this.hashFilterCheck.Location = new System.Drawing.Point(10, 167);
-            this.hashFilterCheck.Name = "hashFilterCheck";
-            this.hashFilterCheck.Size = new System.Drawing.Size(140, 17);
-            this.hashFilterCheck.TabIndex = 12;
-            this.hashFilterCheck.Text = "Exclude sender address:";
-            this.hashFilterCheck.UseVisualStyleBackColor = true;
+            this.excludeSenderAddressCheck.AutoSize = true;
+            this.excludeSenderAddressCheck.Location = new System.Drawing.Point(10, 167);
+            this.excludeSenderAddressCheck.Name = "excludeSenderAddressCheck";
+            this.excludeSenderAddressCheck.Size = new System.Drawing.Size(140, 17);
+            this.excludeSenderAddressCheck.TabIndex = 12;
+            this.excludeSenderAddressCheck.Text = "Exclude sender address:";
+            this.excludeSenderAddressCheck.UseVisualStyleBackColor = true;
             //
-            // hashFilterTextBox
+            // excludeSenderAddressTextBox
             //
-            this.hashFilterTextBox.Location = new System.Drawing.Point(220, 165);
-            this.hashFilterTextBox.Name = "hashFilterTextBox";
-            this.hashFilterTextBox.Size = new System.Drawing.Size(400, 20);
-            this.hashFilterTextBox.TabIndex = 13;
+            this.excludeSenderAddressTextBox.Location = new System.Drawing.Point(220, 165);
+            this.excludeSenderAddressTextBox.Name = "excludeSenderAddressTextBox";
+            this.excludeSenderAddressTextBox.Size = new System.Drawing.Size(400, 20);
+            this.excludeSenderAddressTextBox.TabIndex = 13;
             //
-            // retentionCheck  (exclude sender domain)
+            // excludeSenderDomainCheck  (exclude sender domain)
             //
-            this.retentionCheck.AutoSize = true;
-            this.retentionCheck.Location = new System.Drawing.Point(10, 197);
-            this.retentionCheck.Name = "retentionCheck";
-            this.retentionCheck.Size = new System.Drawing.Size(140, 17);
-            this.retentionCheck.TabIndex = 14;
-            this.retentionCheck.Text = "Exclude sender domain:";
-            this.retentionCheck.UseVisualStyleBackColor = true;
+            this.excludeSenderDomainCheck.AutoSize = true;
+            this.excludeSenderDomainCheck.Location = new System.Drawing.Point(10, 197);
+            this.excludeSenderDomainCheck.Name = "excludeSenderDomainCheck";
+            this.excludeSenderDomainCheck.Size = new System.Drawing.Size(140, 17);
+            this.excludeSenderDomainCheck.TabIndex = 14;
+            this.excludeSenderDomainCheck.Text = "Exclude sender domain:";
+            this.excludeSenderDomainCheck.UseVisualStyleBackColor = true;
             //
-            // retentionBox
+            // excludeSenderDomainTextBox
             //
-            this.retentionBox.Location = new System.Drawing.Point(220, 195);
-            this.retentionBox.Name = "retentionBox";
-            this.retentionBox.Size = new System.Drawing.Size(400, 20);
-            this.retentionBox.TabIndex = 15;
+            this.excludeSenderDomainTextBox.Location = new System.Drawing.Point(220, 195);
+            this.excludeSenderDomainTextBox.Name = "excludeSenderDomainTextBox";
+            this.excludeSenderDomainTextBox.Size = new System.Drawing.Size(400, 20);
+            this.excludeSenderDomainTextBox.TabIndex = 15;
             //
             // customSuffixCheckBox  (custom output name)
             //

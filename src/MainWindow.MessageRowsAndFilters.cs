@@ -191,7 +191,7 @@ namespace MSGDuplicatesRemover
 
             try
             {
-                if (attachmentsOnlyCheck.Checked == true)
+                if (subjectFilterCheck.Checked == true)
                 {
                     totalCount++;
                     if (subject.Length > 0)
@@ -210,7 +210,7 @@ namespace MSGDuplicatesRemover
                         subject = subject.Replace('\n', '_');
                     }
 
-                    string s = maxSizeBox.Text.ToString();
+                    string s = subjectFilterTextBox.Text.ToString();
 
                     if ((subject.Length > 0) && (s.Length > 0))
                     {
@@ -226,7 +226,7 @@ namespace MSGDuplicatesRemover
 
             try
             {
-                if (flagOnlyCheck.Checked == true)
+                if (toFilterCheck.Checked == true)
                 {
                     totalCount++;
                     if (to.Length > 0)
@@ -245,7 +245,7 @@ namespace MSGDuplicatesRemover
                         to = to.Replace('\n', '_');
                     }
 
-                    string s = batchSizeBox.Text.ToString();
+                    string s = toFilterTextBox.Text.ToString();
 
                     if ((to.Length > 0) && (s.Length > 0))
                     {
@@ -261,7 +261,7 @@ namespace MSGDuplicatesRemover
 
             try
             {
-                if (nameFilterCheck.Checked == true)
+                if (fromFilterCheck.Checked == true)
                 {
                     totalCount++;
                     if (from.Length > 0)
@@ -280,7 +280,7 @@ namespace MSGDuplicatesRemover
                         from = from.Replace('\n', '_');
                     }
 
-                    string s = nameFilterTextBox.Text.ToString();
+                    string s = fromFilterTextBox.Text.ToString();
 
                     if ((from.Length > 0) && (s.Length > 0))
                     {

@@ -97,9 +97,9 @@ namespace MSGDuplicatesRemover
                         defaultTitle = Resources.ResourceStrings.GetString(3192);
                         if (advancedCheck.Checked)
                         {
-                            if (attachmentsOnlyCheck.Checked)
+                            if (subjectFilterCheck.Checked)
                             {
-                                if (maxSizeBox.Text.Length == 0)
+                                if (subjectFilterTextBox.Text.Length == 0)
                                 {
                                     string warningString = "Enter the exclude TO email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
@@ -107,9 +107,9 @@ namespace MSGDuplicatesRemover
                                     return;
                                 }
                             }
-                            if (nameFilterCheck.Checked)
+                            if (fromFilterCheck.Checked)
                             {
-                                if (nameFilterTextBox.Text.Length == 0)
+                                if (fromFilterTextBox.Text.Length == 0)
                                 {
                                     string warningString = "Enter the exclude TO domain names.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
@@ -117,9 +117,9 @@ namespace MSGDuplicatesRemover
                                     return;
                                 }
                             }
-                            if (flagOnlyCheck.Checked)
+                            if (toFilterCheck.Checked)
                             {
-                                if (batchSizeBox.Text.Length == 0)
+                                if (toFilterTextBox.Text.Length == 0)
                                 {
                                     string warningString = "Enter the exclude Cc email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
@@ -127,9 +127,9 @@ namespace MSGDuplicatesRemover
                                     return;
                                 }
                             }
-                            if (hashFilterCheck.Checked)
+                            if (excludeSenderAddressCheck.Checked)
                             {
-                                if (hashFilterTextBox.Text.Length == 0)
+                                if (excludeSenderAddressTextBox.Text.Length == 0)
                                 {
                                     string warningString = "Enter the exclude sender email address.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
@@ -137,9 +137,9 @@ namespace MSGDuplicatesRemover
                                     return;
                                 }
                             }
-                            if (retentionCheck.Checked)
+                            if (excludeSenderDomainCheck.Checked)
                             {
-                                if (retentionBox.Text.Length == 0)
+                                if (excludeSenderDomainTextBox.Text.Length == 0)
                                 {
                                     string warningString = "Enter the exclude sender domain name.";
                                     MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;

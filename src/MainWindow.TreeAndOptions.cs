@@ -351,36 +351,36 @@ namespace MSGDuplicatesRemover
 			{
 				advancedPanel.Visible = true;
 				dateCheckBox.Visible = true;
-				nameFilterCheck.Visible = true;
-				attachmentsOnlyCheck.Visible = true;
-				flagOnlyCheck.Visible = true;
-				retentionCheck.Visible = true;
+				fromFilterCheck.Visible = true;
+				subjectFilterCheck.Visible = true;
+				toFilterCheck.Visible = true;
+				excludeSenderDomainCheck.Visible = true;
 				customSuffixCheckBox.Visible = true;
 				fromDatePicker.Visible = true;
 				toDatePicker.Visible = true;
 				advancedLabel.Visible = true;
-				nameFilterTextBox.Visible = true;
-				batchSizeBox.Visible = true;
-				maxSizeBox.Visible = true;
-				retentionBox.Visible = true;
+				fromFilterTextBox.Visible = true;
+				toFilterTextBox.Visible = true;
+				subjectFilterTextBox.Visible = true;
+				excludeSenderDomainTextBox.Visible = true;
 				customNameTextBox.Visible = true;
 			}
 			else
 			{
 				advancedPanel.Visible = false;
 				dateCheckBox.Visible = false;
-				nameFilterCheck.Visible = false;
-				attachmentsOnlyCheck.Visible = false;
-				flagOnlyCheck.Visible = false;
-				retentionCheck.Visible = false;
+				fromFilterCheck.Visible = false;
+				subjectFilterCheck.Visible = false;
+				toFilterCheck.Visible = false;
+				excludeSenderDomainCheck.Visible = false;
 				customSuffixCheckBox.Visible = false;
 				fromDatePicker.Visible = false;
 				toDatePicker.Visible = false;
 				advancedLabel.Visible = false;
-				nameFilterTextBox.Visible = false;
-				batchSizeBox.Visible = false;
-				maxSizeBox.Visible = false;
-				retentionBox.Visible = false;
+				fromFilterTextBox.Visible = false;
+				toFilterTextBox.Visible = false;
+				subjectFilterTextBox.Visible = false;
+				excludeSenderDomainTextBox.Visible = false;
 				customNameTextBox.Visible = false;
 			}
 		}
@@ -436,16 +436,16 @@ namespace MSGDuplicatesRemover
 					{
 
 						iv += 1;
-						nameFilterCheck.Checked = true;
+						fromFilterCheck.Checked = true;
 						v3 = strarr[iv];
 						iv += 1;
-						nameFilterTextBox.Text = v3;
+						fromFilterTextBox.Text = v3;
 					}
 					else
 					{
 
 						iv += 1;
-						nameFilterCheck.Checked = false;
+						fromFilterCheck.Checked = false;
 					};
 
 
@@ -453,16 +453,16 @@ namespace MSGDuplicatesRemover
 					{
 
 						iv += 1;
-						flagOnlyCheck.Checked = true;
+						toFilterCheck.Checked = true;
 						v3 = strarr[iv];
 						iv += 1;
-						batchSizeBox.Text = v3;
+						toFilterTextBox.Text = v3;
 					}
 					else
 					{
 
 						iv += 1;
-						flagOnlyCheck.Checked = false;
+						toFilterCheck.Checked = false;
 					};
 
 
@@ -470,16 +470,16 @@ namespace MSGDuplicatesRemover
 					{
 
 						iv += 1;
-						attachmentsOnlyCheck.Checked = true;
+						subjectFilterCheck.Checked = true;
 						v3 = strarr[iv];
 						iv += 1;
-						maxSizeBox.Text = v3;
+						subjectFilterTextBox.Text = v3;
 					}
 					else
 					{
 
 						iv += 1;
-						attachmentsOnlyCheck.Checked = false;
+						subjectFilterCheck.Checked = false;
 					};
 
 
@@ -487,17 +487,17 @@ namespace MSGDuplicatesRemover
 					{
 
 						iv += 1;
-						hashFilterCheck.Checked = true;
+						excludeSenderAddressCheck.Checked = true;
 						v3 = strarr[iv];
 						iv += 1;
-						hashFilterTextBox.Text = v3;
+						excludeSenderAddressTextBox.Text = v3;
 
 					}
 					else
 					{
 
 						iv += 1;
-						hashFilterCheck.Checked = false;
+						excludeSenderAddressCheck.Checked = false;
 
 					};
 
@@ -506,17 +506,17 @@ namespace MSGDuplicatesRemover
 					{
 
 						iv += 1;
-						retentionCheck.Checked = true;
+						excludeSenderDomainCheck.Checked = true;
 						v3 = strarr[iv];
 						iv += 1;
-						retentionBox.Text = v3;
+						excludeSenderDomainTextBox.Text = v3;
 
 					}
 					else
 					{
 
 						iv += 1;
-						retentionCheck.Checked = false;
+						excludeSenderDomainCheck.Checked = false;
 
 					};
 

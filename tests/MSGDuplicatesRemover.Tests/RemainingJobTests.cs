@@ -109,16 +109,16 @@ namespace MSGDuplicatesRemover.Tests
                             app.Get<DateTimePicker>("toDatePicker").Value = new DateTime(2026, 12, 5);
                             break;
                         case "from":
-                            app.Get<CheckBox>("nameFilterCheck").Checked = true;
-                            app.Get<TextBox>("nameFilterTextBox").Text = "CARL";
+                            app.Get<CheckBox>("fromFilterCheck").Checked = true;
+                            app.Get<TextBox>("fromFilterTextBox").Text = "CARL";
                             break;
                         case "to":
-                            app.Get<CheckBox>("flagOnlyCheck").Checked = true;
-                            app.Get<TextBox>("batchSizeBox").Text = "team@";
+                            app.Get<CheckBox>("toFilterCheck").Checked = true;
+                            app.Get<TextBox>("toFilterTextBox").Text = "team@";
                             break;
                         case "subject":
-                            app.Get<CheckBox>("attachmentsOnlyCheck").Checked = true;
-                            app.Get<TextBox>("maxSizeBox").Text = "report";
+                            app.Get<CheckBox>("subjectFilterCheck").Checked = true;
+                            app.Get<TextBox>("subjectFilterTextBox").Text = "report";
                             break;
                     }
                 });
@@ -138,11 +138,11 @@ namespace MSGDuplicatesRemover.Tests
                 app.Get<CheckBox>("advancedCheck").Checked = true;
                 string[][] pairs =
                 {
-                    new[] { "attachmentsOnlyCheck", "maxSizeBox", "Enter the exclude TO email address." },
-                    new[] { "nameFilterCheck", "nameFilterTextBox", "Enter the exclude TO domain names." },
-                    new[] { "flagOnlyCheck", "batchSizeBox", "Enter the exclude Cc email address." },
-                    new[] { "hashFilterCheck", "hashFilterTextBox", "Enter the exclude sender email address." },
-                    new[] { "retentionCheck", "retentionBox", "Enter the exclude sender domain name." },
+                    new[] { "subjectFilterCheck", "subjectFilterTextBox", "Enter the exclude TO email address." },
+                    new[] { "fromFilterCheck", "fromFilterTextBox", "Enter the exclude TO domain names." },
+                    new[] { "toFilterCheck", "toFilterTextBox", "Enter the exclude Cc email address." },
+                    new[] { "excludeSenderAddressCheck", "excludeSenderAddressTextBox", "Enter the exclude sender email address." },
+                    new[] { "excludeSenderDomainCheck", "excludeSenderDomainTextBox", "Enter the exclude sender domain name." },
                     new[] { "customSuffixCheckBox", "customNameTextBox", "Enter the exclude Subject." },
                 };
                 foreach (string[] pair in pairs)
@@ -211,13 +211,13 @@ namespace MSGDuplicatesRemover.Tests
                 Assert.True(app.Get<CheckBox>("dateCheckBox").Checked);
                 Assert.Equal(new DateTime(2026, 12, 1), app.Get<DateTimePicker>("fromDatePicker").Value.Date);
                 Assert.Equal(new DateTime(2026, 12, 5), app.Get<DateTimePicker>("toDatePicker").Value.Date);
-                Assert.Equal("carl", app.Get<TextBox>("nameFilterTextBox").Text);
-                Assert.True(app.Get<CheckBox>("nameFilterCheck").Checked);
-                Assert.False(app.Get<CheckBox>("flagOnlyCheck").Checked);
-                Assert.True(app.Get<CheckBox>("attachmentsOnlyCheck").Checked);
-                Assert.Equal("report", app.Get<TextBox>("maxSizeBox").Text);
-                Assert.False(app.Get<CheckBox>("hashFilterCheck").Checked);
-                Assert.Equal("example.net", app.Get<TextBox>("retentionBox").Text);
+                Assert.Equal("carl", app.Get<TextBox>("fromFilterTextBox").Text);
+                Assert.True(app.Get<CheckBox>("fromFilterCheck").Checked);
+                Assert.False(app.Get<CheckBox>("toFilterCheck").Checked);
+                Assert.True(app.Get<CheckBox>("subjectFilterCheck").Checked);
+                Assert.Equal("report", app.Get<TextBox>("subjectFilterTextBox").Text);
+                Assert.False(app.Get<CheckBox>("excludeSenderAddressCheck").Checked);
+                Assert.Equal("example.net", app.Get<TextBox>("excludeSenderDomainTextBox").Text);
                 Assert.Equal("Cleaned", app.Get<TextBox>("customNameTextBox").Text);
                 Assert.True(app.Get<CheckBox>("compareHeadersCheck").Checked);
 
