@@ -26,7 +26,7 @@ namespace MSGDuplicatesRemover
             this.components = new System.ComponentModel.Container();
             this.mainTabs = new System.Windows.Forms.TabControl();
             this.mainTab = new System.Windows.Forms.TabPage();
-            this.browseButton3 = new System.Windows.Forms.Button();
+            this.helpButton = new System.Windows.Forms.Button();
             this.iconList = new System.Windows.Forms.ImageList(this.components);
             this.descriptionBox = new System.Windows.Forms.RichTextBox();
             this.startButton = new System.Windows.Forms.Button();
@@ -84,16 +84,16 @@ namespace MSGDuplicatesRemover
             this.folderPanel = new System.Windows.Forms.Panel();
             this.pathBox = new System.Windows.Forms.TextBox();
             this.resultTree = new System.Windows.Forms.TreeView();
-            this.statusLabel = new System.Windows.Forms.Label();
+            this.sourceFolderLabel = new System.Windows.Forms.Label();
             this.hintLabel = new System.Windows.Forms.Label();
             this.errorLabel = new System.Windows.Forms.Label();
             this.logoBox = new System.Windows.Forms.PictureBox();
             this.desktopCheckBox = new System.Windows.Forms.CheckBox();
             this.pauseButton = new System.Windows.Forms.Button();
             this.resumeButton = new System.Windows.Forms.Button();
-            this.browseButton2 = new System.Windows.Forms.Button();
-            this.closeButton = new System.Windows.Forms.Button();
-            this.countLabel = new System.Windows.Forms.Label();
+            this.browseFolderButton = new System.Windows.Forms.Button();
+            this.selectFilesButton = new System.Windows.Forms.Button();
+            this.sourceHintLabel = new System.Windows.Forms.Label();
             this.filesGroup = new System.Windows.Forms.GroupBox();
             this.cancelButton = new System.Windows.Forms.Button();
             this.loginLabel = new System.Windows.Forms.Label();
@@ -225,13 +225,13 @@ namespace MSGDuplicatesRemover
             // folderPanel  (pages 2 and 3)
             //
             this.folderPanel.Controls.Add(this.filesGroup);
-            this.folderPanel.Controls.Add(this.statusLabel);
+            this.folderPanel.Controls.Add(this.sourceFolderLabel);
             this.folderPanel.Controls.Add(this.pathBox);
-            this.folderPanel.Controls.Add(this.browseButton2);
-            this.folderPanel.Controls.Add(this.closeButton);
-            this.folderPanel.Controls.Add(this.countLabel);
+            this.folderPanel.Controls.Add(this.browseFolderButton);
+            this.folderPanel.Controls.Add(this.selectFilesButton);
+            this.folderPanel.Controls.Add(this.sourceHintLabel);
             this.folderPanel.Controls.Add(this.resultTree);
-            this.folderPanel.Controls.Add(this.browseButton3);
+            this.folderPanel.Controls.Add(this.helpButton);
             this.folderPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.folderPanel.Location = new System.Drawing.Point(3, 3);
             this.folderPanel.Name = "folderPanel";
@@ -239,14 +239,14 @@ namespace MSGDuplicatesRemover
             this.folderPanel.TabIndex = 1;
             this.folderPanel.Visible = false;
             //
-            // statusLabel
+            // sourceFolderLabel
             //
-            this.statusLabel.AutoSize = true;
-            this.statusLabel.Location = new System.Drawing.Point(12, 15);
-            this.statusLabel.Name = "statusLabel";
-            this.statusLabel.Size = new System.Drawing.Size(380, 13);
-            this.statusLabel.TabIndex = 0;
-            this.statusLabel.Text = "Source folder: select the folder that holds the EML files, or select the files.";
+            this.sourceFolderLabel.AutoSize = true;
+            this.sourceFolderLabel.Location = new System.Drawing.Point(12, 15);
+            this.sourceFolderLabel.Name = "sourceFolderLabel";
+            this.sourceFolderLabel.Size = new System.Drawing.Size(380, 13);
+            this.sourceFolderLabel.TabIndex = 0;
+            this.sourceFolderLabel.Text = "Source folder: select the folder that holds the EML files, or select the files.";
             //
             // pathBox
             //
@@ -257,35 +257,35 @@ namespace MSGDuplicatesRemover
             this.pathBox.Size = new System.Drawing.Size(464, 20);
             this.pathBox.TabIndex = 1;
             //
-            // browseButton2
+            // browseFolderButton
             //
-            this.browseButton2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.browseButton2.Location = new System.Drawing.Point(486, 37);
-            this.browseButton2.Name = "browseButton2";
-            this.browseButton2.Size = new System.Drawing.Size(120, 25);
-            this.browseButton2.TabIndex = 2;
-            this.browseButton2.Text = "Browse folder...";
-            this.browseButton2.UseVisualStyleBackColor = true;
+            this.browseFolderButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.browseFolderButton.Location = new System.Drawing.Point(486, 37);
+            this.browseFolderButton.Name = "browseFolderButton";
+            this.browseFolderButton.Size = new System.Drawing.Size(120, 25);
+            this.browseFolderButton.TabIndex = 2;
+            this.browseFolderButton.Text = "Browse folder...";
+            this.browseFolderButton.UseVisualStyleBackColor = true;
             //
-            // closeButton  (picks single files)
+            // selectFilesButton  (picks single files)
             //
-            this.closeButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.closeButton.Location = new System.Drawing.Point(614, 37);
-            this.closeButton.Name = "closeButton";
-            this.closeButton.Size = new System.Drawing.Size(120, 25);
-            this.closeButton.TabIndex = 3;
-            this.closeButton.Text = "Select files...";
-            this.closeButton.UseVisualStyleBackColor = true;
+            this.selectFilesButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.selectFilesButton.Location = new System.Drawing.Point(614, 37);
+            this.selectFilesButton.Name = "selectFilesButton";
+            this.selectFilesButton.Size = new System.Drawing.Size(120, 25);
+            this.selectFilesButton.TabIndex = 3;
+            this.selectFilesButton.Text = "Select files...";
+            this.selectFilesButton.UseVisualStyleBackColor = true;
             //
-            // countLabel
+            // sourceHintLabel
             //
-            this.countLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.sourceHintLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.countLabel.Location = new System.Drawing.Point(12, 75);
-            this.countLabel.Name = "countLabel";
-            this.countLabel.Size = new System.Drawing.Size(722, 40);
-            this.countLabel.TabIndex = 4;
-            this.countLabel.Text = "Subfolders are searched too. Press Next to list the folders that contain EML files.";
+            this.sourceHintLabel.Location = new System.Drawing.Point(12, 75);
+            this.sourceHintLabel.Name = "sourceHintLabel";
+            this.sourceHintLabel.Size = new System.Drawing.Size(722, 40);
+            this.sourceHintLabel.TabIndex = 4;
+            this.sourceHintLabel.Text = "Subfolders are searched too. Press Next to list the folders that contain EML files.";
             //
             // resultTree  (page 3)
             //
@@ -304,15 +304,15 @@ namespace MSGDuplicatesRemover
             this.resultTree.TabIndex = 5;
             this.resultTree.Visible = false;
             //
-            // browseButton3
+            // helpButton
             //
-            this.browseButton3.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.browseButton3.Location = new System.Drawing.Point(12, 422);
-            this.browseButton3.Name = "browseButton3";
-            this.browseButton3.Size = new System.Drawing.Size(100, 28);
-            this.browseButton3.TabIndex = 6;
-            this.browseButton3.Text = "Help";
-            this.browseButton3.UseVisualStyleBackColor = true;
+            this.helpButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.helpButton.Location = new System.Drawing.Point(12, 422);
+            this.helpButton.Name = "helpButton";
+            this.helpButton.Size = new System.Drawing.Size(100, 28);
+            this.helpButton.TabIndex = 6;
+            this.helpButton.Text = "Help";
+            this.helpButton.UseVisualStyleBackColor = true;
             //
             // filesGroup  (scanning overlay on page 3)
             //
@@ -1424,9 +1424,9 @@ namespace MSGDuplicatesRemover
             this.desktopCheckBox.CheckedChanged += new System.EventHandler(this.UpdateDestinationFromCheckBox);
             this.mainTabs.SelectedIndexChanged += new System.EventHandler(this.OnTabChanged);
             this.browseButton.Click += new System.EventHandler(this.BrowseOutputPath);
-            this.browseButton2.Click += new System.EventHandler(this.BrowseFolder_Click);
-            this.closeButton.Click += new System.EventHandler(this.BrowseSourceFiles);
-            this.browseButton3.Click += new System.EventHandler(this.OpenHelpLink);
+            this.browseFolderButton.Click += new System.EventHandler(this.BrowseFolder_Click);
+            this.selectFilesButton.Click += new System.EventHandler(this.BrowseSourceFiles);
+            this.helpButton.Click += new System.EventHandler(this.OpenHelpLink);
             this.cancelButton.Click += new System.EventHandler(this.PromptCancelRequest);
             this.StartButton.Click += new System.EventHandler(this.ValidateRowsAndStart);
             this.previewButton.Click += new System.EventHandler(this.PrepareInputControls);

@@ -44,16 +44,16 @@ namespace MSGDuplicatesRemover
 								mainTabs.TabPages.Remove(ResultsTabPage);
 
 								resultTree.Visible = true;
-								browseButton3.Visible = true;
+								helpButton.Visible = true;
 								folderPanel.Visible = true;
 
 								pathBox.Visible = false;
-								browseButton2.Visible = false;
-								closeButton.Visible = false;
-								countLabel.Visible = false;
+								browseFolderButton.Visible = false;
+								selectFilesButton.Visible = false;
+								sourceHintLabel.Visible = false;
 								descriptionBox.Visible = false;
 
-								statusLabel.Visible = false;
+								sourceFolderLabel.Visible = false;
 								mainPanel.Visible = false;
 
 								actionButton.Text = Resources.ResourceStrings.GetString(2762);
@@ -64,13 +64,13 @@ namespace MSGDuplicatesRemover
 							mainTabs.TabPages[0].Text = Resources.ResourceStrings.GetString(2704);
 							mainTabs.TabPages.Remove(ResultsTabPage);
 
-							browseButton3.Visible = true;
+							helpButton.Visible = true;
 							folderPanel.Visible = true;
 							pathBox.Visible = true;
-							browseButton2.Visible = true;
-							closeButton.Visible = true;
-							countLabel.Visible = true;
-							statusLabel.Visible = true;
+							browseFolderButton.Visible = true;
+							selectFilesButton.Visible = true;
+							sourceHintLabel.Visible = true;
+							sourceFolderLabel.Visible = true;
 
 							descriptionBox.Visible = false;
 							resultTree.Visible = false;
@@ -86,12 +86,12 @@ namespace MSGDuplicatesRemover
 						mainTabs.TabPages.Remove(ResultsTabPage);
 
 						descriptionBox.Visible = true;
-						browseButton3.Visible = false;
-						statusLabel.Visible = false;
+						helpButton.Visible = false;
+						sourceFolderLabel.Visible = false;
 						pathBox.Visible = false;
-						browseButton2.Visible = false;
-						closeButton.Visible = false;
-						countLabel.Visible = false;
+						browseFolderButton.Visible = false;
+						selectFilesButton.Visible = false;
+						sourceHintLabel.Visible = false;
 						folderPanel.Visible = false;
 						resultTree.Visible = false;
 

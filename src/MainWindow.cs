@@ -73,7 +73,7 @@ namespace MSGDuplicatesRemover
 
         private TabControl mainTabs;
         private TabPage mainTab;
-        private Button browseButton3;
+        private Button helpButton;
         private ImageList iconList;
         private RichTextBox descriptionBox;
         private Button startButton;
@@ -131,16 +131,16 @@ namespace MSGDuplicatesRemover
         private Panel folderPanel;
         private TextBox pathBox;
         private TreeView resultTree;
-        private Label statusLabel;
+        private Label sourceFolderLabel;
         private Label hintLabel;
         private Label errorLabel;
         private PictureBox logoBox;
         private CheckBox desktopCheckBox;
         private Button pauseButton;
         private Button resumeButton;
-        private Button browseButton2;
-        private Button closeButton;
-        private Label countLabel;
+        private Button browseFolderButton;
+        private Button selectFilesButton;
+        private Label sourceHintLabel;
         private GroupBox filesGroup;
         private Button cancelButton;
         private Label loginLabel;

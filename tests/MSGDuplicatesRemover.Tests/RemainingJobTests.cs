@@ -42,7 +42,7 @@ namespace MSGDuplicatesRemover.Tests
                 string picked = string.Join(" ", new[] { "a", "a-copy", "b" }.Concat(Enumerable.Range(0, 23).Select(i => "m" + i.ToString("00")))
                     .Select(n => "\"" + Path.Combine(inbox, n + ".eml") + "\""));
                 app.Click("actionButton");
-                AnswerFileDialog(app, picked, () => app.Click("closeButton"));
+                AnswerFileDialog(app, picked, () => app.Click("selectFilesButton"));
                 Assert.Equal(inbox.Replace('/', '\\'), app.Get<TextBox>("pathBox").Text);
 
                 app.Click("actionButton");
